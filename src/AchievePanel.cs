@@ -77,7 +77,7 @@ public class AchievePanel : MonoBehaviour
     /// May be called several times while open; each call reveals one more row. id is used only for
     /// Player, Wing and Pet and must be within that array.
     /// </summary>
-    public void SetShowAndAddAchieve(achieveType acType, int achNum, int id)
+    public void SetShowAndAddAchieve(achieveType acType, int achNum, int id = 0)
     {
         gameObject.SetActive(true);
         switch (acType)

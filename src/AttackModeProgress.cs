@@ -22,7 +22,7 @@ public class AttackModeProgress : MonoBehaviour
     {
         // Normal mode shows remaining waves and hides itself once none remain; every other mode
         // shows completed endless waves.
-        if (Data.self.curChapterMode == ChapterMgr.ChapterMode.Normal)
+        if (Data.self.curChapterMode == ChapterMode.Main)
         {
             if (Data.self.curAttackModeBegin.curConvertRemainWaveNum > 0)
             {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Tool;
+using static Tool;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>

@@ -36,7 +36,7 @@ public class OneVipPanel : MonoBehaviour {
             UiMgr.self.PanelAction.RemoveAt(UiMgr.self.PanelAction.Count - 1);
         }
     }
-    public void showOneVip(bool isShowGoOnPlay, Action act = null) {
+    public void showOneVip(bool isShowGoOnPlay = false, Action act = null) {
         gameObject.SetActive(true);
         goOnPlayBtn.gameObject.SetActive(isShowGoOnPlay);
         // A null act keeps the previous goPlay, so the continue button may run a callback from an

@@ -70,7 +70,7 @@ public class Player1PackPanel : MonoBehaviour {
         // compares that value.
         int wasLogPageID = (int)UiMgr.self.UiPos[UiMgr.self.UiPos.Count - 1];
         Payment.self.SetBuy(LavaBagId, delegate () {
-            if (wasLogPageID == (int)LogUiPos.CapterUI) {
+            if (wasLogPageID == (int)LogUiPos.SelectCapter) {
                 UiMgr.self.capterPanel.LavaBagBtn.gameObject.SetActive(false);
             }
             gameObject.SetActive(false);

@@ -76,7 +76,7 @@ public class PlayerRunProgress : MonoBehaviour
         if (Player.self == null)
             return;
 
-        if (Data.self.curGameMode == GameMode.normal)
+        if (Data.self.curGameMode == GameMode.Run)
             isMove = true;
         else
             isMove = false;

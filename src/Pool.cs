@@ -220,6 +220,7 @@ public class Pool : MonoBehaviour
 	//====================================================================================================
 	//Public Action
 	//====================================================================================================
+	public GameObject SetSpawn(GameObject obj, Vector3 pos) { return SetSpawn(obj, pos, Quaternion.identity); }
 	public GameObject SetSpawn(GameObject obj, Vector3 pos, Quaternion rot, Transform parentTF=null, bool isAutoShow=true)
 	{
 		int tI;

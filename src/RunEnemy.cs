@@ -1,5 +1,5 @@
 using System;
-using Tool;
+using static Tool;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// death. A boss also ends the level and kills nearby normal enemies when it dies.
 /// </summary>
 public class RunEnemy : Enemy {
-    private Rigidbody myRigidbody;
+    [NonSerialized] public Rigidbody myRigidbody;
 
     private CapsuleCollider myCapsuleCollider;
     private Vector3 capsuleColliderCenterV3;

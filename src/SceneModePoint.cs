@@ -69,7 +69,7 @@ public class SceneModePoint : MonoBehaviour
                             for (int j = 0; j < waves[CurWaveI].Enemys[i].Num; j++)
                             {
                                 SpawnPoint spawnPoint = SetFindSpawnPoint();
-                                NormalEnemy enemy = Data.self.objectPool.SetSpawn(waves[CurWaveI].Enemys[i].Obj, spawnPoint.ThisTF.position, Quaternion.identity, null, true).GetComponent<NormalEnemy>();
+                                RunEnemy enemy = Data.self.objectPool.SetSpawn(waves[CurWaveI].Enemys[i].Obj, spawnPoint.ThisTF.position, Quaternion.identity, null, true).GetComponent<RunEnemy>();
 
                                 if (spawnPoint.ForceV3 != Vector3.zero) enemy.myRigidbody.AddForce(spawnPoint.ForceV3, ForceMode.VelocityChange);
                             }
@@ -160,7 +160,7 @@ public class SceneModePoint : MonoBehaviour
         UiMgr.self.gamePanel.SetShowBossCome();
         yield return new WaitForSeconds(1.5f);
         SpawnPoint spawnPoint = SetFindSpawnPoint();
-        NormalEnemy enemy = Data.self.objectPool.SetSpawn(bossObj, spawnPoint.ThisTF.position, Quaternion.identity, null, false).GetComponent<NormalEnemy>();
+        RunEnemy enemy = Data.self.objectPool.SetSpawn(bossObj, spawnPoint.ThisTF.position, Quaternion.identity, null, false).GetComponent<RunEnemy>();
 
         enemy.isBoss = true;
         enemy.gameObject.SetActive(true);

@@ -4,7 +4,7 @@ using DG.Tweening;
 
 /// <summary>
 /// Level trap driven by the player's z distance. Door and upward elevator types slide once by
-/// Diretion, bezier types blow up once passed, and downward elevators move after the player touches
+/// Diretion, ground traps blow up once passed, and downward elevators move after the player touches
 /// them.
 /// </summary>
 public class grounTrap : MonoBehaviour
@@ -59,7 +59,7 @@ public class grounTrap : MonoBehaviour
             }
 
         }
-        else if (trap_type == trapType.bezier)
+        else if (trap_type == trapType.groundTrap)
         {
             // Passing half of R beyond the trap on z spawns the pooled effect and destroys the
             // trap. With R = 4 that happens 2 units past it.

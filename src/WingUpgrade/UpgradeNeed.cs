@@ -342,7 +342,7 @@ namespace WingUpgrade
             }
             else
             {
-                Data.self.savePlayers[curPlayerI].normalWingI = (ObscuredInt)curWingI;
+                Data.self.savePlayers[curPlayerI].normalWingI = (short)curWingI;
                 // Other wings are equipped and go from level 0 to 1.
                 Data.self.saveNormalWings[curWingI].stageLevel += 1;
             }

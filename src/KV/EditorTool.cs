@@ -1,0 +1,61 @@
+using System;
+using UnityEngine;
+
+namespace KV.EditorTool
+{
+    /// <summary>
+    /// Shows the field in the inspector only while the bool field boolName equals boolValue.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public class VisibilityWithBoolAttribute : PropertyAttribute
+    {
+        public string boolName;
+        public bool boolValue;
+
+        public VisibilityWithBoolAttribute(string boolName, bool boolValue)
+        {
+            this.boolName = boolName;
+            this.boolValue = boolValue;
+        }
+    }
+
+    /// <summary>
+    /// Shows the field only while the enum field enumName is (isMatch) or is not one of enumValues.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public class VisibilityWithEnumAttribute : PropertyAttribute
+    {
+        public string enumName;
+        public bool isMatch;
+        public int[] enumValues;
+
+        public VisibilityWithEnumAttribute(string enumName, bool isMatch, int[] enumValues)
+        {
+            this.enumName = enumName;
+            this.isMatch = isMatch;
+            this.enumValues = enumValues;
+        }
+    }
+
+    /// <summary>
+    /// Both conditions of the two attributes above must hold.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public class VisibilityWithBoolAndEnumAttribute : PropertyAttribute
+    {
+        public string boolName;
+        public bool boolValue;
+        public string enumName;
+        public bool isMatch;
+        public int[] enumValues;
+
+        public VisibilityWithBoolAndEnumAttribute(string boolName, bool boolValue, string enumName, bool isMatch, int[] enumValues)
+        {
+            this.boolName = boolName;
+            this.boolValue = boolValue;
+            this.enumName = enumName;
+            this.isMatch = isMatch;
+            this.enumValues = enumValues;
+        }
+    }
+}

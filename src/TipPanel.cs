@@ -1,0 +1,28 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Short tip that hides itself after showTime seconds of unscaled time.
+/// </summary>
+public class TipPanel : MonoBehaviour
+{
+    public Text tipText;
+    public float showTime;
+
+    public void SetTip(string msg)
+    {
+        gameObject.SetActive(true);
+        tipText.text = msg;
+        StopAllCoroutines();
+        StartCoroutine(StartHide());
+    }
+
+    IEnumerator StartHide()
+    {
+        float hideTime = TimeMgr.unscaledTime + showTime;
+        while (TimeMgr.unscaledTime < hideTime)
+            yield return null;
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,310 @@
+// Stand-in for Unity's 3D physics: colliders as plain world-space shapes, Rigidbody, queries and trigger/collision messages.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+
+    public struct RaycastHit
+    {
+        public Vector3 point;
+        public float distance;
+        public Collider collider;
+    }
+
+    public class Collision
+    {
+        public Collider collider;
+        public GameObject gameObject { get { Rigidbody rb = collider.body; return rb != null ? rb.gameObject : collider.gameObject; } }
+    }
+
+    public abstract class Collider : Component
+    {
+        public bool enabled = true;
+        public bool isTrigger;
+        public Vector3 center;
+        internal Vector3 wc;
+        internal float wr, wb;
+
+        internal abstract void Prepare();
+        internal abstract Vector3 Core(Vector3 p);
+        internal abstract float Bound();
+        internal void Prep() { Prepare(); wb = Bound(); }
+
+        internal Vector3 WorldCenter() { return transform.position + transform.TransformDirection(P.Mul(center, transform.lossyScale)); }
+        internal float Dist(Vector3 p) { return P.Len(p - Core(p)) - wr; }
+        internal Rigidbody body { get { return GetComponentInParent<Rigidbody>(); } }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 size = new Vector3(1, 1, 1);
+        Vector3[] ax = new Vector3[3];
+        float[] he = new float[3];
+
+        internal override void Prepare()
+        {
+            wc = WorldCenter(); wr = 0;
+            if (ax == null) { ax = new Vector3[3]; he = new float[3]; }
+            Vector3 s = P.Mul(size, transform.lossyScale);
+            ax[0] = P.Norm(transform.TransformDirection(new Vector3(1, 0, 0))); he[0] = Math.Abs(s.x) / 2;
+            ax[1] = P.Norm(transform.TransformDirection(new Vector3(0, 1, 0))); he[1] = Math.Abs(s.y) / 2;
+            ax[2] = P.Norm(transform.TransformDirection(new Vector3(0, 0, 1))); he[2] = Math.Abs(s.z) / 2;
+        }
+
+        internal override Vector3 Core(Vector3 p)
+        {
+            Vector3 d = p - wc, r = wc;
+            for (int i = 0; i < 3; i++) r = r + ax[i] * Math.Clamp(P.Dot(d, ax[i]), -he[i], he[i]);
+            return r;
+        }
+
+        internal override float Bound() { return (float)Math.Sqrt(he[0] * he[0] + he[1] * he[1] + he[2] * he[2]); }
+
+        internal Vector3 FaceNormal(Vector3 p)
+        {
+            Vector3 d = p - wc, n = ax[1];
+            float best = float.MaxValue;
+            for (int i = 0; i < 3; i++)
+            {
+                float l = P.Dot(d, ax[i]), m = he[i] - Math.Abs(l);
+                if (m < best) { best = m; n = l < 0 ? -ax[i] : ax[i]; }
+            }
+            return n;
+        }
+    }
+
+    public class SphereCollider : Collider
+    {
+        public float radius = 0.5f;
+
+        internal override void Prepare()
+        {
+            Vector3 s = transform.lossyScale;
+            wc = WorldCenter();
+            wr = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+        }
+
+        internal override Vector3 Core(Vector3 p) { return wc; }
+        internal override float Bound() { return wr; }
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public float radius = 0.5f;
+        public float height = 2;
+        public int direction = 1;
+        Vector3 dir;
+        float half;
+
+        internal override void Prepare()
+        {
+            Vector3 s = transform.lossyScale;
+            float sx = Math.Abs(s.x), sy = Math.Abs(s.y), sz = Math.Abs(s.z);
+            float sa = direction == 0 ? sx : direction == 1 ? sy : sz;
+            float sr = direction == 0 ? Math.Max(sy, sz) : direction == 1 ? Math.Max(sx, sz) : Math.Max(sx, sy);
+            wc = WorldCenter();
+            wr = radius * sr;
+            half = Math.Max(0, height * sa / 2 - wr);
+            dir = P.Norm(transform.TransformDirection(direction == 0 ? new Vector3(1, 0, 0) : direction == 1 ? new Vector3(0, 1, 0) : new Vector3(0, 0, 1)));
+        }
+
+        internal override Vector3 Core(Vector3 p) { return wc + dir * Math.Clamp(P.Dot(p - wc, dir), -half, half); }
+        internal override float Bound() { return half + wr; }
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity;
+        public float mass = 1;
+        public bool isKinematic;
+        public bool useGravity = true;
+        Vector3 force;
+
+        public void AddForce(Vector3 f, ForceMode mode)
+        {
+            if (isKinematic) return;
+            if (mode == ForceMode.Impulse) velocity = velocity + f * (1 / mass);
+            else if (mode == ForceMode.VelocityChange) velocity = velocity + f;
+            else force = force + (mode == ForceMode.Force ? f * (1 / mass) : f);
+        }
+
+        internal void Step(float dt)
+        {
+            if (isKinematic) { force = Vector3.zero; return; }
+            velocity = velocity + force * dt;
+            force = Vector3.zero;
+            if (useGravity) velocity = velocity + Physics.gravity * dt;
+            transform.position = transform.position + velocity * dt;
+        }
+    }
+
+    public static class Physics
+    {
+        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        const float Slop = 0.01f;
+        static HashSet<(Collider, Collider)> trig = new HashSet<(Collider, Collider)>(), coll = new HashSet<(Collider, Collider)>();
+        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            hitInfo = new RaycastHit();
+            Vector3 d = P.Norm(direction);
+            float best = float.MaxValue;
+            foreach (Collider c in Live(layerMask))
+            {
+                Vector3 oc = c.wc - origin;
+                float along = P.Dot(oc, d);
+                if (P.Len(oc - d * along) > c.wb + Slop || along < -c.wb) continue;
+                float t = 0, dist = c.Dist(origin);
+                if (dist <= 0) continue;
+                for (int i = 0; i < 200 && t <= maxDistance && t < best; i++)
+                {
+                    dist = c.Dist(origin + d * t);
+                    if (dist < 1e-4f)
+                    {
+                        best = t;
+                        hitInfo.point = origin + d * t; hitInfo.distance = t; hitInfo.collider = c;
+                        break;
+                    }
+                    t += dist;
+                }
+            }
+            return hitInfo.collider != null;
+        }
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
+        {
+            List<Collider> r = new List<Collider>();
+            foreach (Collider c in Live(layerMask)) if (c.Dist(position) <= radius) r.Add(c);
+            return r.ToArray();
+        }
+
+        static List<Collider> Live(int mask)
+        {
+            List<Collider> r = new List<Collider>();
+            foreach (GameObject g in Host.all)
+                if ((mask & (1 << g.layer)) != 0)
+                    foreach (Component c in g.comps)
+                        if (c is Collider col && On(col)) { col.Prep(); r.Add(col); }
+            return r;
+        }
+
+        static bool On(Collider c) { return c != null && c.enabled && c.gameObject.activeInHierarchy && !c.gameObject.InPrefab; }
+
+        static bool Touch(Collider a, Collider b, float slop, out Vector3 pa, out Vector3 pb)
+        {
+            pa = a.wc; pb = b.Core(pa);
+            if (P.Len(a.wc - b.wc) > a.wb + b.wb + slop) return false;
+            for (int i = 0; i < 16 && P.Len(pa - pb) > a.wr + b.wr; i++) { pa = a.Core(pb); pb = b.Core(pa); }
+            return P.Len(pa - pb) <= a.wr + b.wr + slop;
+        }
+
+        internal static void Step(float dt, List<Component> comps)
+        {
+            foreach (Component c in comps)
+                if (c is Rigidbody rb && rb != null && rb.gameObject.activeInHierarchy && !rb.gameObject.InPrefab) rb.Step(dt);
+            List<Collider> cols = Live(-1);
+            cols.Sort((a, b) => (a.wc.x - a.wb).CompareTo(b.wc.x - b.wb));
+            Rigidbody[] bodies = new Rigidbody[cols.Count];
+            for (int i = 0; i < cols.Count; i++) bodies[i] = cols[i].body;
+            for (int i = 0; i < cols.Count; i++)
+            {
+                Rigidbody rb = bodies[i];
+                if (rb == null || rb.isKinematic || cols[i].isTrigger) continue;
+                for (int j = 0; j < cols.Count; j++)
+                    if (!cols[j].isTrigger && (bodies[j] == null || bodies[j].isKinematic) && bodies[j] != rb)
+                        PushOut(cols[i], cols[j], rb, dt);
+            }
+            HashSet<(Collider, Collider)> nt = new HashSet<(Collider, Collider)>(), nc = new HashSet<(Collider, Collider)>();
+            var sends = new List<(string, Collider, Collider, bool)>();
+            for (int i = 0; i < cols.Count; i++)
+                for (int j = i + 1; j < cols.Count && cols[j].wc.x - cols[j].wb <= cols[i].wc.x + cols[i].wb + Slop; j++)
+                {
+                    Collider a = cols[i], b = cols[j];
+                    if (a.gameObject == b.gameObject || (bodies[i] != null && bodies[i] == bodies[j])) continue;
+                    bool isTrig = a.isTrigger || b.isTrigger;
+                    if (!isTrig && bodies[i] == null && bodies[j] == null) continue;
+                    if (!Touch(a, b, Slop, out _, out _)) continue;
+                    bool was = (isTrig ? trig : coll).Contains((a, b)) || (isTrig ? trig : coll).Contains((b, a));
+                    (isTrig ? nt : nc).Add((a, b));
+                    if (isTrig) sends.Add((was ? "OnTriggerStay" : "OnTriggerEnter", a, b, true));
+                    else if (!was) sends.Add(("OnCollisionEnter", a, b, false));
+                }
+            trig = nt; coll = nc;
+            foreach (var s in sends)
+            {
+                if (!On(s.Item2) || !On(s.Item3)) continue;
+                Send(s.Item2, s.Item1, s.Item4 ? s.Item3 : (object)new Collision { collider = s.Item3 });
+                if (On(s.Item2) && On(s.Item3)) Send(s.Item3, s.Item1, s.Item4 ? s.Item2 : (object)new Collision { collider = s.Item2 });
+            }
+        }
+
+        static void PushOut(Collider a, Collider b, Rigidbody rb, float dt)
+        {
+            if (!Touch(a, b, 0, out Vector3 pa, out Vector3 pb)) return;
+            float d = P.Len(pa - pb), pen;
+            Vector3 n;
+            if (d > 1e-5f) { n = (pa - pb) * (1 / d); pen = a.wr + b.wr - d; }
+            else { n = b is BoxCollider box ? box.FaceNormal(pa) : new Vector3(0, 1, 0); pen = a.wr + b.wr + P.Len(b.Core(pa + n * 1000) - pa); }
+            if (pen <= 0) return;
+            rb.transform.position = rb.transform.position + n * pen;
+            a.Prep();
+            Vector3 v = rb.velocity;
+            float vn = P.Dot(v, n);
+            if (vn < 0) v = v - n * vn;
+            if (n.y > 0.5f)
+            {
+                Vector3 vt = v - n * P.Dot(v, n);
+                float sp = P.Len(vt), dec = 0.6f * 9.81f * dt;
+                v = sp > dec ? v - vt * (dec / sp) : v - vt;
+            }
+            rb.velocity = v;
+        }
+
+        static void Send(Collider self, string message, object arg)
+        {
+            List<GameObject> gos = new List<GameObject> { self.gameObject };
+            Rigidbody rb = self.body;
+            if (rb != null && rb.gameObject != self.gameObject) gos.Add(rb.gameObject);
+            foreach (GameObject go in gos)
+                foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+                {
+                    MethodInfo m = Find(mb.GetType(), message);
+                    if (m == null || mb == null) continue;
+                    try { m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg }); }
+                    catch (TargetInvocationException e) { Host.Error(e.InnerException); }
+                }
+        }
+
+        static MethodInfo Find(Type t, string name)
+        {
+            if (methods.TryGetValue((t, name), out MethodInfo m)) return m;
+            for (Type x = t; x != null && m == null; x = x.BaseType)
+                foreach (MethodInfo mi in x.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (mi.Name == name && mi.GetParameters().Length <= 1) { m = mi; break; }
+            return methods[(t, name)] = m;
+        }
+    }
+
+    static class P
+    {
+        internal static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+        internal static float Len(Vector3 a) { return (float)Math.Sqrt(Dot(a, a)); }
+        internal static Vector3 Mul(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+        internal static Vector3 Norm(Vector3 a) { float l = Len(a); return l > 1e-9f ? a * (1 / l) : a; }
+    }
+
+    public static partial class Host
+    {
+        static partial void StepPhysics(float dt)
+        {
+            List<Component> comps = new List<Component>();
+            foreach (GameObject g in all) if (g.activeInHierarchy) foreach (Component c in g.comps) if (c is Animator || c is Rigidbody) comps.Add(c);
+            foreach (Component c in comps) if (c is Animator an && an != null && an.isActiveAndEnabled) an.Step(dt, Time.unscaledDeltaTime);
+            Physics.Step(dt, comps);
+        }
+    }
+}
