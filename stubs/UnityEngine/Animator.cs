@@ -27,7 +27,6 @@ namespace UnityEngine
         public AnimatorUpdateMode updateMode;
         [SerializeField] List<State> states = new List<State>();
         Dictionary<string, int> ints;
-        Dictionary<string, float> floats;
         HashSet<string> triggers;
         State cur, idle;
         bool byTrigger;
@@ -44,7 +43,7 @@ namespace UnityEngine
 
         public void SetTrigger(string name) { Triggers.Add(name); }
         public void SetInteger(string name, int value) { Ints[name] = value; }
-        public void SetFloat(string name, float value) { (floats ?? (floats = new Dictionary<string, float>()))[name] = value; }
+        public void SetFloat(string name, float value) { }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {

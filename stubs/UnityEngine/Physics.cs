@@ -10,7 +10,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public float distance;
         public Collider collider;
     }
 
@@ -118,7 +117,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1;
         public bool isKinematic;
         public bool useGravity = true;
         Vector3 force;
@@ -126,9 +124,8 @@ namespace UnityEngine
         public void AddForce(Vector3 f, ForceMode mode)
         {
             if (isKinematic) return;
-            if (mode == ForceMode.Impulse) velocity = velocity + f * (1 / mass);
-            else if (mode == ForceMode.VelocityChange) velocity = velocity + f;
-            else force = force + (mode == ForceMode.Force ? f * (1 / mass) : f);
+            if (mode == ForceMode.Impulse || mode == ForceMode.VelocityChange) velocity = velocity + f;
+            else force = force + f;
         }
 
         internal void Step(float dt)
@@ -143,7 +140,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        internal static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
         const float Slop = 0.01f;
         static HashSet<(Collider, Collider)> trig = new HashSet<(Collider, Collider)>(), coll = new HashSet<(Collider, Collider)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -166,7 +163,7 @@ namespace UnityEngine
                     if (dist < 1e-4f)
                     {
                         best = t;
-                        hitInfo.point = origin + d * t; hitInfo.distance = t; hitInfo.collider = c;
+                        hitInfo.point = origin + d * t; hitInfo.collider = c;
                         break;
                     }
                     t += dist;
@@ -206,29 +203,26 @@ namespace UnityEngine
         {
             foreach (Component c in comps)
                 if (c is Rigidbody rb && rb != null && rb.gameObject.activeInHierarchy && !rb.gameObject.InPrefab) rb.Step(dt);
-            List<Collider> cols = Live(-1);
-            cols.Sort((a, b) => (a.wc.x - a.wb).CompareTo(b.wc.x - b.wb));
-            Rigidbody[] bodies = new Rigidbody[cols.Count];
-            for (int i = 0; i < cols.Count; i++) bodies[i] = cols[i].body;
-            for (int i = 0; i < cols.Count; i++)
-            {
-                Rigidbody rb = bodies[i];
-                if (rb == null || rb.isKinematic || cols[i].isTrigger) continue;
-                for (int j = 0; j < cols.Count; j++)
-                    if (!cols[j].isTrigger && (bodies[j] == null || bodies[j].isKinematic) && bodies[j] != rb)
-                        PushOut(cols[i], cols[j], rb, dt);
-            }
+            List<(Collider c, Rigidbody b)> cols = new List<(Collider, Rigidbody)>();
+            foreach (Collider c in Live(-1)) cols.Add((c, c.body));
+            foreach (var (c, rb) in cols)
+                if (rb != null && !rb.isKinematic && !c.isTrigger)
+                    foreach (var (o, ob) in cols)
+                        if (!o.isTrigger && (ob == null || ob.isKinematic) && ob != rb) PushOut(c, o, rb, dt);
+            cols.Sort((x, y) => (x.c.wc.x - x.c.wb).CompareTo(y.c.wc.x - y.c.wb));
             HashSet<(Collider, Collider)> nt = new HashSet<(Collider, Collider)>(), nc = new HashSet<(Collider, Collider)>();
             var sends = new List<(string, Collider, Collider, bool)>();
             for (int i = 0; i < cols.Count; i++)
-                for (int j = i + 1; j < cols.Count && cols[j].wc.x - cols[j].wb <= cols[i].wc.x + cols[i].wb + Slop; j++)
+                for (int j = i + 1; j < cols.Count && cols[j].c.wc.x - cols[j].c.wb <= cols[i].c.wc.x + cols[i].c.wb + Slop; j++)
                 {
-                    Collider a = cols[i], b = cols[j];
-                    if (a.gameObject == b.gameObject || (bodies[i] != null && bodies[i] == bodies[j])) continue;
+                    Collider a = cols[i].c, b = cols[j].c;
+                    Rigidbody ra = cols[i].b, rb = cols[j].b;
+                    if (a.gameObject == b.gameObject || (ra != null && ra == rb)) continue;
                     bool isTrig = a.isTrigger || b.isTrigger;
-                    if (!isTrig && bodies[i] == null && bodies[j] == null) continue;
+                    if (!isTrig && ra == null && rb == null) continue;
                     if (!Touch(a, b, Slop, out _, out _)) continue;
-                    bool was = (isTrig ? trig : coll).Contains((a, b)) || (isTrig ? trig : coll).Contains((b, a));
+                    HashSet<(Collider, Collider)> prev = isTrig ? trig : coll;
+                    bool was = prev.Contains((a, b)) || prev.Contains((b, a));
                     (isTrig ? nt : nc).Add((a, b));
                     if (isTrig) sends.Add((was ? "OnTriggerStay" : "OnTriggerEnter", a, b, true));
                     else if (!was) sends.Add(("OnCollisionEnter", a, b, false));

@@ -7,8 +7,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5;
-
         public static Camera main
         {
             get
@@ -20,7 +18,7 @@ namespace UnityEngine
             }
         }
 
-        float Ppu { get { return Screen.height / (2 * orthographicSize); } }
+        float Ppu { get { return Screen.height / 10f; } }
 
         public Vector3 WorldToScreenPoint(Vector3 p)
         {
@@ -53,10 +51,7 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public float startSpeed = 5, startSize = 1, gravityModifier;
-        public bool isPlaying { get; private set; }
-        public float time { get; private set; }
-
-        public void Play() { isPlaying = true; }
-        public void Simulate(float t, bool withChildren, bool restart) { time = restart ? t : time + t; }
+        public void Play() { }
+        public void Simulate(float t, bool withChildren, bool restart) { }
     }
 }
