@@ -1,0 +1,45 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class StartTests
+    {
+        static string NewSave()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "start-test-" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        [Fact]
+        public void TheGameOpensOnTheStartScreen()
+        {
+            Shell.Start(NewSave());
+            string screen = Shell.Run("show");
+            Assert.Contains("button Canvas/StartPanel/StartBtn", screen);
+            Assert.Contains("text   Canvas/StartPanel/StartBtn/Label = 开始游戏", screen);
+            Assert.DoesNotContain("SelectRolePanel", screen);
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void AClickOpensThePetScreenAndBackClosesIt()
+        {
+            Shell.Start(NewSave());
+            Assert.Equal("", Shell.Run("click Canvas/StartPanel/StartBtn"));
+            Assert.Equal("", Shell.Run("click Canvas/SelectRolePanel/PetBtn"));
+            string pets = Shell.Run("show");
+            Assert.Contains("button Canvas/PetPanel/BackBtn", pets);
+            Assert.Contains("text   Canvas/PetPanel/SkillAndProperty/skillText = " + MenuScene.PetSkills[0], pets);
+
+            Assert.Equal("", Shell.Run("back"));
+            string roles = Shell.Run("show");
+            Assert.DoesNotContain("Canvas/PetPanel", roles);
+            Assert.Contains("button Canvas/SelectRolePanel/PetBtn", roles);
+            Assert.Contains("no button at Canvas/Nowhere", Shell.Run("click Canvas/Nowhere"));
+            Assert.Empty(Host.Errors);
+        }
+    }
+}
