@@ -9,7 +9,7 @@ public static partial class MenuScene
 {
     public const int HeroN = 3, WeaponN = 5, WingN = 5, PetN = 5, ChapterN = 5, AiN = 10, BossChapterI = 2;
     public const string EndlessScene = "AttackEndless";
-    public static readonly string[] HeroNames = { "雷恩", "拿瓦", "雅塔莱斯" };
+    public static readonly string[] HeroNames = { "勇士", "拿瓦", "雅塔莱斯" };
     public static readonly string[] WingNames = { "天使之翼", "烈焰之翼", "寒冰之翼", "雷霆之翼", "暗影之翼" };
     public static readonly string[] PetSkills = { "每隔一段时间为英雄恢复生命", "攻击时有几率造成额外伤害", "提高英雄的暴击率", "为英雄抵挡部分伤害", "召唤闪电攻击周围敌人" };
 

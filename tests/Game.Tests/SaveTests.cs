@@ -1,0 +1,268 @@
+using System.IO;
+using System.Linq;
+using Billing;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class SaveTests
+    {
+        // Runs typed commands as the program does; each must print nothing (no error, no unknown path).
+        static void Do(params string[] lines)
+        {
+            foreach (string line in lines)
+                Assert.Equal("", Shell.Run(line));
+        }
+
+        const string ToRoles = "click Canvas/StartPanel/StartBtn";
+
+        [Fact]
+        public void ANewGameStartsFromScratchAndARestartKeepsTheSave()
+        {
+            Shell.Start();
+            Data d = Data.self;
+            Assert.Equal(new[] { 1, 0, 0 }, d.savePlayers.Select(p => p.level));
+            Assert.All(d.savePlayers, p => { Assert.Equal(1, p.weaponsLevel); Assert.Equal(0, p.weaponI); Assert.Equal(-1, p.normalWingI); });
+            Assert.All(d.saveNormalWings, w => Assert.Equal(0, w.stageLevel));
+            Assert.All(d.savePetLevels, l => Assert.Equal(0, l));
+            Assert.Equal(-1, d.savePetI);
+            Assert.Equal(-1, d.savePassChapterI);
+
+            d.saveCoin = 1234;
+            d.savePlayers[1].level = 3;
+            d.savePlayers[0].normalWingI = 2;
+            d.saveNormalWings[2].stageLevel = 2;
+            d.savePetLevels[4] = 1;
+            d.savePassChapterI = 1;
+            d.SetSaveData();
+            Shell.Start(Application.persistentDataPath);
+            d = Data.self;
+            Assert.Equal(1234, d.saveCoin);
+            Assert.Equal(3, d.savePlayers[1].level);
+            Assert.Equal(2, d.savePlayers[0].normalWingI);
+            Assert.Equal(2, d.saveNormalWings[2].stageLevel);
+            Assert.Equal(1, d.savePetLevels[4]);
+            Assert.Equal(1, d.savePassChapterI);
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void SpendingIsRefusedWithoutSpendingWhenABalanceIsShort()
+        {
+            Shell.Start();
+            Data d = Data.self;
+            d.saveCoin = 100; d.saveDiamond = 10; d.savePetFood = 5; d.saveOrderWingDebs[0] = 3;
+            Assert.False(d.SetUseCoin(101));
+            Assert.True(d.SetUseCoin(100));
+            Assert.False(d.SetUseDiamond(11));
+            Assert.True(d.SetUseDiamond(4));
+            Assert.Equal(0, d.saveCoin);
+            Assert.Equal(6, d.saveDiamond);
+
+            d.saveCoin = 50;
+            Assert.Equal((int)consumeType.Fail, d.SetUsePetFood(10, 6));
+            Assert.Equal((int)consumeType.NotEnough, d.SetUsePetFood(60, 5));
+            Assert.Equal((int)consumeType.Success, d.SetUsePetFood(50, 5));
+            Assert.Equal(0, d.saveCoin);
+            Assert.Equal(0, d.savePetFood);
+
+            d.saveCoin = 20;
+            Assert.Equal(2, d.SetUseWingDeb(10, 4, 0));
+            Assert.Equal(1, d.SetUseWingDeb(30, 3, 0));
+            Assert.Equal(0, d.SetUseWingDeb(20, 3, 0));
+            Assert.Equal(0, d.saveCoin);
+            Assert.Equal(0, d.saveOrderWingDebs[0]);
+        }
+
+        [Fact]
+        public void BuffTotalsGrowByOneLevelsGrowthOfTheirType()
+        {
+            Shell.Start();
+            var buffs = new[]
+            {
+                new Buff { type = Buff.Type.Attack, baseNum = 500, addWithLevel = 20 },
+                new Buff { type = Buff.Type.MaxHp, baseNum = 900, addWithLevel = 90 },
+                new Buff { type = Buff.Type.Attack, baseNum = 30, addWithLevel = 2 },
+            };
+            Data d = Data.self;
+            Assert.Equal(530f, d.GetBuffTotalNum(buffs, Buff.Type.Attack, 1));
+            Assert.Equal(22f, d.GetBuffNumAddWithLevel(buffs, Buff.Type.Attack));
+            Assert.Equal(552f, d.GetBuffTotalNum(buffs, Buff.Type.Attack, 2));
+            Assert.Equal(0f, d.GetBuffTotalNum(buffs, Buff.Type.Attack, 0));
+            Assert.Equal(0f, d.GetBuffTotalNum(buffs, Buff.Type.Defense, 3));
+        }
+
+        [Fact]
+        public void SoundsPlayOnTheEffectVoiceAndMusicSources()
+        {
+            Shell.Start();
+            Data d = Data.self;
+            Do(ToRoles);
+            Assert.Equal(UiMgr.self.uiBtnAudioClip[2], d.effectAS.played.Last());
+            var voice = new AudioClip("voice");
+            var music = new AudioClip("music");
+            d.SetPlaySpeakAC(voice);
+            d.SetPlayBgAC(music);
+            Assert.True(d.speakAS.isPlaying && d.speakAS.clip == voice);
+            Assert.True(d.bgAS.isPlaying && d.bgAS.clip == music);
+        }
+
+        [Fact]
+        public void APaidVipShowsItsRewardsWhilePausedAndResumesAfterward()
+        {
+            Shell.Start();
+            BillingSdk.AnswerPaid = true;
+            try
+            {
+                Data d = Data.self;
+                Do(ToRoles, "click Canvas/SelectRolePanel/GiftBtn", "click Canvas/GiftPanel/SuperVIP");
+                var vip = UiMgr.self.giftPanel.vipItem[0];
+                string screen = Shell.Show();
+                Assert.Contains("text   Canvas/AchievePanel/Coin/Num = " + vip.CoinNum, screen);
+                Assert.Contains("text   Canvas/AchievePanel/Diamond/Num = " + vip.DiamondNum, screen);
+                Assert.Equal(0f, Time.timeScale);
+                Do("wait 2");
+                Assert.DoesNotContain("Canvas/AchievePanel", Shell.Show());
+                Assert.Equal(1f, Time.timeScale);
+                Assert.True(d.saveIsVip2);
+                Assert.Equal(vip.CoinNum, d.saveCoin);
+
+                Do("click Canvas/SelectRolePanel/GiftBtn", "click Canvas/GiftPanel/HonourVIP");
+                Assert.True(TimeScaleTool.GetCurIsPause());
+                Do("wait 2");
+                Assert.False(TimeScaleTool.GetCurIsPause());
+                Assert.Equal(1f, Time.timeScale);
+                Assert.True(d.saveIsVip3);
+            }
+            finally { BillingSdk.AnswerPaid = false; }
+        }
+
+        [Fact]
+        public void UnpaidPurchasesGrantNothing()
+        {
+            Shell.Start();
+            BillingSdk.Requests.Clear();
+            Data d = Data.self;
+            Do(ToRoles, "click Canvas/SelectRolePanel/GiftBtn", "click Canvas/GiftPanel/SuperVIP");
+            Assert.Equal(new[] { UiMgr.self.giftPanel.vipItem[0].SdkId }, BillingSdk.Requests);
+            Assert.False(d.saveIsVip2);
+            Assert.Equal(0, d.saveCoin);
+            Assert.DoesNotContain("Canvas/AchievePanel", Shell.Show());
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        [Fact]
+        public void GiftKeysGrantAndSaveAndAnUnknownCodeOnlySaves()
+        {
+            Shell.Start();
+            AchievePanel panel = UiMgr.self.achievePanel;
+            panel.ShowKeyAchieve(new[] { 2, 500 });
+            panel.ShowKeyAchieve(new[] { 28, 0 });
+            Shell.Start(Application.persistentDataPath);
+            Assert.Equal(500, Data.self.saveCoin);
+            Assert.Equal(1, Data.self.savePlayers[2].level);
+
+            File.Delete(Data.GetSavePath());
+            UiMgr.self.achievePanel.ShowKeyAchieve(new[] { 99, 7 });
+            Assert.True(File.Exists(Data.GetSavePath()));
+            Shell.Start(Application.persistentDataPath);
+            Assert.Equal(500, Data.self.saveCoin);
+            Assert.Equal(0, Data.self.saveDiamond);
+        }
+
+        [Fact]
+        public void DialogsShowTheirTextAndRunTheChosenAction()
+        {
+            Shell.Start();
+            Do(ToRoles, "click Canvas/SelectRolePanel/LRBtn/RBtn", "click Canvas/SelectRolePanel/AdvanceBtn",
+                "click Canvas/RoleUpgradePanel/BtnCtl/UpgradeBtn");
+            Assert.Contains("text   Canvas/SecondSurePanel/ConstText = 金币不足，是否确认花费 2 元购买 20000", Shell.Show());
+            Do("click Canvas/SecondSurePanel/BackBtn");
+            Assert.DoesNotContain("Canvas/SecondSurePanel", Shell.Show());
+            Assert.Contains("Canvas/RoleUpgradePanel", Shell.Show());
+
+            int sure = 0, diamond = 0, cancel = 0;
+            UiMgr.self.tipMessage.showTips("确定吗", () => sure++);
+            Assert.Contains("text   Canvas/TipMessage/Msg = 确定吗", Shell.Show());
+            Do("click Canvas/TipMessage/SureBtn");
+            UiMgr.self.tipMessage.showDiamondBuy(false, 30, "口粮不足", () => sure++, () => diamond++, () => cancel++);
+            Assert.Contains("text   Canvas/TipMessage/DiamondBtn/Cost = 30", Shell.Show());
+            Do("click Canvas/TipMessage/DiamondBtn");
+            UiMgr.self.tipMessage.showDiamondBuy(false, 30, "口粮不足", () => sure++, () => diamond++, () => cancel++);
+            Do("back");
+            Assert.Equal((1, 1, 1), (sure, diamond, cancel));
+            Assert.DoesNotContain("Canvas/TipMessage", Shell.Show());
+
+            UiMgr.self.tipPanel.SetTip("更新包正在下载中");
+            UiMgr.self.upSuccessPanel.showUp(false);
+            string screen = Shell.Show();
+            Assert.Contains("text   Canvas/TipPanel/Tip = 更新包正在下载中", screen);
+            Assert.Contains("Canvas/UpSuccessPanel", screen);
+            Do("wait 2.5");
+            Assert.DoesNotContain("Canvas/TipPanel", Shell.Show());
+            Assert.DoesNotContain("Canvas/UpSuccessPanel", Shell.Show());
+        }
+
+        [Fact]
+        public void BackClosesTheTopPanelAndReturnsToTheOneBelow()
+        {
+            Shell.Start();
+            Do(ToRoles, "click Canvas/SelectRolePanel/PetBtn");
+            Assert.Equal(LogUiPos.Pet, UiMgr.self.UiPos.Last());
+            Do("back");
+            Assert.Equal(LogUiPos.SelectRole, UiMgr.self.UiPos.Last());
+            Assert.Contains("button Canvas/SelectRolePanel/PetBtn", Shell.Show());
+            Do("back");
+            string screen = Shell.Show();
+            Assert.DoesNotContain("Canvas/SelectRolePanel", screen);
+            Assert.Contains("button Canvas/StartPanel/StartBtn", screen);
+            Assert.Empty(UiMgr.self.PanelAction);
+        }
+
+        [Fact]
+        public void NumbersAreDrawnWithTheDigitSpritesOfTheirColour()
+        {
+            Shell.Start();
+            Do(ToRoles, "click Canvas/SelectRolePanel/PetBtn");
+            string power = UiMgr.self.uselessData[Data.self.curPlayerI].FightingPower.ToString();
+            string screen = Shell.Show();
+            for (int i = 0; i < power.Length; i++)
+                Assert.Contains("image  Canvas/PetPanel/FightingPower/Power/Power" + i + " sprite=num_green_" + power[i] + " ", screen);
+            Assert.DoesNotContain("FightingPower/Power/Power" + power.Length + " ", screen);
+        }
+
+        [Fact]
+        public void LogsGoToTheAndroidLogApiOnlyOnAndroid()
+        {
+            Shell.Start();
+            AndroidJavaClass.Calls.Clear();
+            Do(ToRoles, "click Canvas/SelectRolePanel/AdvanceBtn");
+            Logment.self.setDeathLog(new DeathLog());
+            Assert.Empty(AndroidJavaClass.Calls);
+
+            Shell.Start();
+            Application.platform = RuntimePlatform.Android;
+            Logment.self.Initialize();
+            Data.self.saveCoin = 1000;
+            BillingSdk.AnswerPaid = true;
+            try
+            {
+                Do(ToRoles, "click Canvas/SelectRolePanel/AdvanceBtn", "click Canvas/ShopPanel/CoinDiamond/0", "wait 2",
+                    "click Canvas/ShopPanel/CloseBtn", "click Canvas/SelectRolePanel/LRBtn/RBtn", "click Canvas/SelectRolePanel/AdvanceBtn",
+                    "click Canvas/RoleUpgradePanel/BtnCtl/UpgradeBtn");
+            }
+            finally { BillingSdk.AnswerPaid = false; }
+            Logment.self.setDeathLog(new DeathLog { score = 77 });
+            string calls = string.Join("\n", AndroidJavaClass.Calls);
+            const string Api = "com.joymeng.gamecenter.sdk.offline.api.LogAPI.";
+            Assert.Contains(Api + "initLogT(8)\n" + Api + "setPageType(2)\n" + Api + "setPageFrom(选人界面)\n" + Api + "setPageTo(解锁)", calls);
+            Assert.Contains(Api + "initLogT(3)\n" + Api + "setChargeMoney(2)\n" + Api + "setChargeId(12)", calls);
+            Assert.Contains(Api + "initLogT(2)", calls);
+            Assert.Contains(Api + "sendLogT(2,)", calls);
+            Assert.Contains(Api + "initLogT(1)\n" + Api + "setDeathScore(77)", calls);
+            Assert.EndsWith(Api + "sendLogT(1,)", calls);
+            Assert.Empty(Host.Errors);
+        }
+    }
+}
