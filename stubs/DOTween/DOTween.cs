@@ -108,6 +108,7 @@ namespace DG.Tweening
         public static Sequence Sequence() { return Add(new Sequence()); }
 
         internal static T Add<T>(T t) where T : Tween { active.Add(t); return t; }
+        internal static void Clear() { active.Clear(); }
 
         internal static Tweener To<T>(object target, Func<T> get, Action<T> set, T to, float duration, Func<T, T, float, T> lerp)
         {
@@ -225,5 +226,6 @@ namespace UnityEngine
     public static partial class Host
     {
         static partial void StepTweens() { DG.Tweening.DOTween.Step(); }
+        static partial void ClearTweens() { DG.Tweening.DOTween.Clear(); }
     }
 }

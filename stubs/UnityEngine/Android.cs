@@ -5,12 +5,7 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
-    {
-        public void Dispose() { }
-    }
-
-    public class AndroidJavaClass : AndroidJavaObject
+    public class AndroidJavaClass : IDisposable
     {
         public static readonly List<string> Calls = new List<string>();
         readonly string className;
@@ -23,5 +18,7 @@ namespace UnityEngine
             for (int i = 0; i < a.Length; i++) a[i] = Convert.ToString(args[i], CultureInfo.InvariantCulture);
             Calls.Add(className + "." + methodName + "(" + string.Join(",", a) + ")");
         }
+
+        public void Dispose() { }
     }
 }

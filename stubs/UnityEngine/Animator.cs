@@ -1,10 +1,10 @@
-// Stand-in for Unity's Animator: parameters pick a state from a small table the scene gives; normalizedTime grows with time.
+// Stand-in for Unity's Animator: int and float parameters and triggers pick a state from a small table the scene gives; normalizedTime grows with time.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+    public enum AnimatorUpdateMode { Normal, UnscaledTime }
 
     public struct AnimatorStateInfo
     {
@@ -26,13 +26,13 @@ namespace UnityEngine
 
         public AnimatorUpdateMode updateMode;
         [SerializeField] List<State> states = new List<State>();
-        Dictionary<string, int> ints;
+        Dictionary<string, float> pars;
         HashSet<string> triggers;
         State cur, idle;
         bool byTrigger;
         float time;
 
-        Dictionary<string, int> Ints { get { return ints ?? (ints = new Dictionary<string, int>()); } }
+        Dictionary<string, float> Pars { get { return pars ?? (pars = new Dictionary<string, float>()); } }
         HashSet<string> Triggers { get { return triggers ?? (triggers = new HashSet<string>()); } }
 
         public void AddState(string name, float length, string param = null, int value = 0, bool loop = false)
@@ -42,8 +42,8 @@ namespace UnityEngine
         }
 
         public void SetTrigger(string name) { Triggers.Add(name); }
-        public void SetInteger(string name, int value) { Ints[name] = value; }
-        public void SetFloat(string name, float value) { }
+        public void SetInteger(string name, int value) { Pars[name] = value; }
+        public void SetFloat(string name, float value) { Pars[name] = value; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
@@ -68,7 +68,7 @@ namespace UnityEngine
                 if (next == null && byTrigger && cur != null && (cur.loop || time < cur.length)) next = cur;
                 if (next == null)
                     foreach (State s in states)
-                        if (s.param != null && Ints.TryGetValue(s.param, out int v) && v == s.value) { next = s; break; }
+                        if (s.param != null && Pars.TryGetValue(s.param, out float v) && v == s.value) { next = s; break; }
             }
             if (next == null) next = Default();
             if (trig || next != cur) { cur = next; time = 0; byTrigger = trig; }

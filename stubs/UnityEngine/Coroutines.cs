@@ -76,17 +76,15 @@ namespace UnityEngine
     {
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         readonly Task<byte[]> task;
-        string cacheKey;
+        readonly string cacheKey;
 
-        public string url { get; private set; }
         public bool isDone { get; private set; }
         public string error { get; private set; }
-        public byte[] bytes { get; private set; }
 
-        public WWW(string url)
+        WWW(string url, string key)
         {
-            this.url = url;
-            task = Fetch(url);
+            cacheKey = key;
+            task = Task.Run(() => Fetch(url));
             Host.downloads.Add(this);
         }
 
@@ -103,17 +101,17 @@ namespace UnityEngine
 
         internal void Finish()
         {
-            try { bytes = task.GetAwaiter().GetResult(); }
+            try { task.GetAwaiter().GetResult(); }
             catch (Exception e) { error = e.Message; }
             isDone = true;
-            if (error == null && cacheKey != null) Host.wwwCache[cacheKey] = this;
+            if (error == null) Host.wwwCache[cacheKey] = this;
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version)
         {
             string key = version + "|" + url;
             if (Host.wwwCache.TryGetValue(key, out WWW hit)) return hit;
-            return new WWW(url) { cacheKey = key };
+            return new WWW(url, key);
         }
     }
 }

@@ -45,7 +45,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        public Component AddComponent(Type type)
+        Component AddComponent(Type type)
         {
             if (typeof(Transform).IsAssignableFrom(type))
             {
@@ -83,7 +83,7 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
+        Component GetComponent(Type type)
         {
             foreach (Component c in comps) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             return null;

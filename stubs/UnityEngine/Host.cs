@@ -23,6 +23,7 @@ namespace UnityEngine
 
         static partial void StepPhysics(float dt);
         static partial void StepTweens();
+        static partial void ClearTweens();
 
         public static void Reset()
         {
@@ -33,6 +34,7 @@ namespace UnityEngine
             }
             all.Clear(); behaviours.Clear(); routines.Clear(); doomed.Clear(); downloads.Clear();
             wwwCache.Clear(); scenes.Clear(); loads.Clear(); Errors.Clear();
+            ClearTweens();
             frame = 0;
             Time.Reset();
             Input.Clear();

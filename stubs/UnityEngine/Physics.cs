@@ -5,7 +5,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Impulse = 1, VelocityChange = 2 }
 
     public struct RaycastHit
     {
@@ -119,20 +119,12 @@ namespace UnityEngine
         public Vector3 velocity;
         public bool isKinematic;
         public bool useGravity = true;
-        Vector3 force;
 
-        public void AddForce(Vector3 f, ForceMode mode)
-        {
-            if (isKinematic) return;
-            if (mode == ForceMode.Impulse || mode == ForceMode.VelocityChange) velocity = velocity + f;
-            else force = force + f;
-        }
+        public void AddForce(Vector3 f, ForceMode mode) { if (!isKinematic) velocity = velocity + f; }
 
         internal void Step(float dt)
         {
-            if (isKinematic) { force = Vector3.zero; return; }
-            velocity = velocity + force * dt;
-            force = Vector3.zero;
+            if (isKinematic) return;
             if (useGravity) velocity = velocity + Physics.gravity * dt;
             transform.position = transform.position + velocity * dt;
         }
@@ -219,7 +211,7 @@ namespace UnityEngine
                     Rigidbody ra = cols[i].b, rb = cols[j].b;
                     if (a.gameObject == b.gameObject || (ra != null && ra == rb)) continue;
                     bool isTrig = a.isTrigger || b.isTrigger;
-                    if (!isTrig && ra == null && rb == null) continue;
+                    if (!isTrig && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
                     if (!Touch(a, b, Slop, out _, out _)) continue;
                     HashSet<(Collider, Collider)> prev = isTrig ? trig : coll;
                     bool was = prev.Contains((a, b)) || prev.Contains((b, a));
