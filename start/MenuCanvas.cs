@@ -95,7 +95,7 @@ public static partial class MenuScene
         var p = Add<CapterPanel>(go, "capter", capter, "LavaBagBtn", Btn(t, "LavaBagBtn", null, "拿瓦礼包"));
         Btn(t, "AttackEndlessBtn", null, "无尽模式");
         Btn(t, "BackBtn", p.Back, "返回");
-        capter.selectPetPanel = SelectPet();
+        capter.selectPetPanel = SelectPet(t);
         return p;
     }
 
@@ -229,17 +229,18 @@ public static partial class MenuScene
     static TeachPanel Teach()
     {
         var go = Ui("TeachPanel", C, false);
-        var t = go.transform;
-        Func<TeachPanel.TeachEnum, string[], TeachPanel.Teach> teach = (e, steps) => new TeachPanel.Teach
+        // Each step lies on the panel whose button it points at, so it shows only with that panel.
+        Transform roles = C.Find("SelectRolePanel"), pets = C.Find("CapterPanel/SelectPetPanel"), game = C.Find("GamePanel");
+        Func<TeachPanel.TeachEnum, Transform[], string[], TeachPanel.Teach> teach = (e, at, steps) => new TeachPanel.Teach
         {
-            teachEnum = e, steps = Arr(steps.Length, i => Txt(t, e + "Step" + i, steps[i], false).gameObject)
+            teachEnum = e, steps = Arr(steps.Length, i => Txt(at[i], e + "Step" + i, steps[i], false).gameObject)
         };
         return Add<TeachPanel>(go, "teaches", new[]
         {
-            teach(TeachPanel.TeachEnum.Start, new[] { "点击英雄，看看他的本领", "点击出战，开始冒险" }),
-            teach(TeachPanel.TeachEnum.SecondCapter, new[] { "点击英雄", "选择一只宠物陪你战斗", "点击宠物查看它的技能", "点击开始" }),
-            teach(TeachPanel.TeachEnum.Game, new[] { "滑动屏幕移动英雄", "点击技能按钮释放技能" }),
-            teach(TeachPanel.TeachEnum.WingExperience, new[] { "新的翅膀可以试用了" })
+            teach(TeachPanel.TeachEnum.Start, new[] { roles, roles }, new[] { "点击英雄，看看他的本领", "点击出战，开始冒险" }),
+            teach(TeachPanel.TeachEnum.SecondCapter, new[] { roles, roles, pets, pets }, new[] { "点击英雄", "点击出战", "点击宠物查看它的技能", "点击开始" }),
+            teach(TeachPanel.TeachEnum.Game, new[] { game, game }, new[] { "滑动屏幕移动英雄", "点击技能按钮释放技能" }),
+            teach(TeachPanel.TeachEnum.WingExperience, new[] { roles }, new[] { "新的翅膀可以试用了" })
         });
     }
 }

@@ -6,9 +6,9 @@ using static Kit;
 // The menu scene's panels whose scripts are in the first commit: widgets, inspector values and Button wiring.
 public static partial class MenuScene
 {
-    static GameObject Panel(string name, bool depth = false, bool bg = true)
+    static GameObject Panel(string name, bool depth = false, bool bg = true, Transform parent = null)
     {
-        var go = Ui(name, C, false);
+        var go = Ui(name, parent ?? C, false);
         if (bg) Img(go.transform, "Bg", "bg_" + name);
         if (depth) { go.AddComponent<Canvas>(); go.AddComponent<GraphicRaycaster>(); go.AddComponent<BRARIRA.UIDepth.UIDepthMark>(); }
         return go;
@@ -85,10 +85,11 @@ public static partial class MenuScene
 
         var uGo = Ui("SummonOrUpgrade", t);
         var ut = uGo.transform;
-        var su = Add<PetPanel.SummonOrUpgrade>(uGo, "upLevelTF", Img(ut, "UpLevel", "pet_uplevel").transform, "fullLevelTF", Img(ut, "FullLevel", "pet_fulllevel").transform);
+        var su = Add<PetPanel.SummonOrUpgrade>(uGo);
         su.summonBtn = Btn(ut, "SummonBtn", su.summon, "召唤");
-        su.upGradeBtn = Btn(ut, "UpGradeBtn", su.Advance, "升级");
-        su.upGradeCost = Txt(su.upGradeBtn.transform, "Cost");
+        su.upGradeBtn = Btn(ut, "UpGradeBtn", su.Advance);
+        var ub = su.upGradeBtn.transform;
+        Set(su, "upLevelTF", Img(ub, "UpLevel", "pet_uplevel").transform, "fullLevelTF", Img(ub, "FullLevel", "pet_fulllevel", false).transform, "upGradeCost", Txt(ub, "Cost"));
 
         var p = Add<PetPanel.PetPanel>(go, "petSdk", Arr(PetN, i => New(typeof(PetPanel.PetPanel.PetSdkId), "sdkId", 40 + i, "costCnt", 10, "ItemId", 140 + i)),
             "midPetCtl", m, "fight", fight, "vipPanel", Tf("VipPanel", t));
@@ -236,9 +237,10 @@ public static partial class MenuScene
         return r;
     }
 
-    static SelectPetPanel SelectPet()
+    // A child of the chapter screen: the back key closes that screen, and this one with it.
+    static SelectPetPanel SelectPet(Transform capterPanel)
     {
-        var go = Panel("SelectPetPanel", true);
+        var go = Panel("SelectPetPanel", true, true, capterPanel);
         var t = go.transform;
         var sel = Rt("SelectBtn", t);
         var s = Add<SelectPetPanel>(go, "selectMask", (RectTransform)Img(t, "SelectMask", "select_mask").transform, "selectBtn", sel,

@@ -9,13 +9,8 @@ namespace KV.EditorTool
     [AttributeUsage(AttributeTargets.Field)]
     public class VisibilityWithBoolAttribute : PropertyAttribute
     {
-        public string boolName;
-        public bool boolValue;
-
         public VisibilityWithBoolAttribute(string boolName, bool boolValue)
         {
-            this.boolName = boolName;
-            this.boolValue = boolValue;
         }
     }
 
@@ -25,15 +20,8 @@ namespace KV.EditorTool
     [AttributeUsage(AttributeTargets.Field)]
     public class VisibilityWithEnumAttribute : PropertyAttribute
     {
-        public string enumName;
-        public bool isMatch;
-        public int[] enumValues;
-
         public VisibilityWithEnumAttribute(string enumName, bool isMatch, int[] enumValues)
         {
-            this.enumName = enumName;
-            this.isMatch = isMatch;
-            this.enumValues = enumValues;
         }
     }
 
@@ -43,19 +31,8 @@ namespace KV.EditorTool
     [AttributeUsage(AttributeTargets.Field)]
     public class VisibilityWithBoolAndEnumAttribute : PropertyAttribute
     {
-        public string boolName;
-        public bool boolValue;
-        public string enumName;
-        public bool isMatch;
-        public int[] enumValues;
-
         public VisibilityWithBoolAndEnumAttribute(string boolName, bool boolValue, string enumName, bool isMatch, int[] enumValues)
         {
-            this.boolName = boolName;
-            this.boolValue = boolValue;
-            this.enumName = enumName;
-            this.isMatch = isMatch;
-            this.enumValues = enumValues;
         }
     }
 }
