@@ -11,9 +11,11 @@ public static class Shell
 {
     public const float ClickTime = 0.5f;
 
-    public static void Start(string saveDir = null)
+    public static void Start(string saveDir = null, bool android = false)
     {
         Host.Reset();
+        AndroidJavaClass.Calls.Clear();
+        if (android) Application.platform = RuntimePlatform.Android;
         if (string.IsNullOrEmpty(saveDir)) saveDir = Path.Combine(Path.GetTempPath(), "brawler-save-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(saveDir);
         Application.persistentDataPath = saveDir;
@@ -24,7 +26,7 @@ public static class Shell
     public static string Run(string line)
     {
         var sb = new StringBuilder();
-        int errors = Host.Errors.Count;
+        int errors = Host.Errors.Count, calls = AndroidJavaClass.Calls.Count;
         line = line.Trim();
         int sp = line.IndexOf(' ');
         string cmd = sp < 0 ? line : line.Substring(0, sp), arg = sp < 0 ? "" : line.Substring(sp + 1).Trim();
@@ -41,6 +43,7 @@ public static class Shell
             }
         }
         catch (Exception e) { Report(e, sb); }
+        for (int i = calls; i < AndroidJavaClass.Calls.Count; i++) sb.AppendLine("android: " + AndroidJavaClass.Calls[i]);
         for (int i = errors; i < Host.Errors.Count; i++) sb.AppendLine("error in a script: " + Host.Errors[i].GetType().Name + ": " + Host.Errors[i].Message);
         return sb.ToString();
     }

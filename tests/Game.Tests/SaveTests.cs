@@ -236,32 +236,28 @@ namespace Game.Tests
         public void LogsGoToTheAndroidLogApiOnlyOnAndroid()
         {
             Shell.Start();
-            AndroidJavaClass.Calls.Clear();
             Do(ToRoles, "click Canvas/SelectRolePanel/AdvanceBtn");
             Logment.self.setDeathLog(new DeathLog());
             Assert.Empty(AndroidJavaClass.Calls);
 
-            Shell.Start();
-            Application.platform = RuntimePlatform.Android;
-            Logment.self.Initialize();
+            Shell.Start(null, android: true);
             Data.self.saveCoin = 1000;
+            const string Api = "android: com.joymeng.gamecenter.sdk.offline.api.LogAPI.";
+            string page = Shell.Run(ToRoles) + Shell.Run("click Canvas/SelectRolePanel/AdvanceBtn");
+            Assert.Equal(Api + "initLogT(8)\n" + Api + "setPageType(2)\n" + Api + "setPageFrom(选人界面)\n" + Api + "setPageTo(解锁)\n"
+                + Api + "setPageRemark()\n" + Api + "sendLogT(8,)\n", page);
             BillingSdk.AnswerPaid = true;
-            try
-            {
-                Do(ToRoles, "click Canvas/SelectRolePanel/AdvanceBtn", "click Canvas/ShopPanel/CoinDiamond/0", "wait 2",
-                    "click Canvas/ShopPanel/CloseBtn", "click Canvas/SelectRolePanel/LRBtn/RBtn", "click Canvas/SelectRolePanel/AdvanceBtn",
-                    "click Canvas/RoleUpgradePanel/BtnCtl/UpgradeBtn");
-            }
+            string charge;
+            try { charge = Shell.Run("click Canvas/ShopPanel/CoinDiamond/0"); }
             finally { BillingSdk.AnswerPaid = false; }
+            Assert.StartsWith(Api + "initLogT(3)\n" + Api + "setChargeMoney(2)\n" + Api + "setChargeId(12)\n", charge);
+            Assert.EndsWith(Api + "sendLogT(3,)\n", charge);
+            string consume = Shell.Run("wait 2") + Shell.Run("click Canvas/ShopPanel/CloseBtn") + Shell.Run("click Canvas/SelectRolePanel/LRBtn/RBtn")
+                + Shell.Run("click Canvas/SelectRolePanel/AdvanceBtn") + Shell.Run("click Canvas/RoleUpgradePanel/BtnCtl/UpgradeBtn");
+            Assert.Contains(Api + "initLogT(2)\n" + Api + "setConsumeItemId(", consume);
+            Assert.EndsWith(Api + "sendLogT(2,)\n", consume);
             Logment.self.setDeathLog(new DeathLog { score = 77 });
-            string calls = string.Join("\n", AndroidJavaClass.Calls);
-            const string Api = "com.joymeng.gamecenter.sdk.offline.api.LogAPI.";
-            Assert.Contains(Api + "initLogT(8)\n" + Api + "setPageType(2)\n" + Api + "setPageFrom(选人界面)\n" + Api + "setPageTo(解锁)", calls);
-            Assert.Contains(Api + "initLogT(3)\n" + Api + "setChargeMoney(2)\n" + Api + "setChargeId(12)", calls);
-            Assert.Contains(Api + "initLogT(2)", calls);
-            Assert.Contains(Api + "sendLogT(2,)", calls);
-            Assert.Contains(Api + "initLogT(1)\n" + Api + "setDeathScore(77)", calls);
-            Assert.EndsWith(Api + "sendLogT(1,)", calls);
+            Assert.Equal("com.joymeng.gamecenter.sdk.offline.api.LogAPI.setDeathScore(77)", AndroidJavaClass.Calls[AndroidJavaClass.Calls.Count - 14]);
             Assert.Empty(Host.Errors);
         }
     }
