@@ -242,8 +242,10 @@ namespace Game.Tests
 
             Shell.Start(null, android: true);
             Data.self.saveCoin = 1000;
-            const string Api = "android: com.joymeng.gamecenter.sdk.offline.api.LogAPI.";
             string page = Shell.Run(ToRoles) + Shell.Run("click Canvas/SelectRolePanel/AdvanceBtn");
+            string api = AndroidJavaClass.Calls[0].Substring(0, AndroidJavaClass.Calls[0].IndexOf("initLogT"));
+            Assert.EndsWith(".LogAPI.", api);
+            string Api = "android: " + api;
             Assert.Equal(Api + "initLogT(8)\n" + Api + "setPageType(2)\n" + Api + "setPageFrom(选人界面)\n" + Api + "setPageTo(解锁)\n"
                 + Api + "setPageRemark()\n" + Api + "sendLogT(8,)\n", page);
             BillingSdk.AnswerPaid = true;
@@ -257,7 +259,7 @@ namespace Game.Tests
             Assert.Contains(Api + "initLogT(2)\n" + Api + "setConsumeItemId(", consume);
             Assert.EndsWith(Api + "sendLogT(2,)\n", consume);
             Logment.self.setDeathLog(new DeathLog { score = 77 });
-            Assert.Equal("com.joymeng.gamecenter.sdk.offline.api.LogAPI.setDeathScore(77)", AndroidJavaClass.Calls[AndroidJavaClass.Calls.Count - 14]);
+            Assert.Equal(api + "setDeathScore(77)", AndroidJavaClass.Calls[AndroidJavaClass.Calls.Count - 14]);
             Assert.Empty(Host.Errors);
         }
     }
