@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -6,17 +5,10 @@ namespace Game.Tests
 {
     public class StartTests
     {
-        static string NewSave()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "start-test-" + System.Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
         [Fact]
         public void TheGameOpensOnTheStartScreen()
         {
-            Shell.Start(NewSave());
+            Shell.Start();
             string screen = Shell.Run("show");
             Assert.Contains("button Canvas/StartPanel/StartBtn", screen);
             Assert.Contains("text   Canvas/StartPanel/StartBtn/Label = 开始游戏", screen);
@@ -27,7 +19,7 @@ namespace Game.Tests
         [Fact]
         public void AClickOpensThePetScreenAndBackClosesIt()
         {
-            Shell.Start(NewSave());
+            Shell.Start();
             Assert.Equal("", Shell.Run("click Canvas/StartPanel/StartBtn"));
             Assert.Equal("", Shell.Run("click Canvas/SelectRolePanel/PetBtn"));
             string pets = Shell.Run("show");

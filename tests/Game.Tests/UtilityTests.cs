@@ -1,6 +1,3 @@
-using System;
-using System.Collections;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -12,13 +9,6 @@ namespace Game.Tests
 
     public class UtilityTests
     {
-        static GameObject Prefab(string name)
-        {
-            var go = new GameObject(name);
-            go.IsPrefab = true;
-            return go;
-        }
-
         [Fact]
         public void CountedPauseResumesOnTheLastReleaseWithTheStoredScale()
         {
@@ -80,18 +70,10 @@ namespace Game.Tests
         public void PoolPreSpawnsReusesGrowsAndRebuilds()
         {
             Host.Reset();
-            var bullet = Prefab("Bullet");
-            var loose = Prefab("Loose");
-            var go = new GameObject("Pool");
-            go.SetActive(false);
-            var pool = go.AddComponent<Pool>();
-            var field = typeof(Pool).GetField("targets", BindingFlags.NonPublic | BindingFlags.Instance);
-            var targets = Array.CreateInstance(field.FieldType.GetElementType(), 1);
-            var target = Activator.CreateInstance(field.FieldType.GetElementType());
-            target.GetType().GetField("Obj").SetValue(target, bullet);
-            target.GetType().GetField("preSpawnNum").SetValue(target, 2);
-            targets.SetValue(target, 0);
-            field.SetValue(pool, targets);
+            var bullet = Kit.Prefab("Bullet");
+            var loose = Kit.Prefab("Loose");
+            var go = Kit.Go("Pool");
+            var pool = Kit.Add<Pool>(go, "targets", new[] { Kit.New(Kit.Elem(typeof(Pool), "targets"), "Obj", bullet, "preSpawnNum", 2) });
             go.SetActive(true);
             Host.Run(0.2f);
 
