@@ -31,10 +31,11 @@ namespace Game.Tests
 
             d.saveCoin = 1234;
             d.savePlayers[1].level = 3;
+            d.savePlayers[0].level = 4;
             d.savePlayers[0].normalWingI = 2;
             d.saveNormalWings[2].stageLevel = 2;
             d.savePetLevels[4] = 1;
-            d.savePassChapterI = 1;
+            d.savePassChapterI = 0;
             d.SetSaveData();
             Shell.Start(Application.persistentDataPath);
             d = Data.self;
@@ -43,7 +44,9 @@ namespace Game.Tests
             Assert.Equal(2, d.savePlayers[0].normalWingI);
             Assert.Equal(2, d.saveNormalWings[2].stageLevel);
             Assert.Equal(1, d.savePetLevels[4]);
-            Assert.Equal(1, d.savePassChapterI);
+            Assert.Equal(0, d.savePassChapterI);
+            Do(ToRoles, "click Canvas/SelectRolePanel/AdvanceBtn");
+            Assert.Contains("text   Canvas/RoleUpgradePanel/Level/RoleLevel = 等级：4", Shell.Show());
             Assert.Empty(Host.Errors);
         }
 

@@ -33,5 +33,21 @@ namespace Game.Tests
             Assert.Contains("no button at Canvas/Nowhere", Shell.Run("click Canvas/Nowhere"));
             Assert.Empty(Host.Errors);
         }
+
+        [Fact]
+        public void EveryPanelOnUiMgrOpensAndClosesWithoutAnError()
+        {
+            Shell.Start();
+            foreach (var f in typeof(UiMgr).GetFields())
+            {
+                var panel = f.GetValue(UiMgr.self) as Component;
+                if (panel == null || f.FieldType == typeof(Camera)) continue;
+                panel.gameObject.SetActive(true);
+                Host.Run(0.2f);
+                panel.gameObject.SetActive(false);
+                Host.Run(0.1f);
+                Assert.True(Host.Errors.Count == 0, f.Name + ": " + string.Join("; ", Host.Errors));
+            }
+        }
     }
 }
