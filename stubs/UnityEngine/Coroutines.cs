@@ -99,12 +99,15 @@ namespace UnityEngine
             }
         }
 
-        internal void Finish()
+        // Called once a frame until the download has ended, as Unity's WWW finishes in the background.
+        internal bool Finish()
         {
+            if (!task.IsCompleted) return false;
             try { task.GetAwaiter().GetResult(); }
             catch (Exception e) { error = e.Message; }
             isDone = true;
             if (error == null) Host.wwwCache[cacheKey] = this;
+            return true;
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version)

@@ -59,8 +59,8 @@ namespace UnityEngine
                 if (b.live && !b.started) { b.started = true; Send(b, M(b).start); }
             foreach (Behaviour b in snap)
                 if (b.live && b.started) Send(b, M(b).update);
-            foreach (WWW w in downloads.ToArray()) w.Finish();
-            downloads.Clear();
+            foreach (WWW w in downloads.ToArray())
+                if (w.Finish()) downloads.Remove(w);
             RunRoutines(false);
             StepTweens();
             foreach (Behaviour b in snap)
