@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -15,14 +14,6 @@ public class TipPanel : MonoBehaviour
         gameObject.SetActive(true);
         tipText.text = msg;
         StopAllCoroutines();
-        StartCoroutine(StartHide());
-    }
-
-    IEnumerator StartHide()
-    {
-        float hideTime = TimeMgr.unscaledTime + showTime;
-        while (TimeMgr.unscaledTime < hideTime)
-            yield return null;
-        gameObject.SetActive(false);
+        this.SetCoroutine(() => gameObject.SetActive(false), showTime, true);
     }
 }

@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -12,14 +11,6 @@ public class UpSuccessPanel : MonoBehaviour
     {
         gameObject.SetActive(true);
         StopAllCoroutines();
-        StartCoroutine(StartHide());
-    }
-
-    IEnumerator StartHide()
-    {
-        float hideTime = TimeMgr.unscaledTime + showTime;
-        while (TimeMgr.unscaledTime < hideTime)
-            yield return null;
-        gameObject.SetActive(false);
+        this.SetCoroutine(() => gameObject.SetActive(false), showTime, true);
     }
 }
