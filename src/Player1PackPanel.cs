@@ -66,9 +66,9 @@ public class Player1PackPanel : MonoBehaviour {
         BuyLavaBag();
     }
     void BuyLavaBag() {
-        // The top UiPos entry is read at click time, before the purchase, and the callback
-        // compares that value.
-        int wasLogPageID = (int)UiMgr.self.UiPos[UiMgr.self.UiPos.Count - 1];
+        // The page under this panel's own UiPos entry is read at click time, before the purchase,
+        // and the callback compares that value.
+        int wasLogPageID = (int)UiMgr.self.UiPos[UiMgr.self.UiPos.Count - 2];
         Payment.self.SetBuy(LavaBagId, delegate () {
             if (wasLogPageID == (int)LogUiPos.SelectCapter) {
                 UiMgr.self.capterPanel.LavaBagBtn.gameObject.SetActive(false);

@@ -39,7 +39,7 @@ public static partial class MenuScene
         ui.DeadPanelTF = Plain("DeadPanel", "你被击败了");
         ui.beStrongPanel = Plain("BeStrongPanel", "我要变强");
         Load();
-        Recommd();
+        var recommd = Recommd();
         ui.achievePanel = Achieve();
         ui.secondSurePanel = Second();
         ui.tipMessage = Tip();
@@ -55,6 +55,7 @@ public static partial class MenuScene
         Wire(C.Find("CapterPanel/AttackEndlessBtn").GetComponent<Button>(), () => endless.gameObject.SetActive(true));
         Wire(C.Find("WingUpPanel/UpgradeBtn").GetComponent<Button>(), ui.wingUpgrade.OpenPanel);
         Wire(C.Find("GamePanel/BuyPlayer2Btn").GetComponent<Button>(), () => ui.player2ShopPanel.gameObject.SetActive(true));
+        Btn(C.Find("GamePanel"), "RecommdPetBtn", () => recommd.showRecommdItem(0), "推荐宠物");
         return ui;
     }
 
@@ -161,8 +162,8 @@ public static partial class MenuScene
         Add<DoShopMove>(cdGo, "GoodsItems", Arr(5, i => (RectTransform)items[i].transform));
         var pack = Add<ShopPanel.Pack>(Ui("Pack", t), "gains", new[]
         {
-            new ShopPanel.Pack.Gain { type = achieveType.Player, num = 1, id = 1 }, new ShopPanel.Pack.Gain { type = achieveType.Wing, num = 1, id = 2 },
-            new ShopPanel.Pack.Gain { type = achieveType.Diamond, num = 100, id = 0 }
+            new ShopPanel.Pack.Gain { type = achieveType.Player, num = 1, id = 1 }, new ShopPanel.Pack.Gain { type = achieveType.Wing, num = 1, id = 4 },
+            new ShopPanel.Pack.Gain { type = achieveType.Pet, num = 1, id = 4 }
         });
         var p = Add<ShopPanel.ShopPanel>(go, "coinDiamond", cdGo.GetComponent<ShopPanel.CoinDiamond>(), "pack", pack);
         Btn(t, "PackBtn", null, "拿瓦礼包");
