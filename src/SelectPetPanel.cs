@@ -192,9 +192,8 @@ public class SelectPetPanel : MonoBehaviour
 
         float[] playerProperty = UiMgr.self.getWeaponProperty(Data.self.curPlayerI, (int)Data.self.savePlayers[Data.self.curPlayerI].weaponI, (int)Data.self.savePlayers[Data.self.curPlayerI].weaponsLevel, true);
         float[] wingProperty = UiMgr.self.getAllWingProperty(false);
-        // Indexed by curPlayerI rather than selectPetNum, and asks for one level above the stored
-        // one.
-        float[] petProperty = UiMgr.self.getPetProperty(Data.self.curPlayerI, Data.self.savePetLevels[Data.self.curPlayerI] + 1, true);
+        // The selected pet's stats one level above its stored one.
+        float[] petProperty = UiMgr.self.getPetProperty(selectPetNum, Data.self.savePetLevels[selectPetNum] + 1, true);
         int playerMaxhp = Data.self.players[Data.self.curPlayerI].maxHpBase + (int)Data.self.savePlayers[Data.self.curPlayerI].level * Data.self.players[Data.self.curPlayerI].maxHpAddWithLevel;
         // Each stat sums four sources: hero base, this pet, wings, and every other pet.
         // getPetAddPro is recomputed for each stat.

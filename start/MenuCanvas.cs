@@ -54,6 +54,7 @@ public static partial class MenuScene
         Wire(ui.capterPanel.LavaBagBtn, () => p1.gameObject.SetActive(true));
         Wire(C.Find("CapterPanel/AttackEndlessBtn").GetComponent<Button>(), () => endless.gameObject.SetActive(true));
         Wire(C.Find("WingUpPanel/UpgradeBtn").GetComponent<Button>(), ui.wingUpgrade.OpenPanel);
+        Btn(C.Find("WingUpPanel"), "PetBtn", ui.selectRolePanel.GoPet, "宠物");
         Wire(C.Find("GamePanel/BuyPlayer2Btn").GetComponent<Button>(), () => ui.player2ShopPanel.gameObject.SetActive(true));
         return ui;
     }

@@ -69,8 +69,9 @@ public static partial class MenuScene
         Btn(mid.transform, "RightBtn", m.selectRight);
 
         var fGo = Ui("Fight", t);
-        var fight = Add<PetPanel.Fight>(fGo, "alreadFight", Img(fGo.transform, "AlreadyFight", "pet_fighting").transform, "playOrNot", Txt(fGo.transform, "PlayOrNot", "出战"));
-        fight.GoToFightBtn = Btn(fGo.transform, "GoToFightBtn", fight.GotoFight, "出战");
+        var fight = Add<PetPanel.Fight>(fGo, "alreadFight", Img(fGo.transform, "AlreadyFight", "pet_fighting").transform);
+        fight.GoToFightBtn = Btn(fGo.transform, "GoToFightBtn", fight.GotoFight);
+        fight.playOrNot = Txt(fight.GoToFightBtn.transform, "PlayOrNot", "出战");
         Add<PetPanel.FightingPower>(Ui("FightingPower", t)).powerNumSmall = Digits(t.Find("FightingPower"), "Power", 5);
         var food = Ui("FoodNeed", t);
         Add<PetPanel.FoodNeed>(food, "petFoodNeed", Txt(food.transform, "PetFoodNeed"));
@@ -89,7 +90,8 @@ public static partial class MenuScene
         su.summonBtn = Btn(ut, "SummonBtn", su.summon, "召唤");
         su.upGradeBtn = Btn(ut, "UpGradeBtn", su.Advance);
         var ub = su.upGradeBtn.transform;
-        Set(su, "upLevelTF", Img(ub, "UpLevel", "pet_uplevel").transform, "fullLevelTF", Img(ub, "FullLevel", "pet_fulllevel", false).transform, "upGradeCost", Txt(ub, "Cost"));
+        var up = Img(ub, "UpLevel", "pet_uplevel").transform;
+        Set(su, "upLevelTF", up, "fullLevelTF", Img(ub, "FullLevel", "pet_fulllevel", false).transform, "upGradeCost", Txt(up, "Cost"));
 
         var p = Add<PetPanel.PetPanel>(go, "petSdk", Arr(PetN, i => New(typeof(PetPanel.PetPanel.PetSdkId), "sdkId", 40 + i, "costCnt", 10, "ItemId", 140 + i)),
             "midPetCtl", m, "fight", fight, "vipPanel", Tf("VipPanel", t));
