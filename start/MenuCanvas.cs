@@ -111,7 +111,6 @@ public static partial class MenuScene
         var pet = Add<WingUpPanel.PetShow>(Ui("PetShow", t), "petsParentTF", Tf("PetsParent", t));
         var p = Add<WingUpPanel.WingUpPanel>(go, "wingselect", sel, "pet", pet);
         var rolePos = Tf("RolePos", t);
-        Tf("Platform", rolePos);
         var role = Add<WingUpPanel.Role>(Ui("Role", t), "RolePos", rolePos);
         DragTrigger.On(role.gameObject, role.SetBeginDrag, role.SetDrag);
         var lGo = Ui("Level", t);
