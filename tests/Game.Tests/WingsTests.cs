@@ -36,7 +36,7 @@ namespace Game.Tests
         [Fact]
         public void TheWingScreenEquipsAChosenWingAndShowsItOnTheHero()
         {
-            Data d = OpenWings(-1);
+            OpenWings(-1);
             string screen = Shell.Show();
             Assert.Contains(Wings + "WingSelect/Wing1/Have", screen);
             Assert.DoesNotContain("Wing0/Have", screen);
@@ -167,7 +167,7 @@ namespace Game.Tests
         [Fact]
         public void AnEquippedWingCountsInTheStatsAndPowerOfEveryScreen()
         {
-            Data d = OpenWings(-1);
+            OpenWings(-1);
             Do("click " + Wings + "WingSelect/Wing1", "click " + Wings + "BackBtn", "click Canvas/SelectRolePanel/AdvanceBtn");
             Has(Shell.Show(), "text   Canvas/RoleUpgradePanel/Level/RolePower = 战斗力：1604", "text   Canvas/RoleUpgradePanel/Property/curHp = 1410",
                 "text   Canvas/RoleUpgradePanel/Property/curDefense = 91");
