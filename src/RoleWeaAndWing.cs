@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Hero model of the role-select carousel (its root carries FindPos). The selected hero shows
-/// normally and the others show blackObj, their dark look; weapon and wing copies are rebuilt from
-/// the save when asked.
+/// normally and the others, and any hero not owned, show blackObj, their dark look; weapon and
+/// wing copies are rebuilt from the save when asked.
 /// </summary>
 public class RoleWeaAndWing : MonoBehaviour
 {
@@ -14,7 +14,7 @@ public class RoleWeaAndWing : MonoBehaviour
 
     public void ShowBlack(bool isBlack, bool isCloneWeapon, bool isCloneWing)
     {
-        blackObj.SetActive(isBlack);
+        blackObj.SetActive(isBlack || Data.self.savePlayers[playerI].level <= 0);
         Transform panelTF = UiMgr.self.selectRolePanel.transform;
         if (isCloneWeapon)
         {

@@ -143,6 +143,7 @@ public static partial class MenuScene
             Arr(HeroN, h => New(typeof(WeaponUpPanel.Weapons.RoleWeaponPrefab), "WeaponPrefabs", ui.weaponModels[h].models)));
         Add<WeaponUpPanel.Weapons>(wGo, "weaponPrefab", prefabs, "WeaponPos", new[] { Tf("Cur", wGo.transform), Tf("Next", wGo.transform) });
         var p = go.AddComponent<WeaponUpPanel.WeaponUpPanel>();
+        Btn(t, "UpgradeBtn", p.Upgrade, "升级");
         Btn(t, "CloseBtn", p.close, "关闭");
         return p;
     }

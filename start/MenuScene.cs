@@ -175,8 +175,8 @@ public static partial class MenuScene
         ui.petPrefs = Arr(PetN, k => { var p = Prefab("UIPet" + k); Model(Child(p, "Model")); return p; });
         ui.roleModels = Arr(HeroN, k => HeroModel("UIHero" + k, k, false));
         ui.RolesPre = Arr(HeroN, k => HeroModel("SelectHero" + k, k, true));
-        ui.weaponModels = Arr(HeroN, k => new UiMgr.ModelList { models = Arr(WeaponN, w => Prefab("Weapon" + k + "_" + w).transform) });
-        ui.wingModels = Arr(WingN, k => Prefab("Wing" + k).transform);
+        ui.weaponModels = Arr(HeroN, k => new UiMgr.ModelList { models = Arr(WeaponN, w => Art("Weapon" + k + "_" + w)) });
+        ui.wingModels = Arr(WingN, k => Art("Wing" + k));
     }
 
     // A hero model for the UI: weapon hanging points (FindPos), an animator and a glow effect; carousel copies can show dark.
@@ -186,13 +186,24 @@ public static partial class MenuScene
         Model(go);
         Add<FindPos>(go, "WeaponPos", new[] { Child(go, "WeaponPosL").transform, Child(go, "WeaponPosR").transform });
         Child(go, "Aura").AddComponent<ParticleSystem>();
-        Child(go, "Body").AddComponent<Renderer>();
+        var body = Child(go, "Body");
+        body.AddComponent<Renderer>();
+        body.AddComponent<Image>().sprite = Sp("hero_" + i);
         if (carousel)
         {
             var black = Child(go, "Black");
+            black.AddComponent<Image>().sprite = Sp("hero_black");
             black.SetActive(false);
             Add<RoleWeaAndWing>(go, "playerI", i, "blackObj", black);
         }
+        return go.transform;
+    }
+
+    // A model placeholder: its blank sprite, named after it, shows where the model is drawn.
+    static Transform Art(string name)
+    {
+        var go = Prefab(name);
+        go.AddComponent<Image>().sprite = Sp(name.ToLower());
         return go.transform;
     }
 

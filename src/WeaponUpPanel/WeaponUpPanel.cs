@@ -31,6 +31,58 @@ namespace WeaponUpPanel
             gameObject.SetActive(true);
         }
 
+        /// <summary>
+        /// Raises the current hero's weapon one level, up to 25, at the cost WeaponBtn shows: coins
+        /// within a tier, advanceNeedJewel diamonds at its last step, which moves to the next
+        /// weapon. Short funds offer the top-up pack as RoleUpgrade.BtnCtl.Upgrade does.
+        /// </summary>
+        public void Upgrade()
+        {
+            int i = Data.self.curPlayerI;
+            int weaponLevel = Data.self.savePlayers[i].weaponsLevel;
+            if (weaponLevel >= 25 || ConsumeCost())
+                return;
+            UiMgr.WeaponCost cost = UiMgr.self.weaponUpCost[i].Cost[Data.self.savePlayers[i].weaponI];
+            bool isAdvance = (weaponLevel - 1) % 5 == 4;
+            int sdkId = isAdvance ? UiMgr.self.shopPanel.coinDiamond.GetPayDiamondIndex(cost.advanceNeedJewel) : 12;
+            // The purchase credits the pack, then retries the spend.
+            System.Action buy = () => Payment.self.SetBuy(sdkId, () =>
+            {
+                UiMgr.self.shopPanel.coinDiamond.CoinDiamondBuyBack(sdkId);
+                ConsumeCost();
+            });
+            if (UiMgr.self.isShowSecond)
+            {
+                UiMgr.self.secondSurePanel.gameObject.SetActive(true);
+                SecondSure.self.setProperty(isAdvance ? secondSureType.Diamond : secondSureType.Gold, UiMgr.self.shopPanel.coinDiamond.GetPriceOfGoods(sdkId), buy);
+            }
+            else
+            {
+                buy();
+            }
+        }
+
+        bool ConsumeCost()
+        {
+            Data.SavePlayer save = Data.self.savePlayers[Data.self.curPlayerI];
+            UiMgr.WeaponCost cost = UiMgr.self.weaponUpCost[Data.self.curPlayerI].Cost[save.weaponI];
+            int levelJ = (save.weaponsLevel - 1) % 5;
+            if (levelJ == 4)
+            {
+                if (!Data.self.SetUseDiamond(cost.advanceNeedJewel))
+                    return false;
+                save.weaponI++;
+            }
+            else if (!Data.self.SetUseCoin(cost.CoinBase + levelJ * cost.CoinAddWithLevel))
+            {
+                return false;
+            }
+            save.weaponsLevel++;
+            Data.self.SetSaveData();
+            UiMgr.self.setFightingPower();
+            return true;
+        }
+
         public void close()
         {
             Data.self.SetPlayEffectAC(UiMgr.self.uiBackBtnAudioClip);
