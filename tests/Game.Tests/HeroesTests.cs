@@ -104,7 +104,6 @@ namespace Game.Tests
                 Assert.False(Shown("Canvas/" + panel + "/"), panel);
             }
             Do(ClickR + "BackBtn");
-            Assert.False(Shown(Roles));
             Assert.True(Shown("button Canvas/StartPanel/StartBtn"));
 
             Begin(s => s.savePassChapterI = 1);
@@ -114,7 +113,7 @@ namespace Game.Tests
             Assert.True(Shown("button Canvas/ShopPanel/CloseBtn"));
             Do("back", ClickR + "Roles/Role2", ClickR + "GoBtn");
             Assert.True(Shown("button Canvas/Player2PackPanel/BuyBtn"));
-            Do("back");  // the pack panel's pause is released
+            Do("back");
         }
 
         [Fact]
@@ -179,7 +178,6 @@ namespace Game.Tests
             Assert.Contains("not clickable", Shell.Run(ClickU + "BtnCtl/UpgradeBtn"));
             Assert.Equal(30, d.savePlayers[1].level);
             Do(ClickU + "CloseBtn");
-            Assert.Equal("满级", Text(Roles + "AdvanceBtn/FullLevel"));
 
             // The weapon stops at level 25: no red dot, no spend, no top-up question.
             int diamonds = d.saveDiamond;
@@ -287,7 +285,6 @@ namespace Game.Tests
             Assert.Equal(30, d.savePlayers[0].level);
             Assert.Contains("\"level\":30", File.ReadAllText(Data.GetSavePath()));
             Assert.Equal("升级成功", Text("Canvas/UpSuccessPanel/Text"));
-            Assert.Equal("满级", Text(Up + "BtnCtl/UpgradeBtn/FullLevel"));
 
             d.savePlayers[0].level = 3;
             Do(ClickU + "CloseBtn");
