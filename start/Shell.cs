@@ -15,6 +15,8 @@ public static class Shell
     {
         Host.Reset();
         AndroidJavaClass.Calls.Clear();
+        // A new start is a new process: the game's static pause count starts from zero.
+        typeof(TimeScaleTool).GetField("pauseNum", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
         if (android) Application.platform = RuntimePlatform.Android;
         if (string.IsNullOrEmpty(saveDir)) saveDir = Path.Combine(Path.GetTempPath(), "brawler-save-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(saveDir);

@@ -80,6 +80,7 @@ namespace WeaponUpPanel
             save.weaponsLevel++;
             Data.self.SetSaveData();
             UiMgr.self.setFightingPower();
+            UiMgr.self.selectRolePanel.roles.ShowRole(Data.self.curPlayerI);
             return true;
         }
 
