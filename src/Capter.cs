@@ -40,6 +40,7 @@ public class Capter : MonoBehaviour
     {
         yield return ChapterMgr.self.SetLoadMainChapter(chapterI);
         UiMgr.self.gamePanel.gameObject.SetActive(true);
+        UiMgr.self.gamePanel.playerRunProgress.gameObject.SetActive(true);
     }
 
     /// <summary>

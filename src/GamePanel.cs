@@ -20,6 +20,8 @@ public class GamePanel : MonoBehaviour
     public Sprite[] headSprites;
     public Image skillCdIma;
     public Button buyPlayer2Btn;
+    // The run bar of a main chapter: hidden by its own Awake, shown once the chapter starts.
+    public PlayerRunProgress playerRunProgress;
 
     void OnEnable()
     {
@@ -31,6 +33,7 @@ public class GamePanel : MonoBehaviour
 
     void OnDisable()
     {
+        playerRunProgress.gameObject.SetActive(false);
         if (UiMgr.self.UiPos.Count >= 1)
             UiMgr.self.UiPos.RemoveAt(UiMgr.self.UiPos.Count - 1);
     }

@@ -23,13 +23,14 @@ public class LoadPanel : MonoBehaviour {
         yield return new WaitForEndOfFrame();
         AsyncOperation SceneAsyncOperation = new AsyncOperation();
         SceneAsyncOperation = Application.LoadLevelAsync(sceneI);
-        while (SceneAsyncOperation.isDone) {
+        while (!SceneAsyncOperation.isDone) {
             ToProgress = SceneAsyncOperation.progress;
             while (DisplayProgress < ToProgress) {
                 DisplayProgress += 0.01f;
                 progaressIma.fillAmount = DisplayProgress;
                 yield return null;
             }
+            yield return null;
         }
         ToProgress = 1.0f;
         while (DisplayProgress < ToProgress) {
@@ -48,13 +49,14 @@ public class LoadPanel : MonoBehaviour {
         yield return new WaitForEndOfFrame();
         AsyncOperation SceneAsyncOperation = new AsyncOperation();
         SceneAsyncOperation = Application.LoadLevelAsync(sceneStr);
-        while (SceneAsyncOperation.isDone) {
+        while (!SceneAsyncOperation.isDone) {
             ToProgress = SceneAsyncOperation.progress;
             while (DisplayProgress < ToProgress) {
                 DisplayProgress += 0.01f;
                 progaressIma.fillAmount = DisplayProgress;
                 yield return null;
             }
+            yield return null;
         }
         ToProgress = 1.0f;
         while (DisplayProgress < ToProgress) {

@@ -28,13 +28,15 @@ public class SceneModePoint : MonoBehaviour
     int CurWaveI;
     bool isSpawnOver;
     bool isModeOver;
+    // The entry trigger on the same object, whose remaining waves the HUD shows.
+    AttackModeBegin attackModeBegin;
     public AudioClip bossAC;
     #endregion
 
     #region MonoBehaviour
     void Awake()
     {
-       
+        attackModeBegin = GetComponent<AttackModeBegin>();
         // Every child of SpawnPointParentTF is expected to carry a SpawnPoint. If one lacks it,
         // the slot is null and spawning there fails.
         spawnPoints = new SpawnPoint[SpawnPointParentTF.childCount];
@@ -78,6 +80,7 @@ public class SceneModePoint : MonoBehaviour
                     // NextTime is the gap before the following wave. It is cut short below once
                     // every enemy on the field is dead.
                     WaitTime = waves[CurWaveI].NextTime;
+                    if (attackModeBegin != null) attackModeBegin.curConvertRemainWaveNum = waves.Length - CurWaveI;
                     CurWaveI++;
                 }
                 else
@@ -131,6 +134,7 @@ public class SceneModePoint : MonoBehaviour
         if (_TargetEnum == TargetEnum.KillBoss)
             yield return UiMgr.self.gamePanel.setPlayerDialogue(UiMgr.DialogueEnum.BossDia);
         isModeStart = true;
+        if (attackModeBegin != null) attackModeBegin.curConvertRemainWaveNum = waves.Length;
 
         Data.self.curGameMode = GameMode.RunAttack;
         UiMgr.self.gamePanel.SetChangeGamePanel(GameMode.RunAttack);

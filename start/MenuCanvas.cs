@@ -181,6 +181,7 @@ public static partial class MenuScene
             "buyPlayer2Btn", Btn(t, "BuyPlayer2Btn", null, "雅塔莱斯礼包"));
         var hp = Ui("BossHp", t, false);
         Set(g, "bossHpObj", hp, "bossHpIma", Img(hp.transform, "Bar", "boss_hp"));
+        HudProgress(g);
         return g;
     }
 
