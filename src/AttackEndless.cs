@@ -10,9 +10,31 @@ public class AttackEndless : MonoBehaviour
     public float playerMoveSpeedBase;
     public float addPlayerMoveSpeedWithLevel;
     [NonSerialized] public int curConvertWaveNum;
+    bool isWaveLive;
 
     void Awake()
     {
         Data.self.curAttackEndless = this;
+    }
+
+    /// <summary>
+    /// A wave counts as cleared when the field empties after enemies came; a count past the saved
+    /// best is saved with its hero.
+    /// </summary>
+    void Update()
+    {
+        if (Data.self.curAttackModeEnemyNum > 0)
+            isWaveLive = true;
+        else if (isWaveLive)
+        {
+            isWaveLive = false;
+            curConvertWaveNum++;
+            if (curConvertWaveNum > Data.self.saveAttackEndlessConvertWaveNum)
+            {
+                Data.self.saveAttackEndlessConvertWaveNum = curConvertWaveNum;
+                Data.self.saveAttackEndlessPlayerI = Data.self.curPlayerI;
+                Data.self.SetSaveData();
+            }
+        }
     }
 }

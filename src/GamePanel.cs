@@ -28,6 +28,7 @@ public class GamePanel : MonoBehaviour
         UiMgr.self.UiPos.Add(LogUiPos.GamePanel);
         bossHpObj.SetActive(false);
         SetHead(Data.self.curPlayerI);
+        SetSkillCD();
         SetChangeGamePanel(Data.self.curGameMode);
     }
 

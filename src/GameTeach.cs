@@ -27,11 +27,10 @@ public class GameTeach : MonoBehaviour {
             } else {
                 SetTeach();
             }
-            
+            // The trigger is destroyed on the player's first contact, once it has not yet been
+            // seen; anything else passes through it.
+            Destroy(gameObject);
         }
-        // The trigger is destroyed on its first contact with anything, player or not, once it has
-        // not yet been seen.
-        Destroy(gameObject);
     }
 
     void SetTeach() {

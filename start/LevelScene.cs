@@ -34,12 +34,24 @@ public static partial class MenuScene
             CombatZone(t, 40);
             WinPoint(t, 100);
         }
+        if (chapterI == 0) { GameTeach(t, 0, 10, true); GameTeach(t, 1, 25, false); }
         // The hero placed at the start: an instance of the chosen hero's prefab (Data.players), followed by the camera.
         var player = (Player)UnityEngine.Object.Instantiate(Data.self.players[Data.self.curPlayerI], start.transform.position + Vector3.up, Quaternion.identity);
         var cam = CameraRoot();
         Set(cam.GetComponent<CameraMgr>(), "followTargetTF", player.transform);
         go.SetActive(true);
         cam.SetActive(true);
+    }
+
+    // An in-level tutorial trigger, above the ground so that only bodies passing through it touch it.
+    static void GameTeach(Transform level, int i, float z, bool isStart)
+    {
+        var go = Go("GameTeach" + i, level);
+        go.transform.localPosition = new Vector3(0, 1, z);
+        var box = go.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(10, 1.5f, 1);
+        Add<GameTeach>(go, "gameTeachI", i, "isStartGameTeach", isStart);
     }
 
     static void WinPoint(Transform level, float z)
@@ -133,5 +145,21 @@ public static partial class MenuScene
             "PlayerSelf", (RectTransform)Img(bt, "PlayerMark", "run_player").transform, "AttackRoomParent", bt);
         var a = g.attackObj.transform;
         Add<AttackModeProgress>(g.attackObj, "waveText", Txt(a, "WaveText"), "levelUpRemindObj", Txt(a, "LevelUpRemind", "敌人变强了", false).gameObject);
+    }
+
+    // Scene wiring of the end of a run (SetActive targets on the buttons): the win and dead panels lead back to the
+    // chapter screen, the dead panel offers the gift panel.
+    static void ChapterWiring(UiMgr ui)
+    {
+        UnityEngine.Events.UnityAction toCapters = () =>
+        {
+            ui.winPanel.gameObject.SetActive(false);
+            ui.DeadPanelTF.gameObject.SetActive(false);
+            ui.gamePanel.gameObject.SetActive(false);
+            ui.capterPanel.gameObject.SetActive(true);
+        };
+        Btn(ui.winPanel.transform, "GoCapterBtn", toCapters, "返回章节");
+        Btn(ui.DeadPanelTF, "GiftBtn", () => ui.giftPanel.gameObject.SetActive(true), "购买礼包复活");
+        Btn(ui.DeadPanelTF, "GoCapterBtn", toCapters, "返回章节");
     }
 }

@@ -55,6 +55,7 @@ public static partial class MenuScene
         Wire(C.Find("CapterPanel/AttackEndlessBtn").GetComponent<Button>(), () => endless.gameObject.SetActive(true));
         Wire(C.Find("WingUpPanel/UpgradeBtn").GetComponent<Button>(), ui.wingUpgrade.OpenPanel);
         Wire(C.Find("GamePanel/BuyPlayer2Btn").GetComponent<Button>(), () => ui.player2ShopPanel.gameObject.SetActive(true));
+        ChapterWiring(ui);
         return ui;
     }
 
@@ -197,9 +198,9 @@ public static partial class MenuScene
         anim.AddState("Open", 1, "1");
         Func<string, Transform> row = n => Img(bt, n, "icon_" + n.ToLower(), false).transform;
         Transform coin = row("Coin"), diamond = row("Diamond"), feather = row("Feather"), food = row("PetFood");
-        Add<WinPanel.Box>(bGo, "BoxTF", box.transform, "BoxAwardEffect", Tf("AwardEffect", bt, false), "getCoinTF", coin, "getDiamondTF", diamond, "getFeatherTF", feather, "getPetFoodTF", food,
+        var boxC = Add<WinPanel.Box>(bGo, "BoxTF", box.transform, "BoxAwardEffect", Tf("AwardEffect", bt, false), "getCoinTF", coin, "getDiamondTF", diamond, "getFeatherTF", feather, "getPetFoodTF", food,
             "boxAwardAudioClip", Ac("box_award"), "getCoinText", Txt(coin, "Num"), "getDiamondText", Txt(diamond, "Num"), "getFeatherText", Txt(feather, "Num"), "getPetFoodText", Txt(food, "Num"));
-        return Add<WinPanel.WinPanel>(go, "packPanel", packPanel);
+        return Add<WinPanel.WinPanel>(go, "packPanel", packPanel, "box", boxC);
     }
 
     static TipMessage Tip()

@@ -26,6 +26,7 @@ public static partial class MenuScene
         Set(data, "objectPool", objectPool, "uiPool", uiPool, "uiHurtNumObj", hurt, "uiCritHurtNumObj", crit);
         var ui = CanvasRoot();
         Set(data, "attackEndlessRank", rank);
+        Txt(data.updateGame.transform, "Text", "更新包下载中......");
         chapterMgr.loadPanel = ui.GetComponentInChildren<LoadPanel>(true);
         var cam = CameraRoot();
         data.gameObject.SetActive(true);

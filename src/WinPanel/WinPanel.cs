@@ -10,10 +10,13 @@ namespace WinPanel
     {
         // The pack offered after the reward box has opened.
         public GameObject packPanel;
+        // The reward box hides itself when the panel closes, so each win shows it again.
+        public Box box;
 
         void OnEnable()
         {
             UiMgr.self.UiPos.Add(LogUiPos.Win);
+            box.gameObject.SetActive(true);
             if (Data.self.curChapterMode == ChapterMode.Main && Data.self.curChapterI > Data.self.savePassChapterI)
             {
                 Data.self.savePassChapterI = Data.self.curChapterI;
