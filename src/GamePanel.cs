@@ -20,17 +20,21 @@ public class GamePanel : MonoBehaviour
     public Sprite[] headSprites;
     public Image skillCdIma;
     public Button buyPlayer2Btn;
+    // The run bar of a main chapter: hidden by its own Awake, shown once the chapter starts.
+    public PlayerRunProgress playerRunProgress;
 
     void OnEnable()
     {
         UiMgr.self.UiPos.Add(LogUiPos.GamePanel);
         bossHpObj.SetActive(false);
         SetHead(Data.self.curPlayerI);
+        SetSkillCD();
         SetChangeGamePanel(Data.self.curGameMode);
     }
 
     void OnDisable()
     {
+        playerRunProgress.gameObject.SetActive(false);
         if (UiMgr.self.UiPos.Count >= 1)
             UiMgr.self.UiPos.RemoveAt(UiMgr.self.UiPos.Count - 1);
     }

@@ -57,6 +57,7 @@ public static partial class MenuScene
         Btn(C.Find("WingUpPanel"), "PetBtn", ui.selectRolePanel.GoPet, "宠物");
         Wire(C.Find("GamePanel/BuyPlayer2Btn").GetComponent<Button>(), () => ui.player2ShopPanel.gameObject.SetActive(true));
         Btn(C.Find("GamePanel"), "RecommdPetBtn", () => recommd.showRecommdItem(0), "推荐宠物");
+        ChapterWiring(ui);
         return ui;
     }
 
@@ -183,6 +184,7 @@ public static partial class MenuScene
             "buyPlayer2Btn", Btn(t, "BuyPlayer2Btn", null, "雅塔莱斯礼包"));
         var hp = Ui("BossHp", t, false);
         Set(g, "bossHpObj", hp, "bossHpIma", Img(hp.transform, "Bar", "boss_hp"));
+        HudProgress(g);
         return g;
     }
 
@@ -198,9 +200,9 @@ public static partial class MenuScene
         anim.AddState("Open", 1, "1");
         Func<string, Transform> row = n => Img(bt, n, "icon_" + n.ToLower(), false).transform;
         Transform coin = row("Coin"), diamond = row("Diamond"), feather = row("Feather"), food = row("PetFood");
-        Add<WinPanel.Box>(bGo, "BoxTF", box.transform, "BoxAwardEffect", Tf("AwardEffect", bt, false), "getCoinTF", coin, "getDiamondTF", diamond, "getFeatherTF", feather, "getPetFoodTF", food,
+        var boxC = Add<WinPanel.Box>(bGo, "BoxTF", box.transform, "BoxAwardEffect", Tf("AwardEffect", bt, false), "getCoinTF", coin, "getDiamondTF", diamond, "getFeatherTF", feather, "getPetFoodTF", food,
             "boxAwardAudioClip", Ac("box_award"), "getCoinText", Txt(coin, "Num"), "getDiamondText", Txt(diamond, "Num"), "getFeatherText", Txt(feather, "Num"), "getPetFoodText", Txt(food, "Num"));
-        return Add<WinPanel.WinPanel>(go, "packPanel", packPanel);
+        return Add<WinPanel.WinPanel>(go, "packPanel", packPanel, "box", boxC);
     }
 
     static TipMessage Tip()
