@@ -12,8 +12,12 @@ public class Enemy : Biont
     // Coins land within this distance of the body centre on x and z.
     public float coinRange = 1;
 
+    /// <summary>
+    /// The dropped coins go to the player's coins at once; the coin objects only show the drop.
+    /// </summary>
     public void SetSpawnRandomCoin(int coinNum)
     {
+        Data.self.saveCoin += coinNum;
         for (int i = 0; i < coinNum; i++)
         {
             Vector3 offset = new Vector3(UnityEngine.Random.Range(-coinRange, coinRange), 0, UnityEngine.Random.Range(-coinRange, coinRange));

@@ -35,13 +35,17 @@ public class Player : Biont
     public int maxHpAddWithLevel;
     public Weapon[] weapons;
     public float winPanelDelay = 2;
+    // Run speed in the main chapters (the endless chapter sets curMoveSpeed itself).
+    public float moveSpeed;
+    // The hero's attack (a RangeAttackSkill), active while it fights.
+    public GameObject attackObj;
 
     [NonSerialized] public StateType curStateType;
     [NonSerialized] public bool curIsDisControl;
     [NonSerialized] public bool curIsCollideGround;
     [NonSerialized] public float curMoveSpeed;
     [NonSerialized] public float curWeaponAttack;
-    [NonSerialized] public int curMaxHp, curHp, curComboNum;
+    [NonSerialized] public int curMaxHp, curHp, curComboNum, curDefense;
 
     Rigidbody myRigidbody;
 
@@ -52,6 +56,7 @@ public class Player : Biont
         myTF = transform;
         myAnimator = GetComponentInChildren<Animator>();
         myRigidbody = GetComponent<Rigidbody>();
+        curMoveSpeed = moveSpeed;
     }
 
     void Start()
@@ -62,6 +67,11 @@ public class Player : Biont
     void Update()
     {
         curAnimatorStateInfo = myAnimator.GetCurrentAnimatorStateInfo(0);
+        RaycastHit hit;
+        // The pivot is at the feet: ground within a tenth of a unit below them counts.
+        curIsCollideGround = Physics.Raycast(myTF.position + Vector3.up, Vector3.down, out hit, 1.1f, Data.self.sceneLayerMask);
+        if (curStateType == StateType.Run && !curIsDisControl && Data.self.curGameMode == GameMode.Run)
+            myTF.Translate(Vector3.forward * curMoveSpeed * TimeMgr.deltaTime);
         // The combat-zone entry pose ends with its clip; the hero fights until the zone sets Run again.
         if (curStateType == StateType.AttackStart && curAnimatorStateInfo.IsName("AttackStart") && curAnimatorStateInfo.normalizedTime >= 1)
             SetState(StateType.Attack);
@@ -70,13 +80,15 @@ public class Player : Biont
     }
 
     /// <summary>
-    /// Starts or revives the hero: full hp for its level, the attack of its weapon's tier step,
-    /// control back, and the state of the current game mode.
+    /// Starts or revives the hero: full hp and defence as the stat panels sum them (level, equipped
+    /// wing, carried pet), the attack of its weapon's tier step, control back, and the state of the
+    /// current game mode.
     /// </summary>
     public void SetInit()
     {
         var save = Data.self.savePlayers[id];
-        curMaxHp = maxHpBase + maxHpAddWithLevel * save.level;
+        curMaxHp = maxHpBase + maxHpAddWithLevel * save.level + GetBuffNum(Buff.Type.MaxHp);
+        curDefense = (int)(UiMgr.self.PlayerProperty[id].maxDefenseBase + UiMgr.self.PlayerProperty[id].DefenseAddWithLevel * save.level) + GetBuffNum(Buff.Type.Defense);
         curHp = curMaxHp;
         curWeaponAttack = UiMgr.self.getWeaponProperty(id, save.weaponI, save.weaponsLevel, true)[0];
         curComboNum = 0;
@@ -86,20 +98,37 @@ public class Player : Biont
         SetState(Data.self.curGameMode == GameMode.RunAttack ? StateType.Attack : StateType.Run);
     }
 
+    int GetBuffNum(Buff.Type type)
+    {
+        var save = Data.self.savePlayers[id];
+        int num = 0;
+        if (save.normalWingI >= 0)
+        {
+            var wing = Data.self.saveNormalWings[save.normalWingI];
+            num += (int)Data.self.GetBuffTotalNum(Data.self.normalWings[save.normalWingI]._stages[wing.stageI]._buffs, type, wing.stageLevel);
+        }
+        if (Data.self.savePetI >= 0)
+            num += (int)Data.self.GetBuffTotalNum(Data.self.pets[Data.self.savePetI].buffs, type, Data.self.savePetLevels[Data.self.savePetI]);
+        return num;
+    }
+
     void SetState(StateType stateType)
     {
+        if (attackObj != null)
+            attackObj.SetActive(stateType == StateType.Attack);
         myAnimator.SetInteger("StateI", (int)stateType);
         curStateType = stateType;
     }
 
     /// <summary>
-    /// A hit at zero hp or below ends the run and opens the death panel, where the hero can be revived.
+    /// Defence takes its value off each hit, which still costs at least 1 hp. A hit at zero hp or
+    /// below ends the run and opens the death panel, where the hero can be revived.
     /// </summary>
     public override void SetReceiveAttack(int attack, Vector3 force, bool isCrit)
     {
         if (isDead || curStateType == StateType.Win)
             return;
-        curHp -= attack;
+        curHp -= Math.Max(1, attack - curDefense);
         myRigidbody.AddForce(force, ForceMode.Impulse);
         if (curHp <= 0)
         {

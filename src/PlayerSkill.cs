@@ -25,6 +25,11 @@ public class PlayerSkill : MonoBehaviour
     protected Biont biont;
     #endregion
 
+    void LateUpdate()
+    {
+        SetEffectsFollow();
+    }
+
     public void SetEffectsFollow()
     {
         for (int i = 0; i < showEffects.Length; i++)

@@ -153,6 +153,7 @@ public class RunEnemy : Enemy {
         // this line throws.
         curLevelI = Data.self.curEnemyLevelI;
         curHp = levels[curLevelI].maxHp;
+        Data.self.curAttackModeEnemyNum++;
         if (isFlyEnemy) {
             myRigidbody.isKinematic = true;
         } else {
@@ -265,14 +266,13 @@ public class RunEnemy : Enemy {
                 attacks[curAttackI].attackParent.gameObject.SetActive(true);
                 break;
             case StateType.Skill:
-                // This reads curSkillI from the previous selection before it is rerolled below, so
-                // the move decision uses the last skill picked.
+                // The skill is picked first, so the move decision uses the skill about to play.
+                SetSelectSkill();
                 if (!skills[curSkillI].skillParent.curIsControlMove) {
                     moveParentObj.SetActive(false);
                 }
 
                 curSkillCdTime = skillCd + TimeMgr.time;
-                SetSelectSkill();
                 myAnimator.SetInteger("SkillI", curSkillI);
                 skills[curSkillI].skillParent.gameObject.SetActive(true);
                 break;
@@ -354,6 +354,7 @@ public class RunEnemy : Enemy {
             }
 
             SetState(StateType.Dead);
+            Data.self.curAttackModeEnemyNum--;
             if (isBoss) {
                 UiMgr.self.gamePanel.SetShowKillBoss();
                 Data.self.isGameWin = true;

@@ -185,6 +185,7 @@ public class SceneModePoint : MonoBehaviour
         while (Player.self.curStateType == Player.StateType.Skill) yield return new WaitForSeconds(0.5f);
         yield return new WaitForSeconds(0.5f);
         UiMgr.self.gamePanel.showGoNext();
+        Player.self.curIsDisControl = false;
 
         for (int i = 0; i < DoorTFs.Length; i++)
         {

@@ -19,8 +19,9 @@ public static partial class MenuScene
     public static void Build()
     {
         RegisterLevels();
+        CombatPrefabs();
         var data = DataRoot(out var chapterMgr);
-        var objectPool = PoolRoot("ObjectPool", false);
+        var objectPool = PoolRoot("ObjectPool", false, CombatTargets());
         GameObject hurt = UiNumber("UIHurtNum", UiMgr.NumSpriteEnum.Green), crit = UiNumber("UICritHurtNum", UiMgr.NumSpriteEnum.Red);
         var uiPool = PoolRoot("UIPool", true, Target(hurt, 5), Target(crit, 5));
         Set(data, "objectPool", objectPool, "uiPool", uiPool, "uiHurtNumObj", hurt, "uiCritHurtNumObj", crit);
@@ -96,6 +97,7 @@ public static partial class MenuScene
         go.AddComponent<Rigidbody>();
         go.AddComponent<CapsuleCollider>();
         Model(Child(go, "Model"));
+        HeroFight(go);
         return Add<Player>(go, "id", i, "maxHpBase", 1000 + 200 * i, "maxHpAddWithLevel", 50 + 10 * i, "weapons", Arr(WeaponN, w => new Player.Weapon
         {
             attackBase = 50 + 10 * i + 40 * w, attackAddWithLevel = 5 + 2 * w, critRateBase = 0.02f + 0.01f * w, critRateAddWithLevel = 0.002f
@@ -128,6 +130,7 @@ public static partial class MenuScene
     {
         var go = Prefab("Pet" + i);
         Model(Child(go, "Model"));
+        PetFight(go, i);
         return Add<Pet>(go, "buffs", Arr(PetBuffs[i].Length, k => NewBuff(PetBuffs[i][k], 1)));
     }
 
