@@ -5,22 +5,23 @@ using static Kit;
 // bullets, effects and coins in the object pool, and what a chapter's combat zone holds.
 public static partial class MenuScene
 {
-    public static GameObject HurtEffect, DeadEffect, Coin, EnemyBullet, PetField, PetHeal, EnemyPrefab, BossPrefab, SceneEnemyPrefab;
+    public static GameObject HurtEffect, DeadEffect, Coin, EnemyBullet, EnemyHit, PetField, PetHeal, SceneEnemyPrefab;
+    public static readonly System.Collections.Generic.Dictionary<string, GameObject> Enemies = new System.Collections.Generic.Dictionary<string, GameObject>();
 
     static void CombatPrefabs()
     {
         HurtEffect = Hide(Effect("HurtEffect"), 0.5f);
         DeadEffect = Hide(Effect("DeadEffect"), 1);
         Coin = Hide(Prefab("Coin"), 1);
-        EnemyBullet = Bullet("EnemyBullet", Bullet0.SelfType.Enemy, Bullet0.AttackMode.Collider, 120, 20, new Vector3(0.5f, 0.5f, 0.5f),
+        EnemyBullet = Bullet("EnemyBullet", Bullet0.SelfType.Enemy, Bullet0.AttackMode.Collider, 120, 20, new Vector3(6, 1, 0.5f),
             "speed", 8f, "sceneAffectMode", Bullet0.SceneAffectMode.Destroy, "forceType", Bullet0.ForceType.RelativeSelf, "forceV3", new Vector3(0, 0, 2f));
         PetField = Bullet("PetFireField", Bullet0.SelfType.Pet, Bullet0.AttackMode.Loop, 40, 10, new Vector3(8, 2, 8),
             "attackCd", 0.5f, "isPenetrateTarget", true, "forceType", Bullet0.ForceType.RandomZ, "forceV3", new Vector3(0, 1, 1));
         PetHeal = Prefab("PetHeal");
         PetHeal.SetActive(false);
         Add<AssistantSkill>(PetHeal, "selfType", AssistantSkill.SelfType.Pet, "baseNum", 50f, "addNumWithLevel", 20f, "showEffects", new PlayerSkill.ShowEffect[0]);
-        EnemyPrefab = Enemy("Enemy", "NormalEnemy", 1);
-        BossPrefab = Enemy("Boss", "Boss", 8);
+        EnemyHit = Bullet("EnemyHit", Bullet0.SelfType.Enemy, Bullet0.AttackMode.Once, 150, 20, new Vector3(2, 2, 3), "isPenetrateTarget", true, "autoDestroyDelayTime", 0.3f);
+        foreach (var name in new[] { "Enemy0", "Enemy1", "Boss" }) Enemies[name] = EnemyFight(EnemyPrefab(name));
         SceneEnemyPrefab = Prefab("SceneEnemy");
         SceneEnemyPrefab.layer = 9;
         Add<CapsuleCollider>(SceneEnemyPrefab, "center", new Vector3(0, 1, 0), "isTrigger", true);
@@ -33,7 +34,7 @@ public static partial class MenuScene
 
     static object[] CombatTargets()
     {
-        return new[] { Target(HurtEffect, 5), Target(DeadEffect, 3), Target(Coin, 10), Target(EnemyBullet, 10), Target(PetField, 2), Target(PetHeal, 1), Target(EnemyPrefab, 6), Target(BossPrefab, 1) };
+        return new[] { Target(HurtEffect, 5), Target(DeadEffect, 3), Target(Coin, 10), Target(EnemyBullet, 10), Target(PetField, 2), Target(PetHeal, 1), Target(EnemyHit, 5), Target(Enemies["Enemy0"], 6), Target(Enemies["Enemy1"], 6), Target(Enemies["Boss"], 1) };
     }
 
     static GameObject Hide(GameObject go, float delay)
@@ -51,27 +52,19 @@ public static partial class MenuScene
         return Set(go.GetComponent<Bullet0>(), kv).gameObject;
     }
 
-    // An enemy: an animator in StateType's order, a move part, two weighted attacks that fire a bullet
-    // and hide after 0.8 s, and two weighted skills (one stops the move part) that spray bullets.
-    static GameObject Enemy(string name, string tag, int hpScale)
+    // Completes a chapter enemy: it walks to the hero, has two weighted attacks (a hit in front of it, then hidden after
+    // 0.8 s) and two weighted skills that spray bullets back along its way (the first stops its walk), hurt and death
+    // effects, a shadow, the boss skin and its coins.
+    static GameObject EnemyFight(GameObject go)
     {
-        var go = Prefab(name);
-        go.layer = 9;
-        go.tag = tag;
-        go.AddComponent<Rigidbody>();
-        Add<CapsuleCollider>(go, "center", new Vector3(0, 1, 0));
-        var a = Child(go, "Model").AddComponent<Animator>();
-        string[] states = { "Move", "Dead", "Attack", "Hurt", "Skill", "Born" };
-        for (int k = 0; k < states.Length; k++) a.AddState(states[k], k == 5 ? 1.5f : 1, "StateI", k, k == 0);
-        var move = Child(go, "Move");
-        Add<NormalMove>(move, "speedV3", new Vector3(0, 0, 1));
-        var skin = Child(go, "HurtSkin");
-        var boss = Child(go, "BossSkin");
+        bool boss = go.name == "Boss";
+        if (boss) go.tag = "Boss";
+        Add<NormalMove>(go.transform.Find("Move").gameObject, "speedV3", new Vector3(0, 0, -1.5f));
         var attacks = Arr(2, k =>
         {
             var o = Child(go, "Attack" + k);
             o.SetActive(false);
-            Add<SpawnSkill>(o, "spawns", new[] { new SpawnSkill.Spawn { Objs = new[] { EnemyBullet }, addPositionV3 = new Vector3(0.5f * k, 1, 0.5f) } });
+            Add<SpawnSkill>(o, "spawns", new[] { new SpawnSkill.Spawn { Objs = new[] { EnemyHit }, addPositionV3 = new Vector3(0, 0, 1 + k), isChangeRotate = true } });
             Add<DelayHide>(o, "delayTime", 0.8f);
             return new RunEnemy.Attack { attackParent = Add<AttackParent>(o, "myObj", o), weight = 3 - 2 * k };
         });
@@ -81,15 +74,15 @@ public static partial class MenuScene
             o.SetActive(false);
             Add<SpawnBullet>(o, "autoDestroyMode", AutoDestroyMode.Hide, "steps", new[] { new SpawnBullet.Step
             {
-                randomSpawnObjs = new[] { EnemyBullet }, delayTime = 0.3f, loopNum = 1, spawnNum = 3, isOnGround = true, addPositionSpace = Space.Self,
-                addPositionV3 = new Vector3(0, 1, 1), rotationSpace = Space.Self, spawnRadiusV3 = new Vector3(1, 0, 0), isChangeLocalScale = true, changeLocalScaleMultiple = 2
+                randomSpawnObjs = new[] { EnemyBullet }, delayTime = 0.3f, loopNum = 1, spawnNum = 3, isOnGround = true, addPositionSpace = Space.Self, addPositionV3 = new Vector3(0, 1, -1),
+                rotationSpace = Space.Self, rotationV3 = new Vector3(0, 180, 0), spawnRadiusV3 = new Vector3(0, 0, 0.5f), isChangeLocalScale = k == 1, changeLocalScaleMultiple = 2
             } });
             return new RunEnemy.Skill { skillParent = Add<SkillParent>(o, "myObj", o, "curIsControlMove", k == 1), weight = 3 - 2 * k };
         });
-        Add<RunEnemy>(go, "levels", Arr(10, l => new RunEnemy.LevelClass { maxHp = (300 + 60 * l) * hpScale, coinNum = 2 * hpScale }),
-            "moveParentObj", move, "attacks", attacks, "attackCheckDistance", 2f, "attackCd", 1.5f, "skills", skills, "skillCd", 4f,
-            "hurtEffectObjs", new[] { HurtEffect }, "hurtSkinEffectTF", skin.transform, "bossSkinEffectTF", boss.transform, "shadowTF", Child(go, "Shadow").transform,
-            "hurtIgnoreForceType", RunEnemy.IgnoreForceType.IgnoreY, "deadEffect", new Effect { effectObj = DeadEffect, waitTime = 0.5f }, "coinObj", Coin);
+        var e = Add<RunEnemy>(go, "attacks", attacks, "attackCheckDistance", 2f, "attackCd", 1.5f, "skills", skills, "skillCd", 4f, "hurtEffectObjs", new[] { HurtEffect },
+            "bossSkinEffectTF", Child(go, "BossSkin").transform, "shadowTF", Child(go, "Shadow").transform, "hurtIgnoreForceType", RunEnemy.IgnoreForceType.IgnoreY,
+            "deadEffect", new Effect { effectObj = DeadEffect, AC = Ac("enemy_dead"), waitTime = 0.5f }, "coinObj", Coin);
+        foreach (var l in e.levels) l.coinNum = boss ? 10 : 2;
         return go;
     }
 
@@ -109,5 +102,14 @@ public static partial class MenuScene
     static void PetFight(GameObject go, int i)
     {
         Add<SpawnBullet>(Child(go, "Skill"), "steps", new[] { new SpawnBullet.Step { randomSpawnObjs = new[] { i == 0 ? PetHeal : PetField }, delayTime = 3, loopNum = 100000, spawnNum = 1 } });
+    }
+
+    // What a chapter adds for the fight: the carried pet beside the hero, and a scene enemy on the way in a plain chapter.
+    static void CombatLevel(Transform level, int chapterI, Player player)
+    {
+        if (Data.self.savePetI >= 0)
+            ((Pet)UnityEngine.Object.Instantiate(Data.self.pets[Data.self.savePetI], player.transform.position + new Vector3(1.5f, 0, -1), Quaternion.identity)).transform.SetParent(player.transform, true);
+        if (chapterI >= 0 && chapterI != BossChapterI)
+            ((GameObject)UnityEngine.Object.Instantiate(SceneEnemyPrefab, new Vector3(0, 0, 20), Quaternion.identity)).transform.SetParent(level, true);
     }
 }

@@ -36,6 +36,7 @@ public static partial class MenuScene
         }
         // The hero placed at the start: an instance of the chosen hero's prefab (Data.players), followed by the camera.
         var player = (Player)UnityEngine.Object.Instantiate(Data.self.players[Data.self.curPlayerI], start.transform.position + Vector3.up, Quaternion.identity);
+        CombatLevel(t, chapterI, player);
         var cam = CameraRoot();
         Set(cam.GetComponent<CameraMgr>(), "followTargetTF", player.transform);
         go.SetActive(true);
@@ -92,7 +93,7 @@ public static partial class MenuScene
 
     static SceneModePoint.Wave Wave(string enemy, int num, int nextTime)
     {
-        return new SceneModePoint.Wave { Enemys = new[] { new SceneModePoint.EnemyClass { Obj = EnemyPrefab(enemy), Num = num } }, NextTime = nextTime };
+        return new SceneModePoint.Wave { Enemys = new[] { new SceneModePoint.EnemyClass { Obj = Enemies[enemy], Num = num } }, NextTime = nextTime };
     }
 
     // A minimal enemy prefab: body, animator states in RunEnemy.StateType's order, a level table per enemy level.
