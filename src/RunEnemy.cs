@@ -154,6 +154,10 @@ public class RunEnemy : Enemy {
         curLevelI = Data.self.curEnemyLevelI;
         curHp = levels[curLevelI].maxHp;
         Data.self.curAttackModeEnemyNum++;
+        // A boss's first enable comes before this, so its bar is filled here, once its hp is set.
+        if (isBoss) {
+            SetUiBossHP();
+        }
         if (isFlyEnemy) {
             myRigidbody.isKinematic = true;
         } else {

@@ -59,7 +59,7 @@ public static partial class MenuScene
     {
         bool boss = go.name == "Boss";
         if (boss) go.tag = "Boss";
-        Add<NormalMove>(go.transform.Find("Move").gameObject, "speedV3", new Vector3(0, 0, -1.5f));
+        Add<NormalMove>(go.transform.Find("Move").gameObject, "speedV3", new Vector3(0, 0, -2f));
         var attacks = Arr(2, k =>
         {
             var o = Child(go, "Attack" + k);
@@ -74,12 +74,12 @@ public static partial class MenuScene
             o.SetActive(false);
             Add<SpawnBullet>(o, "autoDestroyMode", AutoDestroyMode.Hide, "steps", new[] { new SpawnBullet.Step
             {
-                randomSpawnObjs = new[] { EnemyBullet }, delayTime = 0.3f, loopNum = 1, spawnNum = 3, isOnGround = true, addPositionSpace = Space.Self, addPositionV3 = new Vector3(0, 1, -1),
+                randomSpawnObjs = new[] { EnemyBullet }, delayTime = 0.3f, loopNum = 1, spawnNum = 1, isOnGround = true, addPositionSpace = Space.Self, addPositionV3 = new Vector3(0, 1, -1),
                 rotationSpace = Space.Self, rotationV3 = new Vector3(0, 180, 0), spawnRadiusV3 = new Vector3(0, 0, 0.5f), isChangeLocalScale = k == 1, changeLocalScaleMultiple = 2
             } });
             return new RunEnemy.Skill { skillParent = Add<SkillParent>(o, "myObj", o, "curIsControlMove", k == 1), weight = 3 - 2 * k };
         });
-        var e = Add<RunEnemy>(go, "attacks", attacks, "attackCheckDistance", 2f, "attackCd", 1.5f, "skills", skills, "skillCd", 4f, "hurtEffectObjs", new[] { HurtEffect },
+        var e = Add<RunEnemy>(go, "attacks", attacks, "attackCheckDistance", 2f, "attackCd", 1.5f, "skills", skills, "skillCd", 2f, "hurtEffectObjs", new[] { HurtEffect },
             "bossSkinEffectTF", Child(go, "BossSkin").transform, "shadowTF", Child(go, "Shadow").transform, "hurtIgnoreForceType", RunEnemy.IgnoreForceType.IgnoreY,
             "deadEffect", new Effect { effectObj = DeadEffect, AC = Ac("enemy_dead"), waitTime = 0.5f }, "coinObj", Coin);
         foreach (var l in e.levels) l.coinNum = boss ? 10 : 2;
@@ -93,7 +93,7 @@ public static partial class MenuScene
         var atk = Child(go, "Attack");
         atk.SetActive(false);
         var fx = Child(atk, "AttackEffect");
-        Add<RangeAttackSkill>(atk, "selfType", RangeAttackSkill.SelfType.Player, "attackBase", 30, "attackAddWithLevel", 5, "attackRadius", 3f, "attackCd", 0.5f);
+        Add<RangeAttackSkill>(atk, "selfType", RangeAttackSkill.SelfType.Player, "attackBase", 30, "attackAddWithLevel", 5, "attackRadius", 4f, "attackCd", 0.5f);
         Add<PlayerSkill>(atk, "showEffects", new[] { new PlayerSkill.ShowEffect { targetTF = fx.transform, followTF = Child(go.transform.Find("Model").gameObject, "WeaponPos").transform, localOffsetV3 = new Vector3(0, 0.5f, 0) } });
         Add<Player>(go, "moveSpeed", 5f, "attackObj", atk);
     }

@@ -1,0 +1,240 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class CombatTests
+    {
+        // Starts chapter `chapter` (1-based) from the start screen, with pet `pet` owned and chosen if it is 0 or more.
+        static Player Play(int chapter = 1, int pet = -1)
+        {
+            Shell.Start();
+            if (pet >= 0) Data.self.savePetLevels[pet] = 1;
+            Shell.Run("click Canvas/StartPanel/StartBtn");
+            Shell.Run("click Canvas/SelectRolePanel/GoBtn");
+            UiMgr.self.capterPanel.capter.SetSelectChapter(chapter - 1);
+            if (pet >= 0) Shell.Run("click Canvas/CapterPanel/SelectPetPanel/SelectBtn/Pet" + pet);
+            Shell.Run("click Canvas/CapterPanel/SelectPetPanel/GoPlayBtn");
+            Shell.Run("click Canvas/CapterPanel/SelectPetPanel/BeStrong/SureBtn");
+            Shell.Run("wait 0.5");
+            return Player.self;
+        }
+
+        // Runs frames until the condition holds, at most `seconds`.
+        static bool Until(Func<bool> done, float seconds = 20)
+        {
+            for (float t = 0; t < seconds && !done(); t += 0.1f) Host.Run(0.1f);
+            return done();
+        }
+
+        static RunEnemy[] Enemies() { return UnityEngine.Object.FindObjectsOfType<RunEnemy>(); }
+        static T Get<T>(object o, string f) { return (T)o.GetType().GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
+
+        // The damage numbers on screen, read from their digit sprites.
+        static int[] Numbers(string color = "green")
+        {
+            return Shell.Show().Split('\n').Where(l => l.Contains("/HurtNum/Num0 sprite=num_" + color))
+                .Select(l => int.Parse(string.Concat(Shell.Find(l.Substring(7, l.IndexOf("/Num0") - 7)).GetComponentsInChildren<UnityEngine.UI.Image>()
+                    .Where(i => i.gameObject.name.StartsWith("Num")).Select(i => i.sprite.name.Last())))).ToArray();
+        }
+
+        static void In(int lo, int v, int spread = 9) { Assert.InRange(v, lo, lo + spread); }
+
+        [Fact]
+        public void TheHeroRunsOnTheFloorWithItsStatsAndTakesHitsLessItsDefence()
+        {
+            var p = Play(1, 4);
+            var save = Data.self.savePlayers[p.id];
+            var buffs = Data.self.pets[4].buffs;
+            Assert.Equal(Data.self.curPlayerI, p.id);
+            Assert.Equal(p.maxHpBase + p.maxHpAddWithLevel * save.level + (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.MaxHp, 1), p.curMaxHp);
+            Assert.Equal(p.weapons[0].attackBase, p.curWeaponAttack);
+            int defense = (int)(UiMgr.self.PlayerProperty[p.id].maxDefenseBase + UiMgr.self.PlayerProperty[p.id].DefenseAddWithLevel * save.level);
+            Assert.Equal(defense, p.curDefense);
+            float z = p.myTF.position.z;
+            Shell.Run("wait 1");
+            Assert.InRange(p.myTF.position.z - z, 4.5f, 5.5f);
+            Assert.True(p.curIsCollideGround);
+            Assert.InRange(p.myTF.position.z - CameraMgr.self.transform.position.z, 6, 11);
+
+            Assert.True(Until(() => p.myTF.position.z > 21));
+            Assert.Equal(p.curMaxHp - (MenuScene.SceneEnemyPrefab.GetComponent<SceneEnemy>().levels[0].attack - defense), p.curHp);
+            Assert.True(Until(() => p.curStateType == Player.StateType.AttackStart));
+            Assert.True(Until(() => p.curStateType == Player.StateType.Attack, 1));
+            Assert.True(Until(() => p.curComboNum > 0, 8));
+
+            p.curHp = 1;
+            Assert.True(Until(() => p.isDead));
+            Assert.True(Data.self.isGameOver);
+            Assert.Equal(Player.StateType.Dead, p.curStateType);
+            Assert.Contains("Canvas/DeadPanel", Shell.Show());
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void AZoneClosesItsDoorsSpawnsItsWavesAndOpensWhenTheyAreCleared()
+        {
+            var p = Play();
+            Assert.True(Until(() => p.curStateType == Player.StateType.AttackStart));
+            Shell.Run("wait 0.6");
+            string screen = Shell.Show();
+            Assert.Contains("text   Canvas/GamePanel/AttackStart = 战斗开始", screen);
+            Assert.Contains("Canvas/GamePanel/Attack/WaveText", screen);
+            Assert.Equal(GameMode.RunAttack, Data.self.curGameMode);
+            var door = Shell.Find("Level/CombatZone/Door0").transform;
+            Assert.Equal(0, door.localPosition.y, 2);
+            Assert.True(Until(() => Data.self.curAttackModeEnemyNum == 2, 2));
+            Assert.Equal(2, Enemies().Length);
+            Assert.All(Enemies(), e => Assert.Equal(3, Math.Abs(e.transform.position.x), 1));
+
+            Assert.True(Until(() => Data.self.curGameMode == GameMode.Run, 40));
+            Assert.Equal(0, Data.self.curAttackModeEnemyNum);
+            Assert.True(p.curIsDisControl);
+            Shell.Run("wait 1.6");
+            Assert.Equal(10, Data.self.saveCoin);
+            Assert.Contains("text   Canvas/GamePanel/GoNext = 继续前进", Shell.Show());
+            Shell.Run("wait 0.6");
+            Assert.Equal(-4, door.localPosition.y, 2);
+            float z = p.myTF.position.z;
+            Shell.Run("wait 0.5");
+            Assert.True(p.myTF.position.z > z + 2);
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void SpawnsPauseAtTheEnemyCapAndComeEarlyOnAClearField()
+        {
+            var p = Play();
+            ChapterMgr.self.maxEnemyNum = 2;
+            Assert.True(Until(() => Data.self.curAttackModeEnemyNum == 2));
+            p.attackObj.SetActive(false);
+            Shell.Run("wait 6");
+            Assert.Equal(2, Data.self.curAttackModeEnemyNum);
+            // The wave timer waited with the spawns.
+            ChapterMgr.self.maxEnemyNum = 6;
+            Shell.Run("wait 4.5");
+            Assert.Equal(2, Data.self.curAttackModeEnemyNum);
+            Shell.Run("wait 0.7");
+            Assert.Equal(5, Data.self.curAttackModeEnemyNum);
+
+            Play();
+            Assert.True(Until(() => Data.self.curAttackModeEnemyNum == 2));
+            foreach (var e in Enemies()) e.SetReceiveAttack(int.MaxValue, Vector3.zero);
+            Assert.Equal(0, Data.self.curAttackModeEnemyNum);
+            Shell.Run("wait 0.2");
+            Assert.Equal(3, Data.self.curAttackModeEnemyNum);
+        }
+
+        [Fact]
+        public void ABossZoneWaitsForTheDialogueBringsTheBossAndItsDeathSweepsTheFieldAndWins()
+        {
+            var p = Play(3);
+            Assert.True(Until(() => Shell.Show().Contains("text   Canvas/GamePanel/BossDia = ")));
+            Assert.NotEqual(GameMode.RunAttack, Data.self.curGameMode);
+            Assert.True(Until(() => Shell.Show().Contains("text   Canvas/GamePanel/BossCome = BOSS来袭"), 3));
+            RunEnemy boss = null;
+            Assert.True(Until(() => (boss = Enemies().FirstOrDefault(e => e.isBoss)) != null, 3));
+            Shell.Run("wait 0.1");
+            Assert.Equal(RunEnemy.StateType.Born, boss.curStateType);
+            Assert.Contains("image  Canvas/GamePanel/BossHp/Bar sprite=boss_hp fill=1", Shell.Show());
+            Assert.True(Until(() => Enemies().Count(e => !e.isBoss) >= 4, 15));
+
+            boss.SetReceiveAttack(Get<int>(boss, "curHp"), Vector3.zero);
+            Assert.True(Data.self.isGameWin);
+            Assert.Contains("text   Canvas/GamePanel/KillBoss = 击败BOSS", Shell.Show());
+            Assert.All(Enemies(), e => Assert.Equal(RunEnemy.StateType.Dead, e.curStateType));
+            Assert.True(Until(() => p.curStateType == Player.StateType.Win, 3));
+            Shell.Run("wait 2.5");
+            Assert.Contains("Canvas/WinPanel", Shell.Show());
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void AnEnemyAttacksTheHeroInFrontAndPlaysTheSkillItPicked()
+        {
+            var p = Play(2);
+            Assert.True(Until(() => Data.self.curAttackModeEnemyNum == 2));
+            var e = Enemies()[0];
+            Assert.Equal(1, e.curLevelI);
+            p.attackObj.SetActive(false);
+            for (int n = 0; n < 6; n++)
+            {
+                Assert.True(Until(() => e.curStateType == RunEnemy.StateType.Skill, 6));
+                var skill = e.skills.Single(s => s.skillParent.gameObject.activeSelf).skillParent;
+                Assert.Equal(skill.curIsControlMove, e.moveParentObj.activeSelf);
+                Assert.True(Until(() => e.curStateType == RunEnemy.StateType.Move, 3));
+                Assert.True(e.moveParentObj.activeSelf);
+                e.transform.position = p.myTF.position + new Vector3(0, 0, 3);
+            }
+
+            e.transform.position = p.myTF.position - new Vector3(0, 0, 1.5f);
+            Shell.Run("wait 0.1");
+            Assert.Equal(RunEnemy.StateType.Attack, e.curStateType);
+            Assert.Single(e.attacks, a => a.attackParent.gameObject.activeSelf);
+            Assert.True(Until(() => e.curStateType == RunEnemy.StateType.Move, 1));
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void TheWeightedPickFollowsTheWeights()
+        {
+            Play();
+            Assert.True(Until(() => Enemies().Length > 0));
+            Shell.Run("wait 0.1");
+            var e = Enemies()[0];
+            foreach (var pick in new[] { ("SetSelectAttack", "curAttackI"), ("SetSelectSkill", "curSkillI") })
+            {
+                int first = 0;
+                for (int i = 0; i < 400; i++)
+                {
+                    typeof(RunEnemy).GetMethod(pick.Item1, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(e, null);
+                    if (Get<int>(e, pick.Item2) == 0) first++;
+                }
+                Assert.InRange(first, 270, 330);
+            }
+        }
+
+        [Fact]
+        public void AnEnemyShowsItsDamageIsKnockedBackDiesDropsCoinsAndIsRecycled()
+        {
+            var p = Play();
+            Assert.True(Until(() => Data.self.curAttackModeEnemyNum == 2));
+            p.attackObj.SetActive(false);
+            var e = Enemies()[0];
+            e.SetReceiveAttack(57, new Vector3(0, 3, 4));
+            e.SetReceiveAttack(68, Vector3.zero, true);
+            Shell.Run("wait 0.05");
+            Assert.Equal(new[] { 57 }, Numbers());
+            Assert.Equal(new[] { 68 }, Numbers("red"));
+            Assert.True(e.hurtSkinEffectTF.gameObject.activeSelf);
+            Assert.Equal(4, e.myRigidbody.velocity.z, 0);
+            Assert.True(e.myRigidbody.velocity.y <= 0);
+            Assert.Equal(2, Shell.Find("ObjectPool/HurtEffect").GetComponentsInChildren<DelayHide>().Length);
+            Shell.Run("wait 0.2");
+            Assert.False(e.hurtSkinEffectTF.gameObject.activeSelf);
+
+            int coins = Data.self.saveCoin;
+            e.SetReceiveAttack(100000, Vector3.zero);
+            Assert.Equal(RunEnemy.StateType.Dead, e.curStateType);
+            Assert.Equal(1, Data.self.curAttackModeEnemyNum);
+            Shell.Run("wait 1.1");
+            Assert.Equal(coins + 2, Data.self.saveCoin);
+            Assert.Equal(2, Shell.Find("ObjectPool/Coin").GetComponentsInChildren<DelayHide>().Length);
+            Assert.Single(Shell.Find("ObjectPool/DeadEffect").GetComponentsInChildren<DelayHide>());
+            Shell.Run("wait 0.6");
+            Assert.False(e.gameObject.activeSelf);
+
+            p = Play();
+            var se = UnityEngine.Object.FindObjectsOfType<SceneEnemy>().Single();
+            coins = Data.self.saveCoin;
+            se.SetReceiveAttack(100000, Vector3.zero);
+            Shell.Run("wait 1.7");
+            Assert.Equal(coins + 3, Data.self.saveCoin);
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<SceneEnemy>());
+            Assert.Empty(Host.Errors);
+        }
+    }
+}
