@@ -13,7 +13,7 @@ public static partial class MenuScene
         HurtEffect = Hide(Effect("HurtEffect"), 0.5f);
         DeadEffect = Hide(Effect("DeadEffect"), 1);
         Coin = Hide(Prefab("Coin"), 1);
-        EnemyBullet = Bullet("EnemyBullet", Bullet0.SelfType.Enemy, Bullet0.AttackMode.Collider, 120, 20, new Vector3(6, 1, 0.5f),
+        EnemyBullet = Bullet("EnemyBullet", Bullet0.SelfType.Enemy, Bullet0.AttackMode.Collider, 120, 20, new Vector3(6, 0.8f, 0.5f),
             "speed", 8f, "sceneAffectMode", Bullet0.SceneAffectMode.Destroy, "forceType", Bullet0.ForceType.RelativeSelf, "forceV3", new Vector3(0, 0, 2f));
         PetField = Bullet("PetFireField", Bullet0.SelfType.Pet, Bullet0.AttackMode.Loop, 40, 10, new Vector3(8, 2, 8),
             "attackCd", 0.5f, "isPenetrateTarget", true, "forceType", Bullet0.ForceType.RandomZ, "forceV3", new Vector3(0, 1, 1));

@@ -174,6 +174,7 @@ namespace Game.Tests
             Shell.Run("wait 0.1");
             Assert.Equal(RunEnemy.StateType.Attack, e.curStateType);
             Assert.Single(e.attacks, a => a.attackParent.gameObject.activeSelf);
+            Assert.Single(Shell.Find("ObjectPool/EnemyHit").GetComponentsInChildren<Bullet0>());
             Assert.True(Until(() => e.curStateType == RunEnemy.StateType.Move, 1));
             Assert.Empty(Host.Errors);
         }
@@ -234,6 +235,97 @@ namespace Game.Tests
             Shell.Run("wait 1.7");
             Assert.Equal(coins + 3, Data.self.saveCoin);
             Assert.Empty(UnityEngine.Object.FindObjectsOfType<SceneEnemy>());
+            Assert.Empty(Host.Errors);
+        }
+    
+        [Fact]
+        public void TheHerosAttackHitsEveryEnemyAroundForBasePlusLevelGrowthPlusWeaponAttackAndShakes()
+        {
+            var p = Play();
+            Assert.True(Until(() => Data.self.curAttackModeEnemyNum == 2));
+            foreach (var e in Enemies()) e.transform.position = p.myTF.position + new Vector3(e.transform.position.x, 1, 2);
+            var atk = p.attackObj.GetComponent<RangeAttackSkill>();
+            Assert.True(Until(() => Get<bool>(CameraMgr.self, "isShaking"), 1));
+            var hits = Numbers();
+            Assert.Equal(2, hits.Length);
+            Assert.All(hits, n => In(atk.attackBase + atk.attackAddWithLevel * Data.self.savePlayers[p.id].level + (int)p.curWeaponAttack, n));
+            Assert.True(Until(() => Numbers().Length == 4, atk.attackCd + 0.1f));
+        }
+
+        [Fact]
+        public void BulletsHitTheirTargetOnceAndSceneryEndsOrStopsThem()
+        {
+            var p = Play();
+            p.curIsDisControl = true;
+            Shell.Run("wait 0.1");
+            var pool = Data.self.objectPool;
+            var b = pool.SetSpawn(MenuScene.EnemyBullet, p.myTF.position + new Vector3(0, 1, 3), Quaternion.Euler(new Vector3(0, 180, 0)));
+            int hp = p.curHp, atk = MenuScene.EnemyBullet.GetComponent<Bullet0>().attackBase;
+            Assert.True(Until(() => p.curHp != hp, 1));
+            In(hp - atk - 9 + p.curDefense, p.curHp);
+            Assert.True(p.GetComponent<Rigidbody>().velocity.z < 0);
+            Assert.False(b.activeSelf);
+            Shell.Run("wait 0.5");
+            Assert.InRange(hp - p.curHp, atk - p.curDefense, atk - p.curDefense + 9);
+
+            var stay = pool.SetSpawn(MenuScene.EnemyBullet, p.myTF.position + new Vector3(0, 5, 3), Quaternion.identity);
+            stay.GetComponent<Bullet0>().sceneAffectMode = Bullet0.SceneAffectMode.Stay;
+            Shell.Run("wait 0.02");
+            stay.transform.position = p.myTF.position + new Vector3(0, 0, 3);
+            b = pool.SetSpawn(MenuScene.EnemyBullet, p.myTF.position + new Vector3(0, 0, 6), Quaternion.identity);
+            Shell.Run("wait 0.5");
+            Assert.False(b.activeSelf);
+            Assert.True(stay.activeSelf);
+            Assert.Equal(p.myTF.position.z + 3, stay.transform.position.z, 1);
+            Shell.Run("wait 1.6");
+            Assert.False(stay.activeSelf);
+        }
+
+        [Fact]
+        public void ALoopBulletHitsOncePerCooldown()
+        {
+            var p = Play(1, 0);
+            Assert.True(Until(() => Data.self.curAttackModeEnemyNum == 2));
+            p.attackObj.SetActive(false);
+            var e = Enemies()[0];
+            Enemies()[1].SetReceiveAttack(int.MaxValue, Vector3.zero);
+            e.GetComponentInChildren<NormalMove>().speedV3 = Vector3.zero;
+            Shell.Run("wait 0.1");
+            int combo = p.curComboNum;
+            Data.self.objectPool.SetSpawn(MenuScene.PetField, e.transform.position);
+            Shell.Run("wait 1.75");
+            Assert.Equal(combo + 4, p.curComboNum);
+            Assert.All(Numbers(), n => In(40 + 10 * 1, n));
+        }
+
+        [Fact]
+        public void SkillsSpawnTheirStepsThePetHealsAndEffectsFollowTheirAnchors()
+        {
+            var p = Play(1, 0);
+            p.curIsDisControl = true;
+            int max = p.curMaxHp;
+            p.curHp = max - 500;
+            Assert.True(Until(() => p.curHp > max - 500, 3.1f));
+            Assert.Equal(max - 500 + 50 + 20 * 1, p.curHp);
+            p.curHp = max - 10;
+            Assert.True(Until(() => p.curHp == max, 3.1f));
+
+            p.curIsDisControl = false;
+            Assert.True(Until(() => Data.self.curAttackModeEnemyNum == 2));
+            var e = Enemies()[0];
+            Assert.True(Until(() => e.curStateType == RunEnemy.StateType.Skill, 5));
+            var skill = e.skills.Single(s => s.skillParent.gameObject.activeSelf);
+            Assert.Empty(Shell.Find("ObjectPool/EnemyBullet").GetComponentsInChildren<Bullet0>());
+            Shell.Run("wait 0.36");
+            var b = Shell.Find("ObjectPool/EnemyBullet").GetComponentsInChildren<Transform>().First(t => t.name.Contains("Clone") && Math.Abs(t.position.x - e.transform.position.x) < 0.01f);
+            Assert.Equal(1, b.position.y, 2);
+            Assert.InRange(e.transform.position.z - b.position.z, 0.4f, 2);
+            Assert.True(b.forward.z < -0.99f);
+            Assert.Equal(skill == e.skills[1] ? 2 : 1, b.localScale.x, 2);
+            Assert.True(Until(() => !skill.skillParent.gameObject.activeSelf, 0.5f));
+
+            var fx = p.attackObj.transform.Find("AttackEffect");
+            Assert.Equal(p.myTF.Find("Model/WeaponPos").position + new Vector3(0, 0.5f, 0), fx.position);
             Assert.Empty(Host.Errors);
         }
     }
