@@ -44,6 +44,8 @@ namespace Game.Tests
 
         static void MoveHero(float z)
         {
+            // The hero stays where it is put: it would run on by itself.
+            Player.self.curIsDisControl = true;
             Player.self.transform.position = new Vector3(0, 1, z);
             Host.Run(0.3f);
         }
