@@ -35,7 +35,7 @@ public class Player : Biont
     public int maxHpAddWithLevel;
     public Weapon[] weapons;
     public float winPanelDelay = 2;
-    // Run speed in the main chapters (the endless chapter sets curMoveSpeed itself).
+    // Run speed (a hero that Player2PackPanel brings into the endless chapter gets that chapter's rule).
     public float moveSpeed;
     // The hero's attack (a RangeAttackSkill), active while it fights.
     public GameObject attackObj;
