@@ -52,14 +52,16 @@ public static partial class MenuScene
         return Set(go.GetComponent<Bullet0>(), kv).gameObject;
     }
 
-    // Completes a chapter enemy: it walks to the hero, has two weighted attacks (a hit in front of it, then hidden after
+    // Completes a chapter enemy: each time it moves again it comes out just ahead of the hero and walks at it; it has two weighted attacks (a hit in front of it, then hidden after
     // 0.8 s) and two weighted skills that spray bullets back along its way (the first stops its walk), hurt and death
     // effects, a shadow, the boss skin and its coins.
     static GameObject EnemyFight(GameObject go)
     {
         bool boss = go.name == "Boss";
         if (boss) go.tag = "Boss";
-        Add<NormalMove>(go.transform.Find("Move").gameObject, "speedV3", new Vector3(0, 0, -2f));
+        var move = go.transform.Find("Move").gameObject;
+        Add<FlashMove>(move, "relativePositionType", FlashMove.RelativePositionType.Player, "addPositionV3", new Vector3(boss ? 0 : go.name == "Enemy0" ? -1.5f : 1.5f, 1, boss ? 4 : 3));
+        Add<NormalMove>(move, "speedV3", new Vector3(0, 0, -1));
         var attacks = Arr(2, k =>
         {
             var o = Child(go, "Attack" + k);
@@ -93,7 +95,7 @@ public static partial class MenuScene
         var atk = Child(go, "Attack");
         atk.SetActive(false);
         var fx = Child(atk, "AttackEffect");
-        Add<RangeAttackSkill>(atk, "selfType", RangeAttackSkill.SelfType.Player, "attackBase", 30, "attackAddWithLevel", 5, "attackRadius", 4f, "attackCd", 0.5f);
+        Add<RangeAttackSkill>(atk, "selfType", RangeAttackSkill.SelfType.Player, "attackBase", 30, "attackAddWithLevel", 5, "attackRadius", 4f, "attackCd", 1f);
         Add<PlayerSkill>(atk, "showEffects", new[] { new PlayerSkill.ShowEffect { targetTF = fx.transform, followTF = Child(go.transform.Find("Model").gameObject, "WeaponPos").transform, localOffsetV3 = new Vector3(0, 0.5f, 0) } });
         Add<Player>(go, "moveSpeed", 5f, "attackObj", atk);
     }

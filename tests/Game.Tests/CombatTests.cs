@@ -88,7 +88,7 @@ namespace Game.Tests
             Assert.Equal(0, door.localPosition.y, 2);
             Assert.True(Until(() => Data.self.curAttackModeEnemyNum == 2, 2));
             Assert.Equal(2, Enemies().Length);
-            Assert.All(Enemies(), e => Assert.Equal(3, Math.Abs(e.transform.position.x), 1));
+            Assert.All(Enemies(), e => Assert.InRange(e.transform.position.z - p.myTF.position.z, 2, 3));
 
             Assert.True(Until(() => Data.self.curGameMode == GameMode.Run, 40));
             Assert.Equal(0, Data.self.curAttackModeEnemyNum);
@@ -249,7 +249,9 @@ namespace Game.Tests
             var hits = Numbers();
             Assert.Equal(2, hits.Length);
             Assert.All(hits, n => In(atk.attackBase + atk.attackAddWithLevel * Data.self.savePlayers[p.id].level + (int)p.curWeaponAttack, n));
-            Assert.True(Until(() => Numbers().Length == 4, atk.attackCd + 0.1f));
+            Shell.Run("wait 0.85");
+            Assert.Empty(Numbers());
+            Assert.True(Until(() => Numbers().Length == 2, 0.2f));
         }
 
         [Fact]
@@ -315,6 +317,7 @@ namespace Game.Tests
             var e = Enemies()[0];
             Assert.True(Until(() => e.curStateType == RunEnemy.StateType.Skill, 5));
             var skill = e.skills.Single(s => s.skillParent.gameObject.activeSelf);
+            e.transform.position = p.myTF.position + new Vector3(-1.5f, 1, 6);
             Assert.Empty(Shell.Find("ObjectPool/EnemyBullet").GetComponentsInChildren<Bullet0>());
             Shell.Run("wait 0.36");
             var b = Shell.Find("ObjectPool/EnemyBullet").GetComponentsInChildren<Transform>().First(t => t.name.Contains("Clone") && Math.Abs(t.position.x - e.transform.position.x) < 0.01f);
