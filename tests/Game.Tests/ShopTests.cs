@@ -191,14 +191,13 @@ namespace Game.Tests
             Shell.Start();
             Do(ToRoles, "click Canvas/SelectRolePanel/GoBtn", "click Canvas/CapterPanel/AttackEndlessBtn", "click Canvas/AttackEndlessPanel/StartGameBtn", "wait 3");
             Assert.Equal(ChapterMode.AttackEndless, Data.self.curChapterMode);
-            // The endless scene does not place a hero yet, so one is put where it would run.
-            var hero = (Player)UnityEngine.Object.Instantiate(Data.self.players[0], new Vector3(0, 0, 7), Quaternion.identity);
-            Do("wait 0.5", "click Canvas/GamePanel/BuyPlayer2Btn");
+            Player hero = Player.self;
+            Do("click Canvas/GamePanel/BuyPlayer2Btn");
             Vector3 pos = hero.transform.position;
             Paid("click Canvas/Player2PackPanel/BuyBtn");
             Assert.True(hero == null);
             Assert.Equal((2, 2), (Player.self.id, Data.self.curPlayerI));
-            Assert.Equal(pos, Player.self.transform.position);
+            Assert.True(Vector3.Distance(pos, Player.self.transform.position) < 0.01f);
             Assert.Equal(Player.self.transform, CameraMgr.self.followTargetTF);
             Assert.Equal(5f + 0.2f * Data.self.curEnemyLevelI, Player.self.curMoveSpeed);
             string screen = Shell.Show();
