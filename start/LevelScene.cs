@@ -28,6 +28,7 @@ public static partial class MenuScene
             box.isTrigger = true;
             box.size = new Vector3(10, 4, 1);
             win.AddComponent<WinPoint>();
+            LevelProps(t);
         }
         var cam = CameraRoot();
         go.SetActive(true);
