@@ -31,7 +31,8 @@ public static partial class MenuScene
         var bridge = At("Bridge", t, -3, 0, 40);
         Add<DoRotate>(bridge, "rotateV3", new Vector3(0, 0, 90)).enabled = false;
         OnEnter(t, "BridgeTrigger", 35, TriggerEffect.EffectEnum.Rotate, bridge);
-        var stone = Box(At("FallingStone", t, 3, 6, 42), Vector3.one, false);
+        var stone = At("FallingStone", t, 3, 6, 42);
+        stone.AddComponent<SphereCollider>();
         Add<Rigidbody>(stone, "useGravity", false);
         OnEnter(t, "StoneTrigger", 36, TriggerEffect.EffectEnum.UseGravity, stone);
 

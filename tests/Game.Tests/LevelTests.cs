@@ -54,5 +54,57 @@ namespace Game.Tests
             Assert.Equal("trap_boom", Data.self.effectAS.played[Data.self.effectAS.played.Count - 1].name);
             Assert.Empty(Host.Errors);
         }
+
+        [Fact]
+        public void HazardsHurtTheHeroAndTriggersFireOnceForThePlayerOnly()
+        {
+            Chapter();
+            Player hero = Player.self;
+            int hp = hero.curHp;
+            HeroAt(26);
+            Assert.Equal(hp - 20, hero.curHp);
+            Assert.Null(Tf("Spikes"));
+            Assert.NotNull(GameObject.Find("PropBreak(Clone)"));
+            Assert.Contains(Data.self.effectAS.played, c => c.name == "prop_break");
+            HeroAt(30, 1);
+            Assert.Equal(hp - 30, hero.curHp);
+            Assert.Null(GameObject.Find("PropBreak(Clone)"));
+            Data.self.curEnemyLevelI = 3;
+            var fire = Tf("Fire").gameObject;
+            fire.SetActive(false);
+            fire.SetActive(true);
+            HeroAt(27);
+            HeroAt(30);
+            Assert.Equal(hp - 46, hero.curHp);
+            Assert.NotNull(Tf("Rock"));
+            HeroAt(33.1f);
+            Assert.Null(Tf("Rock"));
+
+            var enemy = new GameObject("EnemyBody");
+            enemy.layer = Data.self.enemyLayer;
+            enemy.AddComponent<BoxCollider>();
+            enemy.transform.position = Tf("BridgeTrigger").position;
+            Host.Run(0.5f);
+            Assert.NotNull(Tf("BridgeTrigger"));
+            Object.Destroy(enemy);
+            HeroAt(34);
+            HeroAt(35);
+            HeroAt(36, 1.5f);
+            Assert.Null(Tf("GateTrigger"));
+            Assert.Null(Tf("BridgeTrigger"));
+            Assert.Equal(4, Tf("Gate").localPosition.y, 3);
+            Assert.Equal(90, Tf("Bridge").eulerAngles.z, 2);
+            Assert.Equal(0.5f, Tf("FallingStone").position.y, 1);
+
+            Transform glow = Tf("BallLight/Glow");
+            HeroAt(39, 1);
+            Assert.Equal(1, glow.localScale.x, 3);
+            HeroAt(45, 1.5f);
+            Assert.Equal(3, glow.localScale.x, 3);
+            Assert.Equal(3, glow.GetComponent<ParticleSystem>().startSize, 2);
+            HeroAt(61);
+            Assert.Null(Tf("BallLight"));
+            Assert.Empty(Host.Errors);
+        }
     }
 }
