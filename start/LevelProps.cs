@@ -25,30 +25,30 @@ public static partial class MenuScene
         Add<SceneProp>(Box(At("Rock", t, 3, 0.5f, 28), Vector3.one, true), "attackWithLevels", new[] { 30, 50, 70, 90, 110 }, "isAutoDead", true, "autoDeadDistance", 5f, "dead", new SceneProp.Dead());
         Add<TriggerAttack>(Box(At("Fire", t, 0, 0.5f, 30), new Vector3(4, 1, 1), true), "attackBase", 10, "addAttackWithLevel", 2);
 
-        var gate = At("Gate", t, 3, 1, 40);
+        var gate = At("Gate", t, 3, 1, 56);
         Add<DoMove>(gate, "moveV3", new Vector3(0, 3, 0)).enabled = false;
-        OnEnter(t, "GateTrigger", 34, TriggerEffect.EffectEnum.Move, gate);
-        var bridge = At("Bridge", t, -3, 0, 40);
+        OnEnter(t, "GateTrigger", 50, TriggerEffect.EffectEnum.Move, gate);
+        var bridge = At("Bridge", t, -3, 0, 56);
         Add<DoRotate>(bridge, "rotateV3", new Vector3(0, 0, 90)).enabled = false;
-        OnEnter(t, "BridgeTrigger", 35, TriggerEffect.EffectEnum.Rotate, bridge);
-        var stone = At("FallingStone", t, 3, 6, 42);
+        OnEnter(t, "BridgeTrigger", 51, TriggerEffect.EffectEnum.Rotate, bridge);
+        var stone = At("FallingStone", t, 3, 6, 58);
         stone.AddComponent<SphereCollider>();
         Add<Rigidbody>(stone, "useGravity", false);
-        OnEnter(t, "StoneTrigger", 36, TriggerEffect.EffectEnum.UseGravity, stone);
+        OnEnter(t, "StoneTrigger", 52, TriggerEffect.EffectEnum.UseGravity, stone);
 
-        var ball = At("BallLight", t, 2, 1, 50);
+        var ball = At("BallLight", t, 2, 1, 66);
         var glow = Go("Glow", ball.transform);
         glow.AddComponent<ParticleSystem>();
         glow.AddComponent<ParticleAutoScaler>();
         Add<ShowBallLight>(ball, "CanDestroy", true, "doScale", Add<DoScale>(glow, "endScale", new Vector3(3, 3, 3))).doScale.enabled = false;
-        var torch = At("Torch", t, -3, 2, 55);
+        var torch = At("Torch", t, -3, 2, 70);
         Go("Light", torch.transform).AddComponent<LightRotate>();
         var flame = Go("Flame", torch.transform);
         flame.AddComponent<ParticleSystem>();
         flame.AddComponent<ParticleIgnoreTimeScale>();
 
         // The crate plays its scripted moves (a yoyo bob, then a push), turns, and the skill camera's black flash.
-        var crate = Box(At("Crate", t, -3, 0.5f, 60), Vector3.one, false);
+        var crate = Box(At("Crate", t, -3, 0.5f, 76), Vector3.one, false);
         crate.AddComponent<Rigidbody>();
         Add<SyncPositionAndRotation>(At("CrateGlow", t, 0, 0, 0), "targetTF", crate.transform);
         Add<ChangeTarget>(Go("CrateScript", t), "TargetTF", crate.transform,
