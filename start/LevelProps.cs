@@ -1,14 +1,17 @@
 using UnityEngine;
 using static Kit;
 
-// The level props of a main chapter as its scene file would hold them: traps, hazards, triggers, lights, a scripted crate.
+// The level props of a main chapter as its scene file would hold them: traps, hazards, triggers, lights, a scripted barrel, a boulder.
 // The hero runs up the z axis along x = 0; props beside the path stand at x = +-3.
 public static partial class MenuScene
 {
     static void LevelProps(Transform t)
     {
         Add<grounTrap>(At("Door", t, 0, 1, 10), "trap_type", trapType.door, "R", 6f, "Diretion", new Vector3(0, 4, 0), "speed", 0.5f);
-        Add<grounTrap>(At("ElevatorUp", t, 3, 0, 14), "trap_type", trapType.elevlatorU, "Diretion", new Vector3(0, 3, 0), "speed", 1f);
+        // The lift: the hero stops on it (loss of control), it rises once the hero is over its middle, and the hero runs on at the top.
+        Add<grounTrap>(Box(At("ElevatorUp", t, 0, -0.5f, 13.5f), new Vector3(3, 1, 3), false), "trap_type", trapType.elevlatorU, "Diretion", new Vector3(0, 3, 0), "speed", 1f);
+        OnEnter(t, "LiftStop", 1, 14.5f, TriggerEffect.EffectEnum.PlayerDisControl, null);
+        OnEnter(t, "LiftTop", 5.5f, 14, TriggerEffect.EffectEnum.PlayerDisControl, null, false);
         var down = At("ElevatorDown", t, 0, -0.5f, 18);
         Box(down, new Vector3(4, 1, 3), false);
         Add<grounTrap>(down, "trap_type", trapType.elevatorD, "Diretion", new Vector3(0, -2, 0), "duration", 0.5f, "speed", 1f);
@@ -18,23 +21,21 @@ public static partial class MenuScene
         Add<MaterialAnimation>(sheet, "t", 0.1f, "x", 4, "y", 2);
         Add<grounTrap>(At("GroundTrap", t, 0, 0, 22), "trap_type", trapType.groundTrap, "R", 4f, "boomEffect", boom, "destroyAC", Ac("trap_boom"));
 
-        var breakFx = Effect("PropBreak");
-        Add<DelayDestroy>(breakFx, "delayTime", 1f);
-        Add<SceneProp>(Box(At("Spikes", t, 0, 0.5f, 26), new Vector3(2, 1, 1), true), "attackWithLevels", new[] { 20, 40, 60, 80, 100 }, "isTriggerDead", true,
-            "dead", new SceneProp.Dead { EffectObj = breakFx, AC = Ac("prop_break") });
-        Add<SceneProp>(Box(At("Rock", t, 3, 0.5f, 28), Vector3.one, true), "attackWithLevels", new[] { 30, 50, 70, 90, 110 }, "isAutoDead", true, "autoDeadDistance", 5f, "dead", new SceneProp.Dead());
-        Add<TriggerAttack>(Box(At("Fire", t, 0, 0.5f, 30), new Vector3(4, 1, 1), true), "attackBase", 10, "addAttackWithLevel", 2);
+        Add<SceneProp>(Box(At("Spikes", t, 0, 0.5f, 26), new Vector3(2, 1, 1), true), "attackWithLevels", new[] { 200, 240, 280, 320, 360 }, "isTriggerDead", true,
+            "dead", new SceneProp.Dead { EffectObj = PropBreak, AC = Ac("prop_break") });
+        Add<SceneProp>(Box(At("Rock", t, 3, 0.5f, 28), Vector3.one, true), "attackWithLevels", new[] { 300, 340, 380, 420, 460 }, "isAutoDead", true, "autoDeadDistance", 5f, "dead", new SceneProp.Dead());
+        Add<TriggerAttack>(Box(At("Fire", t, 0, 0.5f, 30), new Vector3(4, 1, 1), true), "attackBase", 100, "addAttackWithLevel", 20);
 
         var gate = At("Gate", t, 3, 1, 56);
         Add<DoMove>(gate, "moveV3", new Vector3(0, 3, 0)).enabled = false;
-        OnEnter(t, "GateTrigger", 50, TriggerEffect.EffectEnum.Move, gate);
+        OnEnter(t, "GateTrigger", 1, 50, TriggerEffect.EffectEnum.Move, gate);
         var bridge = At("Bridge", t, -3, 0, 56);
         Add<DoRotate>(bridge, "rotateV3", new Vector3(0, 0, 90)).enabled = false;
-        OnEnter(t, "BridgeTrigger", 51, TriggerEffect.EffectEnum.Rotate, bridge);
+        OnEnter(t, "BridgeTrigger", 1, 51, TriggerEffect.EffectEnum.Rotate, bridge);
         var stone = At("FallingStone", t, 3, 6, 58);
         stone.AddComponent<SphereCollider>();
         Add<Rigidbody>(stone, "useGravity", false);
-        OnEnter(t, "StoneTrigger", 52, TriggerEffect.EffectEnum.UseGravity, stone);
+        OnEnter(t, "StoneTrigger", 1, 52, TriggerEffect.EffectEnum.UseGravity, stone);
 
         var ball = At("BallLight", t, 2, 1, 66);
         var glow = Go("Glow", ball.transform);
@@ -47,14 +48,48 @@ public static partial class MenuScene
         flame.AddComponent<ParticleSystem>();
         flame.AddComponent<ParticleIgnoreTimeScale>();
 
-        // The crate plays its scripted moves (a yoyo bob, then a push), turns, and the skill camera's black flash.
-        var crate = Box(At("Crate", t, -3, 0.5f, 76), Vector3.one, false);
-        crate.AddComponent<Rigidbody>();
-        Add<SyncPositionAndRotation>(At("CrateGlow", t, 0, 0, 0), "targetTF", crate.transform);
-        Add<ChangeTarget>(Go("CrateScript", t), "TargetTF", crate.transform,
+        // The barrel plays its scripted moves (a yoyo bob, then a push), turns, and the skill camera's black flash; its glow keeps on it.
+        var barrel = At("Barrel", t, -3, 0.5f, 76);
+        barrel.AddComponent<SphereCollider>();
+        barrel.AddComponent<Rigidbody>();
+        Add<SyncPositionAndRotation>(Go("BarrelGlow", t), "targetTF", barrel.transform);
+        Add<ChangeTarget>(Go("BarrelScript", t), "TargetTF", barrel.transform,
             "_Moves", new[] { new ChangeTarget.Move { AddLocalV3 = new Vector3(0, 1, 0), Duration = 0.5f, IsLoopYoyo = true, NextInterval = 2 }, new ChangeTarget.Move { AddLocalV3 = new Vector3(0, 0, 2), Duration = 1 } },
             "_Rotates", new[] { new ChangeTarget.Rotate { LocalRotateV3 = new Vector3(0, 45, 0), NextInterval = 1 }, new ChangeTarget.Rotate { IsToInitRotate = true } },
             "_Active", new[] { new ChangeTarget.Active { _ActiveEnum = ChangeTarget.ActiveEnum.BlackCamera, _ActiveWaves = new[] { new ChangeTarget.ActiveWave { IsShow = true, NextInterval = 0.5f }, new ChangeTarget.ActiveWave() } } });
+
+        // A boulder (a scene enemy) dropped onto the ground at the start, rolling to and fro across the path.
+        var boulder = At("Boulder", t, 0, 3, 85);
+        boulder.layer = 9;
+        Add<CapsuleCollider>(boulder, "center", new Vector3(0, 1, 0), "isTrigger", true);
+        Add<Rigidbody>(boulder, "isKinematic", true);
+        Go("Model", boulder.transform).AddComponent<Animator>().AddState("Dead", 1, "StateI", 1);
+        Add<SceneEnemy>(boulder, "levels", Arr(ChapterN, l => new SceneEnemy.LevelClass { maxHp = 400 + 100 * l, attack = 150 + 20 * l, coinNum = 2 }),
+            "deadEffect", new Effect(), "hurtEffectObjs", new GameObject[0], "coinObj", Coin);
+        Add<FlashMove>(Go("Drop", boulder.transform), "relativePositionType", FlashMove.RelativePositionType.Ground, "isAutoHide", true);
+        Add<LoopMove>(Go("Roll", boulder.transform), "moveStages", new[] { new LoopMove.MoveStage { speedV3 = new Vector3(2, 0, 0), duration = 1 }, new LoopMove.MoveStage { speedV3 = new Vector3(-2, 0, 0), duration = 1 } }, "loopNum", -1);
+    }
+
+    // The HUD's sliding parts: the combat layout's wave counter slides in with it; the skill button slides in and out.
+    static void HudMotion(GamePanel g)
+    {
+        var wave = g.attackObj.transform.Find("WaveText");
+        wave.localPosition = new Vector3(0, 200, 0);
+        Add<PanelMove>(g.attackObj, "travelTF", new[] { (RectTransform)wave }, "initV3", new[] { wave.localPosition }, "endV3", new[] { Vector3.zero });
+        Add<SkillBtnMove>(g.gameObject, "SkillRTF", (RectTransform)g.skillCdIma.transform, "InitPos", new Vector3(300, 0, 0), "EndPos", Vector3.zero);
+    }
+
+    static GameObject PropBreak;
+
+    // The object pool's level prefabs after the given ones: the hazards' break effect.
+    static object[] LevelTargets(object[] targets)
+    {
+        PropBreak = Effect("PropBreak");
+        Add<DelayDestroy>(PropBreak, "delayTime", 1f);
+        var r = new object[targets.Length + 1];
+        targets.CopyTo(r, 0);
+        r[targets.Length] = Target(PropBreak, 2);
+        return r;
     }
 
     static GameObject At(string name, Transform p, float x, float y, float z)
@@ -72,8 +107,8 @@ public static partial class MenuScene
         return go;
     }
 
-    static void OnEnter(Transform t, string name, float z, TriggerEffect.EffectEnum e, GameObject target, bool enable = true)
+    static void OnEnter(Transform t, string name, float y, float z, TriggerEffect.EffectEnum e, GameObject target, bool enable = true)
     {
-        Add<TriggerEffect>(Box(At(name, t, 0, 1, z), new Vector3(10, 2, 0.5f), true), "effectTarget", target, "_effectEnum", e, "isEnable", enable);
+        Add<TriggerEffect>(Box(At(name, t, 0, y, z), new Vector3(10, 2, 0.5f), true), "effectTarget", target, "_effectEnum", e, "isEnable", enable);
     }
 }

@@ -182,6 +182,7 @@ public static partial class MenuScene
         var hp = Ui("BossHp", t, false);
         Set(g, "bossHpObj", hp, "bossHpIma", Img(hp.transform, "Bar", "boss_hp"));
         HudProgress(g);
+        HudMotion(g);
         return g;
     }
 

@@ -21,7 +21,7 @@ public static partial class MenuScene
         RegisterLevels();
         CombatPrefabs();
         var data = DataRoot(out var chapterMgr);
-        var objectPool = PoolRoot("ObjectPool", false, CombatTargets());
+        var objectPool = PoolRoot("ObjectPool", false, LevelTargets(CombatTargets()));
         GameObject hurt = UiNumber("UIHurtNum", UiMgr.NumSpriteEnum.Green), crit = UiNumber("UICritHurtNum", UiMgr.NumSpriteEnum.Red);
         var uiPool = PoolRoot("UIPool", true, Target(hurt, 5), Target(crit, 5));
         Set(data, "objectPool", objectPool, "uiPool", uiPool, "uiHurtNumObj", hurt, "uiCritHurtNumObj", crit);

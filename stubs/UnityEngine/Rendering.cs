@@ -50,8 +50,8 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public float startSpeed = 5, startSize = 1, gravityModifier;
+        public float startSpeed = 5, startSize = 1, gravityModifier, time;
         public void Play() { }
-        public void Simulate(float t, bool withChildren, bool restart) { }
+        public void Simulate(float t, bool withChildren, bool restart) { time = restart ? t : time + t; }
     }
 }
