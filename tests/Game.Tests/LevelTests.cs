@@ -31,6 +31,8 @@ namespace Game.Tests
             Host.Run(wait);
         }
 
+        static void Near(Vector3 want, Vector3 got) { Assert.True(Vector3.Distance(want, got) < 0.01f, want + " != " + got); }
+
         static string LastSound() { var p = Data.self.effectAS.played; return p[p.Count - 1].name; }
 
         [Fact]
@@ -125,6 +127,159 @@ namespace Game.Tests
             Assert.Equal(15, glow.GetComponent<ParticleSystem>().startSpeed, 1);
             HeroAt(77);
             Assert.Null(Tf("BallLight"));
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void TheCameraFollowsHoldsItsHeightBlendsLooksAndShakesOnceAtATime()
+        {
+            Player hero = Chapter();
+            CameraMgr cam = CameraMgr.self;
+            Transform barrel = Tf("Barrel"), camTF = cam.transform, parent = cam.cameraParentTF;
+            // The barrel's script at the level's start: the skill camera's flash, a turn and back, a bob, then a push.
+            Assert.True(cam.skillCameraTF.gameObject.activeSelf);
+            Assert.Equal(45, barrel.eulerAngles.y, 1);
+            Host.Run(1);
+            Assert.False(cam.skillCameraTF.gameObject.activeSelf);
+            Assert.Equal(0, barrel.eulerAngles.y, 1);
+            Assert.True(barrel.position.y > 0.55f);
+            Host.Run(2.5f);
+            Assert.Equal(78, barrel.position.z, 2);
+            Assert.Equal(0.5f, barrel.position.y, 1);
+            Near(barrel.position, Tf("BarrelGlow").position);
+
+            HeroAt(60, 2);
+            Near(new Vector3(0, 6, 52), camTF.position);
+            hero.curIsDisControl = false;
+            hero.curMoveSpeed = 0;
+            hero.GetComponent<Rigidbody>().useGravity = false;
+            hero.myTF.position = new Vector3(0, 1.5f, 60);
+            Host.Run(1);
+            Assert.Equal(6, camTF.position.y, 3);
+            hero.myTF.position = new Vector3(0, 3, 60);
+            Host.Run(2);
+            Assert.InRange(camTF.position.y, 7, 7.5f);
+            cam.SetAttachV3(new Vector3(0, 10, -8), 1);
+            Host.Run(0.5f);
+            Assert.InRange(cam.attachV3.y, 7.5f, 8.5f);
+            Host.Run(0.6f);
+            Assert.Equal(10, cam.attachV3.y, 3);
+            cam.SetLookPosition(new Vector3(0, 0, 90));
+            Near(new Vector3(0, 10, 82), camTF.position);
+            cam.SetFollowTarget(null);
+            cam.SetLookPosition(new Vector3(2, 0, 70), 0.5f);
+            Host.Run(0.6f);
+            Near(new Vector3(2, 10, 62), camTF.position);
+
+            cam.SetShake();
+            Host.Step(Host.FrameTime);
+            cam.SetShake();
+            float top = 0;
+            for (int i = 0; i < 10; i++) { Host.Step(Host.FrameTime); top = System.Math.Max(top, parent.localPosition.y); }
+            Assert.Equal(0.15f, top, 3);
+            Assert.Equal(0, parent.localPosition.y, 4);
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void MotionScriptsMoveTheirBiont()
+        {
+            Player hero = Chapter();
+            Transform boulder = Tf("Boulder"), drop = Tf("Boulder/Drop");
+            Assert.Equal(0, boulder.position.y, 2);
+            Assert.False(drop.gameObject.activeSelf);
+            float min = 9, max = -9;
+            for (int i = 0; i < 150; i++) { Host.Step(Host.FrameTime); min = System.Math.Min(min, boulder.position.x); max = System.Math.Max(max, boulder.position.x); }
+            Assert.InRange(min, -0.1f, 0.1f);
+            Assert.InRange(max, 1.85f, 2.1f);
+            var flash = drop.GetComponent<FlashMove>();
+            flash.relativePositionType = FlashMove.RelativePositionType.Player;
+            flash.addPositionV3 = new Vector3(1, 0, 2);
+            drop.gameObject.SetActive(true);
+            Near(hero.myTF.position + new Vector3(1, 0, 2), boulder.position);
+            flash.relativePositionType = FlashMove.RelativePositionType.Self;
+            drop.gameObject.SetActive(true);
+            Near(hero.myTF.position + new Vector3(2, 0, 4), boulder.position);
+            Assert.False(drop.gameObject.activeSelf);
+
+            HeroAt(60);
+            var enemy = Data.self.objectPool.SetSpawn(MenuScene.Enemies["Enemy0"], new Vector3(3, 0, 90)).transform;
+            Host.Run(0.1f);
+            float z = enemy.position.z;
+            Host.Run(1);
+            Assert.Equal(z - 1.5f, enemy.position.z, 1);
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void VisualHelpersSetWhatThePlayerSees()
+        {
+            Player hero = Chapter();
+            HeroAt(60);
+            var num = Data.self.uiPool.SetSpawn(Data.self.uiHurtNumObj, hero.myTF.position).GetComponent<UINumber>();
+            Vector3 at = num.hurtNum.localPosition;
+            Host.Run(0.6f);
+            Near(at + new Vector3(30, 60, 0), num.hurtNum.localPosition);
+            Host.Run(0.3f);
+            Assert.False(num.gameObject.activeSelf);
+            hero.myTF.rotation = Quaternion.Euler(new Vector3(0, 180, 0));
+            num.gameObject.SetActive(true);
+            Host.Run(0.6f);
+            Near(at + new Vector3(-30, 60, 0), num.hurtNum.localPosition);
+
+            float yaw = Tf("Torch/Light").eulerAngles.y;
+            Assert.Equal(System.Math.Round(yaw) % 360, yaw, 3);
+            var flame = Tf("Torch/Flame").GetComponent<ParticleSystem>();
+            Host.Run(1.5f);
+            Assert.Equal("", Shell.Run("click Canvas/GamePanel/BuyPlayer2Btn"));
+            Assert.Equal(0, Time.timeScale);
+            Assert.InRange(flame.time, 0.45f, 0.55f);
+            Assert.Equal("", Shell.Run("click Canvas/Player2PackPanel/CloseBtn"));
+            Assert.Equal(1, Time.timeScale);
+            Assert.InRange(flame.time, 0.45f, 0.55f);
+
+            var hud = UiMgr.self.gamePanel;
+            var skill = (RectTransform)hud.skillCdIma.transform;
+            hud.GetComponent<SkillBtnMove>().hideThisTF();
+            Host.Run(0.8f);
+            Near(new Vector3(300, 0, 0), skill.anchoredPosition3D);
+            hud.GetComponent<SkillBtnMove>().ShowThisTF();
+            Host.Run(0.8f);
+            Assert.Equal(Vector3.zero, skill.anchoredPosition3D);
+            var wave = hud.attackObj.transform.Find("WaveText");
+            HeroAt(40, 0.8f);
+            Assert.True(hud.attackObj.activeSelf);
+            Assert.Equal(Vector3.zero, wave.localPosition);
+            hud.attackObj.GetComponent<PanelMove>().hideThisTF();
+            Host.Run(0.8f);
+            Assert.False(hud.attackObj.activeSelf);
+            Near(new Vector3(0, 200, 0), wave.localPosition);
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void MenuCanvasesAreOrderedAndTheShopSlidesItsGoodsIn()
+        {
+            Shell.Start();
+            Assert.Equal("", Shell.Run("click Canvas/StartPanel/StartBtn"));
+            var marks = UiMgr.self.GetComponentsInChildren<BRARIRA.UIDepth.UIDepthMark>(true);
+            for (int i = 0; i < marks.Length; i++) Assert.Equal(2 * i, marks[i].GetComponent<Canvas>().sortingOrder);
+            var roles = UiMgr.self.selectRolePanel.GetComponentsInChildren<Renderer>();
+            Assert.NotEmpty(roles);
+            Assert.All(roles, r => Assert.Equal(UiMgr.self.selectRolePanel.GetComponent<Canvas>().sortingOrder + 1, r.sortingOrder));
+
+            var goods = UiMgr.self.shopPanel.GetComponentInChildren<DoShopMove>(true).GoodsItems;
+            Vector2 first = goods[0].anchoredPosition, last = goods[4].anchoredPosition;
+            UiMgr.self.shopPanel.SetShowShop();
+            Time.timeScale = 0;
+            Host.Run(0.3f);
+            Assert.Equal(first + new Vector2(276, 0), goods[0].anchoredPosition);
+            Assert.True(goods[4].anchoredPosition.x < last.x + 276);
+            Time.timeScale = 1;
+            Host.Run(1);
+            Assert.Equal(last + new Vector2(276, 0), goods[4].anchoredPosition);
+            Assert.Equal("", Shell.Run("click Canvas/ShopPanel/CloseBtn"));
+            Assert.Equal(first, goods[0].anchoredPosition);
             Assert.Empty(Host.Errors);
         }
     }
