@@ -40,23 +40,25 @@ namespace Game.Tests
         {
             Player hero = Chapter();
             Transform door = Tf("Door"), lift = Tf("ElevatorUp"), down = Tf("ElevatorDown");
-            RunTo(3.5f);
+            // From past the combat zone the hero runs on by itself.
+            HeroAt(46.5f);
+            hero.curIsDisControl = false;
             Assert.Equal(1, door.localPosition.y, 3);
-            RunTo(8);
+            RunTo(51);
             Assert.Equal(5, door.localPosition.y, 3);
             // The lift: the hero stops on it, rides it up and runs on at the top.
-            RunTo(13.5f);
+            RunTo(55.5f);
             Host.Run(0.3f);
             Assert.True(hero.curIsDisControl);
-            Assert.True(hero.myTF.position.z < 14);
-            RunTo(15);
+            Assert.True(hero.myTF.position.z < 56);
+            RunTo(57);
             Assert.False(hero.curIsDisControl);
             Assert.Equal(2.5f, lift.localPosition.y, 3);
             Assert.Equal(-0.5f, down.localPosition.y, 3);
-            RunTo(23.5f);
+            RunTo(65.5f);
             Assert.True(down.localPosition.y < -0.6f);
             Assert.NotNull(Tf("GroundTrap"));
-            RunTo(24.2f);
+            RunTo(66.2f);
             Assert.Null(Tf("GroundTrap"));
             Assert.Equal("trap_boom", LastSound());
             var boom = GameObject.Find("TrapBoom(Clone)");
@@ -67,9 +69,9 @@ namespace Game.Tests
             Assert.Equal(Vector2.zero, mat.scales["_MainTex"]);
             Assert.Equal(-2.5f, down.localPosition.y, 3);
 
-            HeroAt(3);
-            HeroAt(5, 1);
-            HeroAt(13.8f, 1.5f);
+            HeroAt(47);
+            HeroAt(49, 1);
+            HeroAt(55.8f, 1.5f);
             Assert.Equal(5, door.localPosition.y, 3);
             Assert.Equal(2.5f, lift.localPosition.y, 3);
             Assert.Empty(Host.Errors);
@@ -80,13 +82,13 @@ namespace Game.Tests
         {
             Player hero = Chapter();
             int hp = hero.curHp, def = hero.curDefense;
-            HeroAt(26);
+            HeroAt(68);
             Assert.Equal(hp -= 200 - def, hero.curHp);
             Assert.Null(Tf("Spikes"));
             var fx = GameObject.Find("ObjectPool").transform.Find("PropBreak/PropBreak(Clone)0").gameObject;
             Assert.True(fx.activeSelf);
             Assert.Contains(Data.self.effectAS.played, c => c.name == "prop_break");
-            HeroAt(30, 1.1f);
+            HeroAt(72, 1.1f);
             Assert.Equal(hp -= 100 - def, hero.curHp);
             Assert.False(fx.activeSelf);
             Assert.NotNull(fx);
@@ -94,11 +96,11 @@ namespace Game.Tests
             var fire = Tf("Fire").gameObject;
             fire.SetActive(false);
             fire.SetActive(true);
-            HeroAt(27);
-            HeroAt(30);
+            HeroAt(69);
+            HeroAt(72);
             Assert.Equal(hp - (160 - def), hero.curHp);
             Assert.NotNull(Tf("Rock"));
-            HeroAt(33.1f);
+            HeroAt(74.1f);
             Assert.Null(Tf("Rock"));
 
             var enemy = new GameObject("EnemyBody");
@@ -109,9 +111,9 @@ namespace Game.Tests
             Assert.NotNull(Tf("BridgeTrigger"));
             Assert.False(Tf("Bridge").GetComponent<DoRotate>().enabled);
             Object.Destroy(enemy);
-            HeroAt(50);
-            HeroAt(51);
-            HeroAt(52, 1.5f);
+            HeroAt(76);
+            HeroAt(77);
+            HeroAt(78, 1.5f);
             Assert.Null(Tf("GateTrigger"));
             Assert.Null(Tf("BridgeTrigger"));
             Assert.Equal(4, Tf("Gate").localPosition.y, 3);
@@ -119,9 +121,9 @@ namespace Game.Tests
             Assert.Equal(0.5f, Tf("FallingStone").position.y, 1);
 
             Transform glow = Tf("BallLight/Glow");
-            HeroAt(55, 1);
+            HeroAt(79, 1);
             Assert.Equal(1, glow.localScale.x, 3);
-            HeroAt(60, 1.5f);
+            HeroAt(84, 1.5f);
             Assert.Equal(3, glow.localScale.x, 3);
             Assert.Equal(3, glow.GetComponent<ParticleSystem>().startSize, 2);
             Assert.Equal(15, glow.GetComponent<ParticleSystem>().startSpeed, 1);
@@ -144,19 +146,19 @@ namespace Game.Tests
             Assert.Equal(0, barrel.eulerAngles.y, 1);
             Assert.True(barrel.position.y > 0.55f);
             Host.Run(2.5f);
-            Assert.Equal(78, barrel.position.z, 2);
+            Assert.Equal(96, barrel.position.z, 2);
             Assert.Equal(0.5f, barrel.position.y, 1);
             Near(barrel.position, Tf("BarrelGlow").position);
 
-            HeroAt(60, 2);
-            Near(new Vector3(0, 6, 52), camTF.position);
+            HeroAt(47, 2);
+            Near(new Vector3(0, 6, 39), camTF.position);
             hero.curIsDisControl = false;
             hero.curMoveSpeed = 0;
             hero.GetComponent<Rigidbody>().useGravity = false;
-            hero.myTF.position = new Vector3(0, 1.5f, 60);
+            hero.myTF.position = new Vector3(0, 1.5f, 47);
             Host.Run(1);
             Assert.Equal(6, camTF.position.y, 3);
-            hero.myTF.position = new Vector3(0, 3, 60);
+            hero.myTF.position = new Vector3(0, 3, 47);
             Host.Run(2);
             Assert.InRange(camTF.position.y, 7, 7.5f);
             cam.SetAttachV3(new Vector3(0, 10, -8), 1);
@@ -202,7 +204,7 @@ namespace Game.Tests
             Near(hero.myTF.position + new Vector3(2, 0, 4), boulder.position);
             Assert.False(drop.gameObject.activeSelf);
 
-            HeroAt(60);
+            HeroAt(47);
             var enemy = Data.self.objectPool.SetSpawn(MenuScene.Enemies["Enemy0"], new Vector3(3, 0, 90)).transform;
             Host.Run(0.1f);
             float z = enemy.position.z;
@@ -215,7 +217,7 @@ namespace Game.Tests
         public void VisualHelpersSetWhatThePlayerSees()
         {
             Player hero = Chapter();
-            HeroAt(60);
+            HeroAt(47);
             var num = Data.self.uiPool.SetSpawn(Data.self.uiHurtNumObj, hero.myTF.position).GetComponent<UINumber>();
             Vector3 at = num.hurtNum.localPosition;
             Host.Run(0.6f);
