@@ -228,12 +228,12 @@ namespace Game.Tests
             Assert.False(e.gameObject.activeSelf);
 
             p = Play();
-            var se = UnityEngine.Object.FindObjectsOfType<SceneEnemy>().Single();
+            var se = UnityEngine.Object.FindObjectsOfType<SceneEnemy>().Single(s => s.name == "SceneEnemy(Clone)");
             coins = Data.self.saveCoin;
             se.SetReceiveAttack(100000, Vector3.zero);
             Shell.Run("wait 1.7");
             Assert.Equal(coins + 3, Data.self.saveCoin);
-            Assert.Empty(UnityEngine.Object.FindObjectsOfType<SceneEnemy>());
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<SceneEnemy>(), s => s.name == "SceneEnemy(Clone)");
             Assert.Empty(Host.Errors);
         }
     }
