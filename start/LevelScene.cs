@@ -33,6 +33,7 @@ public static partial class MenuScene
         {
             CombatZone(t, 40);
             WinPoint(t, 100);
+            LevelProps(t);
         }
         if (chapterI == 0) { GameTeach(t, 0, 10, true); GameTeach(t, 1, 25, false); }
         // The hero placed at the start: an instance of the chosen hero's prefab (Data.players), followed by the camera.

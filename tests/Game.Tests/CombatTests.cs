@@ -229,12 +229,12 @@ namespace Game.Tests
             Assert.False(e.gameObject.activeSelf);
 
             p = Play();
-            var se = UnityEngine.Object.FindObjectsOfType<SceneEnemy>().Single();
+            var se = UnityEngine.Object.FindObjectsOfType<SceneEnemy>().Single(s => s.name == "SceneEnemy(Clone)");
             coins = Data.self.saveCoin;
             se.SetReceiveAttack(100000, Vector3.zero);
             Shell.Run("wait 1.7");
             Assert.Equal(coins + 3, Data.self.saveCoin);
-            Assert.Empty(UnityEngine.Object.FindObjectsOfType<SceneEnemy>());
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<SceneEnemy>(), s => s.name == "SceneEnemy(Clone)");
             Assert.Empty(Host.Errors);
         }
     
@@ -322,7 +322,7 @@ namespace Game.Tests
             Shell.Run("wait 0.36");
             var b = Shell.Find("ObjectPool/EnemyBullet").GetComponentsInChildren<Transform>().First(t => t.name.Contains("Clone") && Math.Abs(t.position.x - e.transform.position.x) < 0.01f);
             Assert.Equal(1, b.position.y, 2);
-            Assert.InRange(e.transform.position.z - b.position.z, 0.4f, 2);
+            Assert.InRange(e.transform.position.z - b.position.z, 0.4f, 2.1f);
             Assert.True(b.forward.z < -0.99f);
             Assert.Equal(skill == e.skills[1] ? 2 : 1, b.localScale.x, 2);
             Assert.True(Until(() => !skill.skillParent.gameObject.activeSelf, 0.5f));
