@@ -109,7 +109,7 @@ namespace WingUpPanel
         public void SetDrag(BaseEventData baseEventData)
         {
  
-            // Horizontal pointer movement turns the hero model, the first child of RolePos, around
+            // Horizontal pointer movement turns the platform, the first child of RolePos, around
             // Y; dragging right turns it by a negative angle.
             float deleta = Input.mousePosition.x - LastMousePositionX;
             Transform platform = RolePos.GetChild(0);
