@@ -59,6 +59,7 @@ public class Player2PackPanel : MonoBehaviour {
                 if (Data.self.savePetLevels[3] < 1) {
                     Data.self.savePetLevels[3] = 1;
                 }
+                UiMgr.self.setFightingPower();
                 // This saves before the rewards are shown and before the live player swap.
                 Data.self.SetSaveData();
                 UiMgr.self.achievePanel.SetShowAndAddAchieve(achieveType.Pet, 1, 3);

@@ -96,6 +96,7 @@ public class RecommdItem : MonoBehaviour
 
         Data.self.savePetI = PetI;
         Data.self.curPetI = PetI;
+        UiMgr.self.setFightingPower();
         Data.self.SetSaveData();
 
         Instantiate(Data.self.pets[Data.self.savePetI].gameObject);

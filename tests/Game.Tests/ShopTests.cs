@@ -28,6 +28,14 @@ namespace Game.Tests
             return screen;
         }
 
+        // The power the screens show was recomputed after the purchase.
+        static void PowerIsFresh()
+        {
+            int[] shown = UiMgr.self.uselessData.Select(u => u.FightingPower).ToArray();
+            UiMgr.self.setFightingPower();
+            Assert.Equal(shown, UiMgr.self.uselessData.Select(u => u.FightingPower));
+        }
+
         static void Restart()
         {
             Shell.Start(Application.persistentDataPath);
@@ -180,6 +188,7 @@ namespace Game.Tests
             Data.self.savePassChapterI = 1;
             Do("click Canvas/SelectRolePanel/GoBtn");
             Paid("click Canvas/Player2PackPanel/BuyBtn");
+            PowerIsFresh();
             Data d = Data.self;
             Assert.Equal((1, 1, 1), (d.savePlayers[2].level, d.saveNormalWings[3].stageLevel, d.savePetLevels[3]));
             Assert.DoesNotContain("Canvas/Player2PackPanel", Shell.Show());
@@ -218,6 +227,7 @@ namespace Game.Tests
             Assert.Contains("text   Canvas/RecommdItemPanel/Price = 仅需10元", screen);
             Assert.Equal(0f, Time.timeScale);
             Paid("click Canvas/RecommdItemPanel/SureBtn");
+            PowerIsFresh();
             Data d = Data.self;
             Assert.Equal((1, 0, 0), (d.savePetLevels[0], d.savePetI, d.curPetI));
             Assert.Contains(Host.Roots(), o => o.name.StartsWith("Pet0"));
