@@ -121,7 +121,8 @@ public class Player : Biont
     }
 
     /// <summary>
-    /// Defence takes its value off each hit, which still costs at least 1 hp. A hit at zero hp or
+    /// Defence takes its value off each hit, which still costs at least 1 hp (every hit is at least 1,
+    /// as Tool.GetAddRandom makes it; a hit below the defence must not heal). A hit at zero hp or
     /// below ends the run and opens the death panel, where the hero can be revived.
     /// </summary>
     public override void SetReceiveAttack(int attack, Vector3 force, bool isCrit)

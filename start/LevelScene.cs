@@ -26,7 +26,7 @@ public static partial class MenuScene
         if (chapterI < 0)
         {
             Add<AttackEndless>(Go("AttackEndless", t), "playerMoveSpeedBase", 5f, "addPlayerMoveSpeedWithLevel", 0.2f);
-            Zone(t, "EndlessZone", 0, SceneModePoint.TargetEnum.KillBoss, 0, Wave("Enemy0", 2, 3), Wave("Enemy1", 3, 3));
+            Zone(t, "EndlessZone", 0, SceneModePoint.TargetEnum.KillBoss, 0, Wave("Enemy0", 2, 8), Wave("Enemy1", 3, 8));
         }
         else if (chapterI == BossChapterI) BossZone(t, 40);
         else
@@ -35,7 +35,7 @@ public static partial class MenuScene
             WinPoint(t, 100);
             LevelProps(t);
         }
-        if (chapterI == 0) { GameTeach(t, 0, 10, true); GameTeach(t, 1, 25, false); }
+        if (chapterI == 0) { GameTeach(t, 0, 10, true); GameTeach(t, 1, 25, false); GameTeach(t, 2, 48, false); }
         // The hero placed at the start: an instance of the chosen hero's prefab (Data.players), followed by the camera.
         var player = (Player)UnityEngine.Object.Instantiate(Data.self.players[Data.self.curPlayerI], start.transform.position + Vector3.up, Quaternion.identity);
         CombatLevel(t, chapterI, player);
@@ -150,9 +150,10 @@ public static partial class MenuScene
     }
 
     // Scene wiring of the end of a run (SetActive targets on the buttons): the win and dead panels lead back to the
-    // chapter screen, the dead panel offers the gift panel.
+    // chapter screen, the dead panel offers the gift panel and has no bare close (it would leave a dead hero on the HUD).
     static void ChapterWiring(UiMgr ui)
     {
+        UnityEngine.Object.Destroy(ui.DeadPanelTF.Find("CloseBtn").gameObject);
         UnityEngine.Events.UnityAction toCapters = () =>
         {
             ui.winPanel.gameObject.SetActive(false);

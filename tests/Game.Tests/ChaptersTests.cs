@@ -240,8 +240,8 @@ namespace Game.Tests
             Host.Run(4);
             Assert.Equal(ChapterMode.AttackEndless, Data.self.curChapterMode);
             Assert.True(Shown(Hud + "Attack"));
-            ClearWave();
-            ClearWave();
+            // The hero's own fight clears the waves (each empties the field before the next comes).
+            for (int i = 0; i < 60 && Data.self.curAttackEndless.curConvertWaveNum < 2; i++) Host.Run(0.5f);
             Assert.Contains("text   " + Hud + "Attack/WaveText = 完成波数:2", Shell.Show());
             Assert.Equal((2, Data.self.curPlayerI), (Data.self.saveAttackEndlessConvertWaveNum, Data.self.saveAttackEndlessPlayerI));
             Assert.Contains("\"saveAttackEndlessConvertWaveNum\":2", File.ReadAllText(Data.GetSavePath()));
@@ -283,7 +283,7 @@ namespace Game.Tests
             MoveHero(25);
             Assert.False(Shown(Hud + "GameStep0"));
             Assert.True(Shown(Hud + "GameStep1"));
-            teach.SetCheckAndNextTeach(TeachPanel.TeachEnum.Game);
+            MoveHero(48);
             Assert.False(Shown("Canvas/TeachPanel"));
         }
 

@@ -66,6 +66,10 @@ namespace Game.Tests
             Assert.True(Until(() => p.curStateType == Player.StateType.Attack, 1));
             Assert.True(Until(() => p.curComboNum > 0, 8));
 
+            int hp = p.curHp;
+            p.curDefense = 9999;
+            p.SetReceiveAttack(10, Vector3.zero);
+            Assert.Equal(hp - 1, p.curHp);
             p.curHp = 1;
             Assert.True(Until(() => p.isDead));
             Assert.True(Data.self.isGameOver);
