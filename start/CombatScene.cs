@@ -23,13 +23,18 @@ public static partial class MenuScene
         EnemyHit = Bullet("EnemyHit", Bullet0.SelfType.Enemy, Bullet0.AttackMode.Once, 150, 20, new Vector3(2, 2, 3), "isPenetrateTarget", true, "autoDestroyDelayTime", 0.3f);
         foreach (var name in new[] { "Enemy0", "Enemy1", "Boss" }) Enemies[name] = EnemyFight(EnemyPrefab(name));
         SceneEnemyPrefab = Prefab("SceneEnemy");
-        SceneEnemyPrefab.layer = 9;
-        Add<CapsuleCollider>(SceneEnemyPrefab, "center", new Vector3(0, 1, 0), "isTrigger", true);
-        Add<Rigidbody>(SceneEnemyPrefab, "isKinematic", true);
-        var a = Child(SceneEnemyPrefab, "Model").AddComponent<Animator>();
-        a.AddState("Dead", 1, "StateI", 1);
-        Add<SceneEnemy>(SceneEnemyPrefab, "levels", Arr(10, l => new SceneEnemy.LevelClass { maxHp = 150 + 50 * l, attack = 150 + 20 * l, coinNum = 3 }),
-            "deadEffect", new Effect { effectObj = DeadEffect, waitTime = 0.5f }, "hurtEffectObjs", new[] { HurtEffect }, "coinObj", Coin);
+        SceneEnemyBody(SceneEnemyPrefab, Arr(10, l => new SceneEnemy.LevelClass { maxHp = 150 + 50 * l, attack = 150 + 20 * l, coinNum = 3 }),
+            new Effect { effectObj = DeadEffect, waitTime = 0.5f }, HurtEffect);
+    }
+
+    // A scene enemy: a trigger capsule on the enemy layer, a kinematic body, a model whose animator plays Dead, its levels and effects.
+    static SceneEnemy SceneEnemyBody(GameObject go, SceneEnemy.LevelClass[] levels, Effect dead, params GameObject[] hurt)
+    {
+        go.layer = 9;
+        Add<CapsuleCollider>(go, "center", new Vector3(0, 1, 0), "isTrigger", true);
+        Add<Rigidbody>(go, "isKinematic", true);
+        Child(go, "Model").AddComponent<Animator>().AddState("Dead", 1, "StateI", 1);
+        return Add<SceneEnemy>(go, "levels", levels, "deadEffect", dead, "hurtEffectObjs", hurt, "coinObj", Coin);
     }
 
     static object[] CombatTargets()
@@ -81,10 +86,9 @@ public static partial class MenuScene
             } });
             return new RunEnemy.Skill { skillParent = Add<SkillParent>(o, "myObj", o, "curIsControlMove", k == 1), weight = 3 - 2 * k };
         });
-        var e = Add<RunEnemy>(go, "attacks", attacks, "attackCheckDistance", 2f, "attackCd", 1.5f, "skills", skills, "skillCd", 2f, "hurtEffectObjs", new[] { HurtEffect },
+        Add<RunEnemy>(go, "attacks", attacks, "attackCheckDistance", 2f, "attackCd", 1.5f, "skills", skills, "skillCd", 2f, "hurtEffectObjs", new[] { HurtEffect },
             "bossSkinEffectTF", Child(go, "BossSkin").transform, "shadowTF", Child(go, "Shadow").transform, "hurtIgnoreForceType", RunEnemy.IgnoreForceType.IgnoreY,
             "deadEffect", new Effect { effectObj = DeadEffect, AC = Ac("enemy_dead"), waitTime = 0.5f }, "coinObj", Coin);
-        foreach (var l in e.levels) l.coinNum = boss ? 10 : 2;
         return go;
     }
 

@@ -60,12 +60,7 @@ public static partial class MenuScene
 
         // A boulder (a scene enemy) dropped onto the ground at the start, rolling to and fro across the path.
         var boulder = At("Boulder", t, 0, 3, 97);
-        boulder.layer = 9;
-        Add<CapsuleCollider>(boulder, "center", new Vector3(0, 1, 0), "isTrigger", true);
-        Add<Rigidbody>(boulder, "isKinematic", true);
-        Go("Model", boulder.transform).AddComponent<Animator>().AddState("Dead", 1, "StateI", 1);
-        Add<SceneEnemy>(boulder, "levels", Arr(ChapterN, l => new SceneEnemy.LevelClass { maxHp = 400 + 100 * l, attack = 150 + 20 * l, coinNum = 2 }),
-            "deadEffect", new Effect(), "hurtEffectObjs", new GameObject[0], "coinObj", Coin);
+        SceneEnemyBody(boulder, Arr(ChapterN, l => new SceneEnemy.LevelClass { maxHp = 400 + 100 * l, attack = 150 + 20 * l, coinNum = 2 }), new Effect());
         Add<FlashMove>(Go("Drop", boulder.transform), "relativePositionType", FlashMove.RelativePositionType.Ground, "isAutoHide", true);
         Add<LoopMove>(Go("Roll", boulder.transform), "moveStages", new[] { new LoopMove.MoveStage { speedV3 = new Vector3(2, 0, 0), duration = 1 }, new LoopMove.MoveStage { speedV3 = new Vector3(-2, 0, 0), duration = 1 } }, "loopNum", -1);
     }

@@ -19,10 +19,7 @@ public static partial class MenuScene
         var go = Go("Level");
         var t = go.transform;
         var start = Go("StartPoint", t);
-        var ground = Go("Ground", t);
-        ground.layer = 10;
-        ground.transform.localPosition = new Vector3(0, -0.5f, 50);
-        ground.AddComponent<BoxCollider>().size = new Vector3(10, 1, 120);
+        Box(At("Ground", t, 0, -0.5f, 50), new Vector3(10, 1, 120), false).layer = 10;
         if (chapterI < 0)
         {
             Add<AttackEndless>(Go("AttackEndless", t), "playerMoveSpeedBase", 5f, "addPlayerMoveSpeedWithLevel", 0.2f);
@@ -48,22 +45,12 @@ public static partial class MenuScene
     // An in-level tutorial trigger, above the ground so that only bodies passing through it touch it.
     static void GameTeach(Transform level, int i, float z, bool isStart)
     {
-        var go = Go("GameTeach" + i, level);
-        go.transform.localPosition = new Vector3(0, 1, z);
-        var box = go.AddComponent<BoxCollider>();
-        box.isTrigger = true;
-        box.size = new Vector3(10, 1.5f, 1);
-        Add<GameTeach>(go, "gameTeachI", i, "isStartGameTeach", isStart);
+        Add<GameTeach>(Box(At("GameTeach" + i, level, 0, 1, z), new Vector3(10, 1.5f, 1), true), "gameTeachI", i, "isStartGameTeach", isStart);
     }
 
     static void WinPoint(Transform level, float z)
     {
-        var win = Go("WinPoint", level);
-        win.transform.localPosition = new Vector3(0, 1, z);
-        var box = win.AddComponent<BoxCollider>();
-        box.isTrigger = true;
-        box.size = new Vector3(10, 4, 1);
-        win.AddComponent<WinPoint>();
+        Box(At("WinPoint", level, 0, 1, z), new Vector3(10, 4, 1), true).AddComponent<WinPoint>();
     }
 
     static SceneModePoint CombatZone(Transform level, float z)
@@ -83,18 +70,12 @@ public static partial class MenuScene
     // rise out of the ground while the zone fights, and two spawn points.
     static SceneModePoint Zone(Transform level, string name, float z, SceneModePoint.TargetEnum target, int loopPoint, params SceneModePoint.Wave[] waves)
     {
-        var go = Go(name, level);
+        var go = Box(At(name, level, 0, 1, z), new Vector3(10, 4, 10), true);
         var t = go.transform;
-        t.localPosition = new Vector3(0, 1, z);
-        var box = go.AddComponent<BoxCollider>();
-        box.isTrigger = true;
-        box.size = new Vector3(10, 4, 10);
         var doors = Arr(2, i =>
         {
-            var d = Go("Door" + i, t);
+            var d = Box(At("Door" + i, t, 0, -4, i == 0 ? -6 : 6), new Vector3(10, 4, 0.5f), false);
             d.layer = 10;
-            d.transform.localPosition = new Vector3(0, -4, i == 0 ? -6 : 6);
-            d.AddComponent<BoxCollider>().size = new Vector3(10, 4, 0.5f);
             return d.transform;
         });
         var spawns = Go("SpawnPoints", t).transform;
@@ -109,7 +90,7 @@ public static partial class MenuScene
         return new SceneModePoint.Wave { Enemys = new[] { new SceneModePoint.EnemyClass { Obj = Enemies[enemy], Num = num } }, NextTime = nextTime };
     }
 
-    // A minimal enemy prefab: body, animator states in RunEnemy.StateType's order, a level table per enemy level.
+    // An enemy prefab's body: animator states in RunEnemy.StateType's order, a level table per enemy level (EnemyFight adds its fighting parts).
     static GameObject EnemyPrefab(string name)
     {
         var go = Prefab(name);
@@ -127,8 +108,8 @@ public static partial class MenuScene
         var skin = Child(go, "HurtSkin");
         skin.SetActive(false);
         bool boss = name == "Boss";
-        return Add<RunEnemy>(go, "moveParentObj", Child(go, "Move"), "hurtSkinEffectTF", skin.transform, "attacks", new RunEnemy.Attack[0], "skills", new RunEnemy.Skill[0],
-            "hurtEffectObjs", new GameObject[0], "deadEffect", new Effect(), "levels", Arr(ChapterN, i => new RunEnemy.LevelClass { maxHp = (boss ? 3000 : 300) * (i + 1), coinNum = 0 })).gameObject;
+        return Add<RunEnemy>(go, "moveParentObj", Child(go, "Move"), "hurtSkinEffectTF", skin.transform,
+            "levels", Arr(ChapterN, i => new RunEnemy.LevelClass { maxHp = (boss ? 3000 : 300) * (i + 1), coinNum = boss ? 10 : 2 })).gameObject;
     }
 }
 
@@ -150,10 +131,9 @@ public static partial class MenuScene
     }
 
     // Scene wiring of the end of a run (SetActive targets on the buttons): the win and dead panels lead back to the
-    // chapter screen, the dead panel offers the gift panel and has no bare close (it would leave a dead hero on the HUD).
+    // chapter screen, the dead panel offers the gift panel (it is built with no bare close: that would leave a dead hero on the HUD).
     static void ChapterWiring(UiMgr ui)
     {
-        UnityEngine.Object.Destroy(ui.DeadPanelTF.Find("CloseBtn").gameObject);
         UnityEngine.Events.UnityAction toCapters = () =>
         {
             ui.winPanel.gameObject.SetActive(false);

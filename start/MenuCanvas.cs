@@ -36,7 +36,7 @@ public static partial class MenuScene
         var endless = Endless();
         ui.gamePanel = GameHud(ui);
         ui.winPanel = Win(p1.gameObject);
-        ui.DeadPanelTF = Plain("DeadPanel", "你被击败了");
+        ui.DeadPanelTF = Plain("DeadPanel", "你被击败了", false);
         ui.beStrongPanel = Plain("BeStrongPanel", "我要变强");
         Load();
         var recommd = Recommd();
@@ -81,11 +81,11 @@ public static partial class MenuScene
         return t;
     }
 
-    static Transform Plain(string name, string text)
+    static Transform Plain(string name, string text, bool close = true)
     {
         var go = Panel(name);
         Txt(go.transform, "Text", text);
-        Btn(go.transform, "CloseBtn", () => go.SetActive(false), "关闭");
+        if (close) Btn(go.transform, "CloseBtn", () => go.SetActive(false), "关闭");
         return go.transform;
     }
 
