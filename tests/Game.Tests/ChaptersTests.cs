@@ -8,17 +8,13 @@ using System.Threading.Tasks;
 using Billing;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Typed;
 
 namespace Game.Tests
 {
     public class ChaptersTests
     {
         const string Capters = "Canvas/CapterPanel/", Pets = Capters + "SelectPetPanel/", Hud = "Canvas/GamePanel/";
-
-        static void Do(params string[] lines)
-        {
-            foreach (string line in lines) Assert.Equal("", Shell.Run(line));
-        }
 
         static bool Shown(string path) { var go = Shell.Find(path); return go != null && go.activeInHierarchy; }
 

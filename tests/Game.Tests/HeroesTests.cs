@@ -6,6 +6,7 @@ using ActivitySdk;
 using Billing;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Typed;
 
 namespace Game.Tests
 {
@@ -23,12 +24,6 @@ namespace Game.Tests
             Shell.Start(Application.persistentDataPath);
             Do("click Canvas/StartPanel/StartBtn");
             return Data.self;
-        }
-
-        static void Do(params string[] lines)
-        {
-            foreach (string line in lines)
-                Assert.Equal("", Shell.Run(line));
         }
 
         static string Text(string path)

@@ -3,6 +3,7 @@ using System.Linq;
 using Billing;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Typed;
 
 namespace Game.Tests
 {
@@ -10,12 +11,6 @@ namespace Game.Tests
     {
         const string P = "Canvas/PetPanel/", Up = "click " + P + "SummonOrUpgrade/UpGradeBtn", Sel = "Canvas/CapterPanel/SelectPetPanel/";
         static Data d;
-
-        static void Do(params string[] lines)
-        {
-            foreach (string line in lines)
-                Assert.Equal("", Shell.Run(line));
-        }
 
         // A new game with these pet levels; the pet screen opened from the hero screen, or the pet choice of chapter 1.
         static void Open(bool choice, params int[] levels)

@@ -3,18 +3,12 @@ using System.Linq;
 using Billing;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Typed;
 
 namespace Game.Tests
 {
     public class SaveTests
     {
-        // Runs typed commands as the program does; each must print nothing (no error, no unknown path).
-        static void Do(params string[] lines)
-        {
-            foreach (string line in lines)
-                Assert.Equal("", Shell.Run(line));
-        }
-
         const string ToRoles = "click Canvas/StartPanel/StartBtn";
 
         [Fact]

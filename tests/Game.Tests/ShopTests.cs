@@ -2,19 +2,13 @@ using System.Linq;
 using Billing;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Typed;
 
 namespace Game.Tests
 {
     public class ShopTests
     {
         const string ToRoles = "click Canvas/StartPanel/StartBtn";
-
-        // Runs typed commands as the program does; each must print nothing (no error, no unknown path).
-        static void Do(params string[] lines)
-        {
-            foreach (string line in lines)
-                Assert.Equal("", Shell.Run(line));
-        }
 
         // The billing stand-in answers paid only for these commands. Returns the screen they leave, then lets the
         // rewards shown hide so the game resumes.

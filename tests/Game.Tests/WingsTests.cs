@@ -2,17 +2,12 @@ using System.Linq;
 using Billing;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Typed;
 
 namespace Game.Tests
 {
     public class WingsTests
     {
-        static void Do(params string[] lines)
-        {
-            foreach (string line in lines)
-                Assert.Equal("", Shell.Run(line));
-        }
-
         const string Wings = "Canvas/WingUpPanel/", Up = "Canvas/WingUpgradePanel/", UpBtn = "click Canvas/WingUpgradePanel/UpgradeNeed/UpgradeBtn";
 
         // A game past the first chapter with pet 1 carried and wing 1 owned at level 3, on the wing screen.
