@@ -87,8 +87,9 @@ public class Player : Biont
     public void SetInit()
     {
         var save = Data.self.savePlayers[id];
-        curMaxHp = maxHpBase + maxHpAddWithLevel * save.level + GetBuffNum(Buff.Type.MaxHp);
-        curDefense = (int)(UiMgr.self.PlayerProperty[id].maxDefenseBase + UiMgr.self.PlayerProperty[id].DefenseAddWithLevel * save.level) + GetBuffNum(Buff.Type.Defense);
+        float[] property = UiMgr.self.GetPlayerProperty(id);
+        curMaxHp = (int)property[0];
+        curDefense = (int)property[3];
         curHp = curMaxHp;
         curWeaponAttack = UiMgr.self.getWeaponProperty(id, save.weaponI, save.weaponsLevel, true)[0];
         curComboNum = 0;
@@ -96,20 +97,6 @@ public class Player : Biont
         Data.self.isGameOver = false;
         curIsDisControl = false;
         SetState(Data.self.curGameMode == GameMode.RunAttack ? StateType.Attack : StateType.Run);
-    }
-
-    int GetBuffNum(Buff.Type type)
-    {
-        var save = Data.self.savePlayers[id];
-        int num = 0;
-        if (save.normalWingI >= 0)
-        {
-            var wing = Data.self.saveNormalWings[save.normalWingI];
-            num += (int)Data.self.GetBuffTotalNum(Data.self.normalWings[save.normalWingI]._stages[wing.stageI]._buffs, type, wing.stageLevel);
-        }
-        if (Data.self.savePetI >= 0)
-            num += (int)Data.self.GetBuffTotalNum(Data.self.pets[Data.self.savePetI].buffs, type, Data.self.savePetLevels[Data.self.savePetI]);
-        return num;
     }
 
     void SetState(StateType stateType)

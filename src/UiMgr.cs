@@ -234,26 +234,33 @@ public class UiMgr : MonoBehaviour
     /// </summary>
     public void setFightingPower()
     {
-        Data data = Data.self;
         for (int i = 0; i < uselessData.Length; i++)
         {
-            Data.SavePlayer save = data.savePlayers[i];
-            float[] weapon = getWeaponProperty(i, save.weaponI, save.weaponsLevel, true);
-            float[] property = {
-                data.players[i].maxHpBase + data.players[i].maxHpAddWithLevel * save.level,
-                weapon[0],
-                weapon[1],
-                PlayerProperty[i].maxDefenseBase + PlayerProperty[i].DefenseAddWithLevel * save.level };
-            if (save.normalWingI >= 0)
-            {
-                Data.SaveNormalWing wing = data.saveNormalWings[save.normalWingI];
-                SetAdd(property, GetBuffProperty(data.normalWings[save.normalWingI]._stages[wing.stageI]._buffs, wing.stageLevel));
-            }
-            if (data.savePetI >= 0)
-                SetAdd(property, getPetProperty(data.savePetI, data.savePetLevels[data.savePetI], true));
+            float[] property = GetPlayerProperty(i);
             uselessData[i].FightingPower = (int)(property[0] + property[1] + property[2] * 1000 + property[3]);
-            uselessData[i].curSkillHurt = PlayerProperty[i].SkillHurtBase + PlayerProperty[i].SkillHurtAddWithLevel * save.level;
+            uselessData[i].curSkillHurt = PlayerProperty[i].SkillHurtBase + PlayerProperty[i].SkillHurtAddWithLevel * Data.self.savePlayers[i].level;
         }
+    }
+
+    /// <summary>{hp, attack, crit, defense} of hero i: its level and weapon, with the equipped wing's and the carried pet's buffs.</summary>
+    public float[] GetPlayerProperty(int i)
+    {
+        Data data = Data.self;
+        Data.SavePlayer save = data.savePlayers[i];
+        float[] weapon = getWeaponProperty(i, save.weaponI, save.weaponsLevel, true);
+        float[] property = {
+            data.players[i].maxHpBase + data.players[i].maxHpAddWithLevel * save.level,
+            weapon[0],
+            weapon[1],
+            PlayerProperty[i].maxDefenseBase + PlayerProperty[i].DefenseAddWithLevel * save.level };
+        if (save.normalWingI >= 0)
+        {
+            Data.SaveNormalWing wing = data.saveNormalWings[save.normalWingI];
+            SetAdd(property, GetBuffProperty(data.normalWings[save.normalWingI]._stages[wing.stageI]._buffs, wing.stageLevel));
+        }
+        if (data.savePetI >= 0)
+            SetAdd(property, getPetProperty(data.savePetI, data.savePetLevels[data.savePetI], true));
+        return property;
     }
 
     /// <summary>One-time VIP: 20 diamonds, 2000 coins, wing 0 and 3 shields.</summary>
