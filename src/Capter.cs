@@ -44,11 +44,12 @@ public class Capter : MonoBehaviour
     }
 
     /// <summary>
-    /// Opens the chapter screen with the boss chapter chosen.
+    /// Opens the chapter screen with the boss chapter chosen, once it is unlocked.
     /// </summary>
     public void goBossChapter()
     {
         UiMgr.self.capterPanel.gameObject.SetActive(true);
-        SetSelectChapter(bossChapterI);
+        if (bossChapterI <= Data.self.GetMaxUnlockChapterI())
+            SetSelectChapter(bossChapterI);
     }
 }

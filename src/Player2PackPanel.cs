@@ -60,6 +60,9 @@ public class Player2PackPanel : MonoBehaviour {
                     Data.self.savePetLevels[3] = 1;
                 }
                 UiMgr.self.setFightingPower();
+                if (UiMgr.self.selectRolePanel.gameObject.activeSelf) {
+                    UiMgr.self.selectRolePanel.roles.ShowRole(2);
+                }
                 // This saves before the rewards are shown and before the live player swap.
                 Data.self.SetSaveData();
                 UiMgr.self.achievePanel.SetShowAndAddAchieve(achieveType.Pet, 1, 3);

@@ -177,11 +177,13 @@ public class SelectPetPanel : MonoBehaviour
             //显示召唤按钮
             summonBtn.gameObject.SetActive(true);
             goPlay.gameObject.SetActive(false);
+            summonCost.text = "花费" + UiMgr.self.PetPanelTF.petSdk[selectPetNum].costCnt + "元即可获得";
         }
         else
         {
             goPlay.gameObject.SetActive(true);
             summonBtn.gameObject.SetActive(false);
+            summonCost.text = string.Empty;
         }
         showProperty();
     }
@@ -204,7 +206,7 @@ public class SelectPetPanel : MonoBehaviour
 
         nhpText.text = ((int)currHp).ToString();
         ndamageText.text = ((int)currDamage).ToString();
-        ncriticalText.text = ((int)currcritical).ToString();
+        ncriticalText.text = ((int)(currcritical * 1000)).ToString();
         ndefenseText.text = ((int)currDefense).ToString();
         if (petLevel >= UiMgr.self.upPetCost[selectPetNum].maxLevel)
         {
@@ -246,7 +248,16 @@ public class SelectPetPanel : MonoBehaviour
         //按钮声音
         Data.self.SetPlayEffectAC(UiMgr.self.uiBtnAudioClip[1]);
 
-        showBtn();
+        // The pet screen's purchase: paid, the pet is owned at level 1 and play is offered.
+        int num = selectPetNum, sdkId = UiMgr.self.PetPanelTF.petSdk[num].sdkId;
+        Payment.self.SetBuy(sdkId, () =>
+        {
+            Data.self.savePetLevels[num] = 1;
+            UiMgr.self.setFightingPower();
+            Data.self.SetSaveData();
+            Logment.self.setCharge(new ChargeLog(sdkId));
+            showBtn();
+        });
     }
 
     /// <summary>进入挑战</summary>

@@ -84,13 +84,18 @@ public static class Shell
         if (!go.activeInHierarchy) { sb.AppendLine("not shown: " + path); return; }
         var e = new BaseEventData { selectedObject = go };
         var start = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+        // On Android the scripts read one touch along the same path.
+        bool touch = Application.platform == RuntimePlatform.Android;
         Input.mousePosition = start;
+        if (touch) Input.SetTouches(new Vector2(start.x, start.y));
         if (d.onBeginDrag != null) Call(() => { d.onBeginDrag(e); return true; }, sb);
         Host.Step(Host.FrameTime);
         Input.mousePosition = start + new Vector3(dx, 0, 0);
+        if (touch) Input.SetTouches(new Vector2(start.x + dx, start.y));
         if (d.onDrag != null) Call(() => { d.onDrag(e); return true; }, sb);
         Host.Step(Host.FrameTime);
         if (d.onEndDrag != null) Call(() => { d.onEndDrag(e); return true; }, sb);
+        Input.SetTouches();
         Host.Run(ClickTime);
     }
 

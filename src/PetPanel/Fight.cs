@@ -36,12 +36,17 @@ namespace PetPanel {
 
 			//存取当前ID
 			Data.self.savePetI = UiMgr.self.PetPanelTF.midPetCtl.tempSelectNum;
+			// The carried pet counts in the fighting power; re-showing the avatar redraws it.
+			UiMgr.self.setFightingPower();
+			Data.self.SetSaveData();
+			UiMgr.self.PetPanelTF.midPetCtl.showAvatar(Data.self.savePetI);
 
 			GoToFightBtn.gameObject.SetActive (false);
 			alreadFight.gameObject.SetActive (true);
 
 			if(UiMgr.self.wingUpPanel.gameObject.activeSelf) {
 				UiMgr.self.wingUpPanel.pet.showPet();
+				UiMgr.self.wingUpPanel.wingselect.ShowAll(Data.self.savePlayers[Data.self.curPlayerI].normalWingI, false);
 			}
 
 		}

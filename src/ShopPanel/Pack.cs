@@ -38,6 +38,7 @@ namespace ShopPanel
                     case achieveType.Feather: data.saveOrderWingDebs[0] += gain.num; break;
                     case achieveType.Player:
                         if (data.savePlayers[gain.id].level < 1) data.savePlayers[gain.id].level = 1;
+                        if (UiMgr.self.selectRolePanel.gameObject.activeSelf) UiMgr.self.selectRolePanel.roles.ShowRole(gain.id);
                         break;
                     case achieveType.Wing:
                         if (data.saveNormalWings[gain.id].stageLevel < 1) data.saveNormalWings[gain.id].stageLevel = 1;

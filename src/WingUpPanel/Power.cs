@@ -19,8 +19,7 @@ namespace WingUpPanel
             UiMgr.self.wingUpPanel.wingselect.SelectNone += HideTF;
             UiMgr.self.wingUpPanel.wingselect.SelectWing += ShowTF;
 
-            // Fills the power digits once at start, since HideTF below only hides the arrow and
-            // never redraws the number.
+            // Fills the power digits once at start; ShowTF and HideTF redraw them.
             int aa = UiMgr.self.uselessData[Data.self.curPlayerI].FightingPower;
             UiMgr.self.SetImageNumber(aa, powerNumSmall, UiMgr.NumSpriteEnum.Green, false, false);
 
@@ -48,7 +47,8 @@ namespace WingUpPanel
         private void HideTF(object sender, EventArgs e)
         {
             upJiantou.gameObject.SetActive(false);
-
+            int aa = UiMgr.self.uselessData[Data.self.curPlayerI].FightingPower;
+            UiMgr.self.SetImageNumber(aa, powerNumSmall, UiMgr.NumSpriteEnum.Green, false, false);
         }
     }
 }

@@ -30,6 +30,7 @@ namespace WingUpPanel
             Data.self.SetPlayEffectAC(UiMgr.self.uiBackBtnAudioClip);
             gameObject.SetActive(false);
             UiMgr.self.selectRolePanel.gameObject.SetActive(true);
+            UiMgr.self.selectRolePanel.roles.ShowRole(Data.self.curPlayerI);
         }
 
         public void GoCapter()

@@ -172,7 +172,7 @@ namespace Game.Tests
         [Fact]
         public void TheBossChapterWaitsForTheDialogueAndKillingTheBossWinsFeathersAndPetFood()
         {
-            OnChapterScreen("\"savePassChapterI\":0");
+            OnChapterScreen("\"savePassChapterI\":1");
             Play(1);
             MoveHero(100);
             Host.Run(2.5f);

@@ -31,12 +31,6 @@ namespace Game.Tests
             return Regex.Match(Shell.Show(), "text   " + Regex.Escape(path) + " = (.*)").Groups[1].Value.TrimEnd();
         }
 
-        // The number drawn with digit sprites under path.
-        static string Number(string path)
-        {
-            return string.Concat(Regex.Matches(Shell.Show(), "image  " + Regex.Escape(path) + @"\d sprite=num_\w+_(\d)").Select(m => m.Groups[1].Value));
-        }
-
         static bool Shown(string path) { return Shell.Show().Contains(path); }
 
         static int Lit() { return Regex.Matches(Shell.Show(), "Progress/Step\\d sprite=progress_light").Count; }
@@ -78,6 +72,11 @@ namespace Game.Tests
             Assert.Equal(2, d.curPlayerI);
             Do("drag " + Roles + "Roles -100", ClickR + "Roles/Role0");
             Assert.Equal(0, d.curPlayerI);
+            // On Android the drag is read from the touch.
+            Shell.Start(Application.persistentDataPath, android: true);
+            Shell.Run("click Canvas/StartPanel/StartBtn");
+            Shell.Run("drag " + Roles + "Roles 150");
+            Assert.Equal(2, Data.self.curPlayerI);
         }
 
         [Fact]
@@ -211,7 +210,7 @@ namespace Game.Tests
             Data d = Begin(s =>
             {
                 s.savePlayers[0].level = 5; s.savePlayers[0].weaponsLevel = 3; s.savePlayers[0].normalWingI = 1;
-                s.saveNormalWings[1].stageLevel = 2; s.savePetI = 0; s.savePetLevels[0] = 2; s.savePassChapterI = 1;
+                s.saveNormalWings[1].stageLevel = 2; s.savePetI = 0; s.savePetLevels[0] = 2; s.savePassChapterI = 1; s.savePlayers[1].level = 10;
             });
             Do(ClickR + "Roles/Role0", ClickR + "AdvanceBtn");
             int sum = int.Parse(Text(Up + "Property/curHp")) + int.Parse(Text(Up + "Property/curDefense"));
@@ -224,6 +223,11 @@ namespace Game.Tests
             Assert.Equal(sum.ToString(), Number("Canvas/PetPanel/FightingPower/Power/Power"));
             Do("back", ClickR + "GoBtn");
             Assert.Equal(sum.ToString(), Number("Canvas/WingUpPanel/Power/Power/Power"));
+            Do("click Canvas/WingUpPanel/WingSelect/Wing3", "click Canvas/WingUpPanel/BackBtn");
+            Assert.True(Shown(Model(0) + "Wing3(Clone)"));
+            // Hero 1 wears no wing.
+            Do(ClickR + "Roles/Role1", ClickR + "GoBtn");
+            Assert.Equal(UiMgr.self.uselessData[1].FightingPower.ToString(), Number("Canvas/WingUpPanel/Power/Power/Power"));
         }
 
         [Fact]

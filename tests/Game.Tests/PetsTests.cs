@@ -113,8 +113,8 @@ namespace Game.Tests
             string s = Shell.Show();
             Assert.DoesNotContain(P, s);
             Assert.DoesNotContain("Canvas/WingUpPanel", s);
-            Assert.Contains("image  " + Sel + "Bg", s);
-            Assert.Equal(MenuScene.BossChapterI, UiMgr.self.capterPanel.selectLevel);
+            Assert.Contains("button Canvas/CapterPanel/Capter/Chapter3 (disabled)", s);
+            Assert.DoesNotContain(Sel, s);
 
             Open(false, 3);
             BillingSdk.Requests.Clear();
@@ -156,6 +156,10 @@ namespace Game.Tests
             Do("click " + P + "Fight/GoToFightBtn");
             string s = Shell.Show();
             Assert.Equal(1, d.savePetI);
+            Assert.Contains("\"savePetI\":1", Saved());
+            UiMgr.self.setFightingPower();
+            string power = UiMgr.self.uselessData[d.curPlayerI].FightingPower.ToString();
+            Assert.Equal((power, power), (Number(P + "FightingPower/Power/Power"), Number("Canvas/WingUpPanel/Power/Power/Power")));
             Assert.Contains("image  " + P + "Fight/AlreadyFight ", s);
             Assert.DoesNotContain("GoToFightBtn", s);
             Assert.Equal(new[] { "UIPet1(Clone)" }, Enumerable.Range(0, pets.childCount).Select(i => pets.GetChild(i).name));
@@ -223,6 +227,18 @@ namespace Game.Tests
             Assert.Contains("text   " + Sel + "Property/Hp = " + (hp + 240), s);
             Assert.Contains("text   " + Sel + "Property/Damage = " + atk + "\n", s);
             Assert.Contains("text   " + Sel + "Property/Defense = " + (def + 22), s);
+            BillingSdk.Requests.Clear();
+            Do("click " + Sel + "SelectBtn/Pet2", "click " + Sel + "SummonBtn");
+            s = Shell.Show();
+            Assert.Contains("text   " + Sel + "Property/Critical = 30", s);
+            Assert.Contains("text   " + Sel + "Property/SummonCost = 花费10元即可获得", s);
+            Assert.Equal(new[] { 42 }, BillingSdk.Requests);
+            Assert.Equal(0, d.savePetLevels[2]);
+            BillingSdk.AnswerPaid = true;
+            try { Do("click " + Sel + "SummonBtn"); }
+            finally { BillingSdk.AnswerPaid = false; }
+            Assert.Contains("button " + Sel + "GoPlayBtn", Shell.Show());
+            Assert.Contains("\"savePetLevels\":[3,0,1,1,", Saved());
             Do("back", "click Canvas/SelectRolePanel/PetBtn", "click " + P + "MidPetCtl/RightBtn");
             s = Shell.Show();
             Assert.Contains("text   " + P + "SkillAndProperty/damageText = " + atk + "\n", s);

@@ -48,6 +48,7 @@ namespace Game.Tests
             foreach (string row in new[] { "Player1", "Wing4", "Pet4" })
                 Assert.Contains("Canvas/AchievePanel/" + row, screen);
             Assert.True(UiMgr.self.capterPanel.LavaBagBtn.gameObject.activeSelf);
+            Assert.DoesNotContain("SelectHero1(Clone)/Black", Shell.Show());
             Restart();
             Data d = Data.self;
             Assert.Equal((120, 20000), (d.saveDiamond, d.saveCoin));
@@ -160,6 +161,8 @@ namespace Game.Tests
             Assert.Contains("Canvas/PetPanel/MidPetCtl/PetFather/Pet4", screen);
             Assert.Contains("Canvas/PetPanel/Fight/AlreadyFight", screen);
             Assert.DoesNotContain("BuyAllPetBtn", screen);
+            Restart();
+            Assert.Equal(4, Data.self.savePetI);
         }
 
         [Fact]
@@ -185,7 +188,9 @@ namespace Game.Tests
             PowerIsFresh();
             Data d = Data.self;
             Assert.Equal((1, 1, 1), (d.savePlayers[2].level, d.saveNormalWings[3].stageLevel, d.savePetLevels[3]));
-            Assert.DoesNotContain("Canvas/Player2PackPanel", Shell.Show());
+            string screen = Shell.Show();
+            Assert.DoesNotContain("Canvas/Player2PackPanel", screen);
+            Assert.DoesNotContain("SelectHero2(Clone)/Black", screen);
         }
 
         [Fact]

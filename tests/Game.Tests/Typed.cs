@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Game.Tests
@@ -9,6 +11,12 @@ namespace Game.Tests
         {
             foreach (string line in lines)
                 Assert.Equal("", Shell.Run(line));
+        }
+
+        // The number drawn with digit sprites under path.
+        public static string Number(string path)
+        {
+            return string.Concat(Regex.Matches(Shell.Show(), "image  " + Regex.Escape(path) + @"\d sprite=num_\w+_(\d)").Select(m => m.Groups[1].Value));
         }
     }
 }

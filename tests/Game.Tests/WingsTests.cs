@@ -122,7 +122,7 @@ namespace Game.Tests
         {
             Data d = OpenWings();
             BillingSdk.Requests.Clear();
-            d.saveCoin = 5000; d.saveOrderWingDebs[0] = 10;
+            d.saveCoin = 5000; d.saveOrderWingDebs[0] = 10; d.savePassChapterI = 1;
             Do("click " + Wings + "UpgradeBtn", UpBtn);
             Has(Shell.Show(), "text   Canvas/TipMessage/Msg = 羽毛不足，前往通关BOSS副本可以获得羽毛材料", "text   Canvas/TipMessage/DiamondBtn/Cost = 35");
             Do("click Canvas/TipMessage/DiamondBtn");
