@@ -20,7 +20,7 @@ public static partial class MenuScene
         PetHeal = Prefab("PetHeal");
         PetHeal.SetActive(false);
         Add<AssistantSkill>(PetHeal, "selfType", AssistantSkill.SelfType.Pet, "baseNum", 50f, "addNumWithLevel", 20f, "showEffects", new PlayerSkill.ShowEffect[0]);
-        EnemyHit = Bullet("EnemyHit", Bullet0.SelfType.Enemy, Bullet0.AttackMode.Once, 150, 20, new Vector3(2, 2, 3), "isPenetrateTarget", true, "autoDestroyDelayTime", 0.3f);
+        EnemyHit = Bullet("EnemyHit", Bullet0.SelfType.Enemy, Bullet0.AttackMode.Once, 90, 20, new Vector3(2, 2, 3), "isPenetrateTarget", true, "autoDestroyDelayTime", 0.3f);
         foreach (var name in new[] { "Enemy0", "Enemy1", "Boss" }) Enemies[name] = EnemyFight(EnemyPrefab(name));
         SceneEnemyPrefab = Prefab("SceneEnemy");
         SceneEnemyBody(SceneEnemyPrefab, Arr(10, l => new SceneEnemy.LevelClass { maxHp = 150 + 50 * l, attack = 150 + 20 * l, coinNum = 3 }),
@@ -57,8 +57,8 @@ public static partial class MenuScene
         return Set(go.GetComponent<Bullet0>(), kv).gameObject;
     }
 
-    // Completes a chapter enemy: each time it moves again it comes out just ahead of the hero and walks at it; it has two weighted attacks (a hit in front of it, then hidden after
-    // 0.8 s) and two weighted skills that spray bullets back along its way (the first stops its walk), hurt and death
+    // Completes a chapter enemy: it faces back toward the hero (turned on each spawn), each time it moves again it comes out just ahead of the hero and walks at it; it has two
+    // weighted attacks (a hit in front of it, then hidden after 0.8 s) and two weighted skills that spray bullets ahead at the hero (the first stops its walk), hurt and death
     // effects, a shadow, the boss skin and its coins.
     static GameObject EnemyFight(GameObject go)
     {
@@ -66,7 +66,8 @@ public static partial class MenuScene
         if (boss) go.tag = "Boss";
         var move = go.transform.Find("Move").gameObject;
         Add<FlashMove>(move, "relativePositionType", FlashMove.RelativePositionType.Player, "addPositionV3", new Vector3(boss ? 0 : go.name == "Enemy0" ? -1.5f : 1.5f, 1, boss ? 4 : 3));
-        Add<NormalMove>(move, "speedV3", new Vector3(0, 0, -1));
+        Add<NormalMove>(move, "speedV3", new Vector3(0, 0, 1));
+        Add<DoRotate>(go, "rotateV3", new Vector3(0, 180, 0), "duration", 0f);
         var attacks = Arr(2, k =>
         {
             var o = Child(go, "Attack" + k);
@@ -81,12 +82,12 @@ public static partial class MenuScene
             o.SetActive(false);
             Add<SpawnBullet>(o, "autoDestroyMode", AutoDestroyMode.Hide, "steps", new[] { new SpawnBullet.Step
             {
-                randomSpawnObjs = new[] { EnemyBullet }, delayTime = 0.3f, loopNum = 1, spawnNum = 1, isOnGround = true, addPositionSpace = Space.Self, addPositionV3 = new Vector3(0, 1, -1),
-                rotationSpace = Space.Self, rotationV3 = new Vector3(0, 180, 0), spawnRadiusV3 = new Vector3(0, 0, 0.5f), isChangeLocalScale = k == 1, changeLocalScaleMultiple = 2
+                randomSpawnObjs = new[] { EnemyBullet }, delayTime = 0.3f, loopNum = 1, spawnNum = 1, isOnGround = true, addPositionSpace = Space.Self, addPositionV3 = new Vector3(0, 1, 1),
+                rotationSpace = Space.Self, spawnRadiusV3 = new Vector3(0, 0, 0.5f), isChangeLocalScale = k == 1, changeLocalScaleMultiple = 2
             } });
             return new RunEnemy.Skill { skillParent = Add<SkillParent>(o, "myObj", o, "curIsControlMove", k == 1), weight = 3 - 2 * k };
         });
-        Add<RunEnemy>(go, "attacks", attacks, "attackCheckDistance", 2f, "attackCd", 1.5f, "skills", skills, "skillCd", 2f, "hurtEffectObjs", new[] { HurtEffect },
+        Add<RunEnemy>(go, "attacks", attacks, "attackCheckDistance", 2f, "attackCd", 3f, "skills", skills, "skillCd", 3f, "hurtEffectObjs", new[] { HurtEffect },
             "bossSkinEffectTF", Child(go, "BossSkin").transform, "shadowTF", Child(go, "Shadow").transform, "hurtIgnoreForceType", RunEnemy.IgnoreForceType.IgnoreY,
             "deadEffect", new Effect { effectObj = DeadEffect, AC = Ac("enemy_dead"), waitTime = 0.5f }, "coinObj", Coin);
         return go;

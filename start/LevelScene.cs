@@ -22,7 +22,7 @@ public static partial class MenuScene
         Box(At("Ground", t, 0, -0.5f, 50), new Vector3(10, 1, 120), false).layer = 10;
         if (chapterI < 0)
         {
-            Add<AttackEndless>(Go("AttackEndless", t), "playerMoveSpeedBase", 5f, "addPlayerMoveSpeedWithLevel", 0.2f);
+            Add<AttackEndless>(Go("AttackEndless", t), "playerMoveSpeedBase", 5f, "addPlayerMoveSpeedWithLevel", 0.2f, "levelUpWaveNum", 3);
             Zone(t, "EndlessZone", 0, SceneModePoint.TargetEnum.KillBoss, 0, Wave("Enemy0", 2, 8), Wave("Enemy1", 3, 8));
         }
         else if (chapterI == BossChapterI) BossZone(t, 40);
@@ -109,7 +109,7 @@ public static partial class MenuScene
         skin.SetActive(false);
         bool boss = name == "Boss";
         return Add<RunEnemy>(go, "moveParentObj", Child(go, "Move"), "hurtSkinEffectTF", skin.transform,
-            "levels", Arr(ChapterN, i => new RunEnemy.LevelClass { maxHp = (boss ? 3000 : 300) * (i + 1), coinNum = boss ? 10 : 2 })).gameObject;
+            "levels", Arr(20, i => new RunEnemy.LevelClass { maxHp = (boss ? 3000 : 300) * (i + 1), coinNum = boss ? 10 : 2 })).gameObject;
     }
 }
 
@@ -127,7 +127,7 @@ public static partial class MenuScene
         g.playerRunProgress = Add<PlayerRunProgress>(bar, "UIStartPoint", point("Start", -300), "UIEndPoint", point("End", 300), "AttackRoom", room,
             "PlayerSelf", (RectTransform)Img(bt, "PlayerMark", "run_player").transform, "AttackRoomParent", bt);
         var a = g.attackObj.transform;
-        Add<AttackModeProgress>(g.attackObj, "waveText", Txt(a, "WaveText"), "levelUpRemindObj", Txt(a, "LevelUpRemind", "敌人变强了", false).gameObject);
+        Add<AttackModeProgress>(g.attackObj, "waveText", Txt(a, "WaveText"), "levelUpRemindObj", Add<DelayHide>(Txt(a, "LevelUpRemind", "敌人变强了", false).gameObject, "delayTime", 2f).gameObject);
     }
 
     // Scene wiring of the end of a run (SetActive targets on the buttons): the win and dead panels lead back to the

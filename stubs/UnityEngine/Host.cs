@@ -53,10 +53,11 @@ namespace UnityEngine
             frame++;
             Time.Advance(dt);
             Input.NextFrame();
+            // As in Unity, pending Start calls come before the frame's physics.
+            foreach (Behaviour b in behaviours.ToArray())
+                if (b.live && !b.started) { b.started = true; Send(b, M(b).start); }
             StepPhysics(dt * Time.timeScale);
             Behaviour[] snap = behaviours.ToArray();
-            foreach (Behaviour b in snap)
-                if (b.live && !b.started) { b.started = true; Send(b, M(b).start); }
             foreach (Behaviour b in snap)
                 if (b.live && b.started) Send(b, M(b).update);
             foreach (WWW w in downloads.ToArray())

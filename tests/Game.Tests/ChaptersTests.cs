@@ -237,10 +237,15 @@ namespace Game.Tests
             Assert.Equal(ChapterMode.AttackEndless, Data.self.curChapterMode);
             Assert.True(Shown(Hud + "Attack"));
             // The hero's own fight clears the waves (each empties the field before the next comes).
-            for (int i = 0; i < 60 && Data.self.curAttackEndless.curConvertWaveNum < 2; i++) Host.Run(0.5f);
-            Assert.Contains("text   " + Hud + "Attack/WaveText = 完成波数:2", Shell.Show());
-            Assert.Equal((2, Data.self.curPlayerI), (Data.self.saveAttackEndlessConvertWaveNum, Data.self.saveAttackEndlessPlayerI));
-            Assert.Contains("\"saveAttackEndlessConvertWaveNum\":2", File.ReadAllText(Data.GetSavePath()));
+            for (int i = 0; i < 60 && Data.self.curAttackEndless.curConvertWaveNum < 3; i++) Host.Run(0.5f);
+            Assert.Contains("text   " + Hud + "Attack/WaveText = 完成波数:3", Shell.Show());
+            Assert.Equal((3, Data.self.curPlayerI), (Data.self.saveAttackEndlessConvertWaveNum, Data.self.saveAttackEndlessPlayerI));
+            Assert.Contains("\"saveAttackEndlessConvertWaveNum\":3", File.ReadAllText(Data.GetSavePath()));
+            // Each three waves raise the enemy level: the hero runs faster and the HUD says so for a while.
+            Assert.Equal((1, 5.2f), (Data.self.curEnemyLevelI, Player.self.curMoveSpeed));
+            Assert.True(Shown(Hud + "Attack/LevelUpRemind"));
+            Host.Run(2);
+            Assert.False(Shown(Hud + "Attack/LevelUpRemind"));
             Assert.Empty(Host.Errors);
         }
 

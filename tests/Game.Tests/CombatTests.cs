@@ -163,7 +163,9 @@ namespace Game.Tests
             Assert.True(Until(() => Data.self.curAttackModeEnemyNum == 2));
             var e = Enemies()[0];
             Assert.Equal(1, e.curLevelI);
+            // The hero holds out, without fighting back, while the enemies act.
             p.attackObj.SetActive(false);
+            p.curHp = 100000;
             for (int n = 0; n < 6; n++)
             {
                 Assert.True(Until(() => e.curStateType == RunEnemy.StateType.Skill, 6));
@@ -174,12 +176,17 @@ namespace Game.Tests
                 e.transform.position = p.myTF.position + new Vector3(0, 0, 3);
             }
 
-            e.transform.position = p.myTF.position - new Vector3(0, 0, 1.5f);
-            Shell.Run("wait 0.1");
-            Assert.Equal(RunEnemy.StateType.Attack, e.curStateType);
+            // Facing the hero it walks at, it strikes the hero in front of it (the other enemies and the bullets gone).
+            foreach (var o in Enemies()) if (o != e) o.SetReceiveAttack(int.MaxValue, Vector3.zero);
+            foreach (var b in Shell.Find("ObjectPool/EnemyBullet").GetComponentsInChildren<Bullet0>()) b.gameObject.SetActive(false);
+            e.transform.position = p.myTF.position + new Vector3(0, 0, 1.5f);
+            int hp = 0;
+            Assert.True(Until(() => { if (e.curStateType == RunEnemy.StateType.Attack) return true; hp = p.curHp; return false; }, 4));
             Assert.Single(e.attacks, a => a.attackParent.gameObject.activeSelf);
             Assert.Single(Shell.Find("ObjectPool/EnemyHit").GetComponentsInChildren<Bullet0>());
             Assert.True(Until(() => e.curStateType == RunEnemy.StateType.Move, 1));
+            var hit = MenuScene.EnemyHit.GetComponent<Bullet0>();
+            In(hit.attackBase + hit.attackAddWithLevel - p.curDefense, hp - p.curHp);
             Assert.Empty(Host.Errors);
         }
 
@@ -265,7 +272,8 @@ namespace Game.Tests
             p.curIsDisControl = true;
             Shell.Run("wait 0.1");
             var pool = Data.self.objectPool;
-            var b = pool.SetSpawn(MenuScene.EnemyBullet, p.myTF.position + new Vector3(0, 1, 3), Quaternion.Euler(new Vector3(0, 180, 0)));
+            // A new bullet already on the hero in its first frame hits with its attack, set in its Start.
+            var b = pool.SetSpawn(MenuScene.EnemyBullet, p.myTF.position + new Vector3(0, 1, 0), Quaternion.Euler(new Vector3(0, 180, 0)));
             int hp = p.curHp, atk = MenuScene.EnemyBullet.GetComponent<Bullet0>().attackBase;
             Assert.True(Until(() => p.curHp != hp, 1));
             In(hp - atk - 9 + p.curDefense, p.curHp);
@@ -318,8 +326,8 @@ namespace Game.Tests
 
             p.curIsDisControl = false;
             Assert.True(Until(() => Data.self.curAttackModeEnemyNum == 2));
-            var e = Enemies()[0];
-            Assert.True(Until(() => e.curStateType == RunEnemy.StateType.Skill, 5));
+            RunEnemy e = null;
+            Assert.True(Until(() => (e = Enemies().FirstOrDefault(x => x.curStateType == RunEnemy.StateType.Skill)) != null, 8));
             var skill = e.skills.Single(s => s.skillParent.gameObject.activeSelf);
             e.transform.position = p.myTF.position + new Vector3(-1.5f, 1, 6);
             Assert.Empty(Shell.Find("ObjectPool/EnemyBullet").GetComponentsInChildren<Bullet0>());

@@ -209,7 +209,8 @@ namespace Game.Tests
             Host.Run(0.1f);
             float z = enemy.position.z;
             Host.Run(1);
-            Assert.Equal(z + enemy.GetComponentInChildren<NormalMove>().speedV3.z, enemy.position.z, 1);
+            // Turned to face back, it walks toward -z.
+            Assert.Equal(z - enemy.GetComponentInChildren<NormalMove>().speedV3.z, enemy.position.z, 1);
             Assert.Empty(Host.Errors);
         }
 
