@@ -1,11 +1,9 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
-using Billing;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.Typed;
@@ -89,13 +87,18 @@ namespace Game.Tests
         public void PlayLoadsTheChapterBehindATipAndABarThatFollowsTheLoadThenOpensTheHud()
         {
             OnChapterScreen();
-            Do("click " + Capters + "Capter/Chapter1", "click " + Pets + "GoPlayBtn");
+            Do("click " + Capters + "Capter/Chapter1");
+            Shell.Find(Pets + "GoPlayBtn").GetComponent<UnityEngine.UI.Button>().Click();
+            // A load queued first holds the chapter's back: the bar waits at 0 until the chapter's own load moves.
+            bool held = true;
+            Host.RegisterScene(99, "Held", () => held = false);
+            Application.LoadLevelAsync("Held");
             Assert.Contains("text   Canvas/LoadPanel/Tip = 小提示：", Shell.Show());
             var bar = Shell.Find("Canvas/LoadPanel/Progress").GetComponent<UnityEngine.UI.Image>();
             float last = bar.fillAmount;
             while (Shown("Canvas/LoadPanel"))
             {
-                Assert.True(bar.fillAmount >= last && bar.fillAmount <= (Shell.Find("Level") == null ? 0.91f : 1.01f));
+                Assert.True(bar.fillAmount >= last && bar.fillAmount <= (held ? 0 : Shell.Find("Level") == null ? 0.91f : 1.01f));
                 last = bar.fillAmount;
                 Host.Step(Host.FrameTime);
             }
@@ -123,6 +126,8 @@ namespace Game.Tests
             string fight = Shell.Show();
             Assert.Contains("text   " + Hud + "Attack/WaveText = 剩余波数:2", fight);
             Assert.Contains("text   " + Hud + "AttackStart = 战斗开始", fight);
+            KillEnemies(0.5f);
+            Assert.Contains("text   " + Hud + "Attack/WaveText = 剩余波数:1", Shell.Show());
             KillEnemies(4);
             Assert.Equal(GameMode.Run, Data.self.curGameMode);
             Assert.False(Shown(Hud + "Attack"));
@@ -170,37 +175,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheBossChapterWaitsForTheDialogueAndKillingTheBossWinsFeathersAndPetFood()
-        {
-            OnChapterScreen("\"savePassChapterI\":1");
-            Play(1);
-            MoveHero(100);
-            Host.Run(2.5f);
-            UiMgr.self.winPanel.GoBossCapter();
-            UiMgr.self.capterPanel.capter.goBossChapter();
-            Assert.Equal(MenuScene.BossChapterI, UiMgr.self.capterPanel.selectLevel);
-            Do("click " + Pets + "GoPlayBtn");
-            if (Shown(Pets + "BeStrong")) Do("click " + Pets + "BeStrong/SureBtn");
-            Host.Run(4);
-            Assert.Equal(MenuScene.BossChapterI, Data.self.curChapterI);
-            MoveHero(40);
-            Assert.Contains("text   " + Hud + "BossDia = ", Shell.Show());
-            Assert.Equal(GameMode.Run, Data.self.curGameMode);
-            Host.Run(2.5f);
-            Assert.Contains("text   " + Hud + "BossCome = BOSS来袭", Shell.Show());
-            Host.Run(2);
-            var boss = UnityEngine.Object.FindObjectsOfType<RunEnemy>().Single(e => e.isBoss);
-            Assert.True(Shown(Hud + "BossHp"));
-            boss.SetReceiveAttack(999999, Vector3.zero, false);
-            Assert.True(Data.self.isGameWin);
-            Assert.Contains("text   " + Hud + "KillBoss = 击败BOSS", Shell.Show());
-            Host.Run(4);
-            Assert.True(Shown("Canvas/WinPanel"));
-            Assert.True(Data.self.saveOrderWingDebs[0] >= 5 && Data.self.savePetFood >= 10);
-            Assert.Equal(MenuScene.BossChapterI, Data.self.savePassChapterI);
-        }
-
-        [Fact]
         public void DeathShowsTheDeadPanelAndABoughtGiftRevivesTheHero()
         {
             OnChapterScreen();
@@ -209,9 +183,7 @@ namespace Game.Tests
             Host.Run(0.5f);
             Assert.True(Data.self.isGameOver);
             Assert.True(Shown("Canvas/DeadPanel"));
-            BillingSdk.AnswerPaid = true;
-            try { Do("click Canvas/DeadPanel/GiftBtn", "click Canvas/GiftPanel/SuperVIP", "wait 2", "click Canvas/GiftPanel/CloseBtn"); }
-            finally { BillingSdk.AnswerPaid = false; }
+            Paid("click Canvas/DeadPanel/GiftBtn", "click Canvas/GiftPanel/SuperVIP", "wait 2", "click Canvas/GiftPanel/CloseBtn");
             Assert.False(Data.self.isGameOver);
             Assert.False(Shown("Canvas/DeadPanel"));
             Assert.Equal(Player.self.curMaxHp, Player.self.curHp);
@@ -269,12 +241,14 @@ namespace Game.Tests
         {
             OnChapterScreen();
             TeachPanel teach = UiMgr.self.teachPanel;
-            Play(1);
+            // The hero is held short of the first trigger while a stray touches it and the load ends.
+            Play(1, 0.1f);
+            MoveHero(5);
             var enemy = new GameObject("Stray");
             enemy.layer = Data.self.enemyLayer;
             enemy.AddComponent<SphereCollider>();
             enemy.transform.position = new Vector3(0, 1, 10);
-            Host.Run(0.3f);
+            Host.Run(4);
             UnityEngine.Object.Destroy(enemy);
             MoveHero(10);
             Assert.Contains("text   " + Hud + "GameStep0 = 滑动屏幕移动英雄", Shell.Show());

@@ -133,7 +133,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ABossZoneWaitsForTheDialogueBringsTheBossAndItsDeathSweepsTheFieldAndWins()
+        public void ABossZoneWaitsForTheDialogueBringsTheBossAndItsDeathSweepsTheFieldAndWinsFeathersAndPetFood()
         {
             var p = Play(3);
             Assert.True(Until(() => Shell.Show().Contains("text   Canvas/GamePanel/BossDia = ")));
@@ -153,6 +153,8 @@ namespace Game.Tests
             Assert.True(Until(() => p.curStateType == Player.StateType.Win, 3));
             Shell.Run("wait 2.5");
             Assert.Contains("Canvas/WinPanel", Shell.Show());
+            Assert.True(Data.self.saveOrderWingDebs[0] >= 5 && Data.self.savePetFood >= 10);
+            Assert.Equal(MenuScene.BossChapterI, Data.self.savePassChapterI);
             Assert.Empty(Host.Errors);
         }
 

@@ -37,12 +37,6 @@ namespace Game.Tests
 
         static string Model(int i) { return Roles + "Roles/Role" + i + "/UIPlayer/SelectHero" + i + "(Clone)/"; }
 
-        static void Paid(Action a)
-        {
-            BillingSdk.AnswerPaid = true;
-            try { a(); } finally { BillingSdk.AnswerPaid = false; }
-        }
-
         [Fact]
         public void TheCarouselMovesByItsButtonsAndASwipeAndShowsTheMiddleHero()
         {
@@ -148,13 +142,13 @@ namespace Game.Tests
             Do("click Canvas/SecondSurePanel/SureBtn");
             Assert.Equal(new[] { 4 }, BillingSdk.Requests);
             Assert.Equal(20, d.savePlayers[0].level);
-            Paid(() => Do(ClickU + "BtnCtl/UpgradeBtn", "click Canvas/SecondSurePanel/SureBtn"));
+            Paid(ClickU + "BtnCtl/UpgradeBtn", "click Canvas/SecondSurePanel/SureBtn");
             Assert.Equal(21, d.savePlayers[0].level);
             Assert.Equal(30, d.saveDiamond);
 
             d.savePlayers[0].level = 5;
             Do(ClickU + "CloseBtn", ClickR + "AdvanceBtn");
-            Paid(() => Do(ClickU + "BtnCtl/UpgradeBtn", "click Canvas/SecondSurePanel/SureBtn"));
+            Paid(ClickU + "BtnCtl/UpgradeBtn", "click Canvas/SecondSurePanel/SureBtn");
             Assert.Equal(6, d.savePlayers[0].level);
             Assert.Equal(20000 - 450, d.saveCoin);
             Assert.Equal(12, BillingSdk.Requests.Last());
@@ -265,7 +259,7 @@ namespace Game.Tests
             // Short coins: the coin pack's question, and its purchase retries the step.
             Do(ClickW + "UpgradeBtn");
             Assert.Equal("金币不足，是否确认花费 2 元购买 20000", Text("Canvas/SecondSurePanel/ConstText"));
-            Paid(() => Do("click Canvas/SecondSurePanel/SureBtn"));
+            Paid("click Canvas/SecondSurePanel/SureBtn");
             Assert.Equal((20000 - 500, 7), (d.saveCoin, d.savePlayers[0].weaponsLevel));
         }
 
@@ -280,14 +274,14 @@ namespace Game.Tests
             Assert.Equal(new[] { 30, 30 }, BillingSdk.Requests);
             Assert.Equal(3, d.savePlayers[0].level);
 
-            Paid(() => Do(ClickU + "BtnCtl/OneKeyAdvanceBtn", "click Canvas/TipMessage/SureBtn"));
+            Paid(ClickU + "BtnCtl/OneKeyAdvanceBtn", "click Canvas/TipMessage/SureBtn");
             Assert.Equal(30, d.savePlayers[0].level);
             Assert.Contains("\"level\":30", File.ReadAllText(Data.GetSavePath()));
             Assert.Equal("升级成功", Text("Canvas/UpSuccessPanel/Text"));
 
             d.savePlayers[0].level = 3;
             Do(ClickU + "CloseBtn");
-            Paid(() => Do(ClickR + "OneKeyAdvanceBtn", "click Canvas/TipMessage/SureBtn"));
+            Paid(ClickR + "OneKeyAdvanceBtn", "click Canvas/TipMessage/SureBtn");
             Assert.Equal(30, d.savePlayers[0].level);
             Assert.Equal("满级", Text(Roles + "AdvanceBtn/FullLevel"));
         }

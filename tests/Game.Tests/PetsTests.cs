@@ -64,9 +64,7 @@ namespace Game.Tests
             Assert.Equal(0, d.savePetLevels[0]);
             Assert.DoesNotContain("Canvas/AchievePanel", Shell.Show());
 
-            BillingSdk.AnswerPaid = true;
-            try { Do("click " + P + "SummonOrUpgrade/SummonBtn", "click Canvas/TipMessage/SureBtn"); }
-            finally { BillingSdk.AnswerPaid = false; }
+            Paid("click " + P + "SummonOrUpgrade/SummonBtn", "click Canvas/TipMessage/SureBtn");
             string s = Shell.Show();
             Assert.Contains("image  Canvas/AchievePanel/Pet0 ", s);
             Assert.Contains("image  " + P + "Fight/AlreadyFight ", s);
@@ -234,9 +232,7 @@ namespace Game.Tests
             Assert.Contains("text   " + Sel + "Property/SummonCost = 花费10元即可获得", s);
             Assert.Equal(new[] { 42 }, BillingSdk.Requests);
             Assert.Equal(0, d.savePetLevels[2]);
-            BillingSdk.AnswerPaid = true;
-            try { Do("click " + Sel + "SummonBtn"); }
-            finally { BillingSdk.AnswerPaid = false; }
+            Paid("click " + Sel + "SummonBtn");
             Assert.Contains("button " + Sel + "GoPlayBtn", Shell.Show());
             Assert.Contains("\"savePetLevels\":[3,0,1,1,", Saved());
             Do("back", "click Canvas/SelectRolePanel/PetBtn", "click " + P + "MidPetCtl/RightBtn");

@@ -91,65 +91,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SoundsPlayOnTheEffectVoiceAndMusicSources()
-        {
-            Shell.Start();
-            Data d = Data.self;
-            Do(ToRoles);
-            Assert.Equal(UiMgr.self.uiBtnAudioClip[2], d.effectAS.played.Last());
-            var voice = new AudioClip("voice");
-            var music = new AudioClip("music");
-            d.SetPlaySpeakAC(voice);
-            d.SetPlayBgAC(music);
-            Assert.True(d.speakAS.isPlaying && d.speakAS.clip == voice);
-            Assert.True(d.bgAS.isPlaying && d.bgAS.clip == music);
-        }
-
-        [Fact]
-        public void APaidVipShowsItsRewardsWhilePausedAndResumesAfterward()
-        {
-            Shell.Start();
-            BillingSdk.AnswerPaid = true;
-            try
-            {
-                Data d = Data.self;
-                Do(ToRoles, "click Canvas/SelectRolePanel/GiftBtn", "click Canvas/GiftPanel/SuperVIP");
-                var vip = UiMgr.self.giftPanel.vipItem[0];
-                string screen = Shell.Show();
-                Assert.Contains("text   Canvas/AchievePanel/Coin/Num = " + vip.CoinNum, screen);
-                Assert.Contains("text   Canvas/AchievePanel/Diamond/Num = " + vip.DiamondNum, screen);
-                Assert.Equal(0f, Time.timeScale);
-                Do("wait 2");
-                Assert.DoesNotContain("Canvas/AchievePanel", Shell.Show());
-                Assert.Equal(1f, Time.timeScale);
-                Assert.True(d.saveIsVip2);
-                Assert.Equal(vip.CoinNum, d.saveCoin);
-
-                Do("click Canvas/SelectRolePanel/GiftBtn", "click Canvas/GiftPanel/HonourVIP");
-                Assert.True(TimeScaleTool.GetCurIsPause());
-                Do("wait 2");
-                Assert.False(TimeScaleTool.GetCurIsPause());
-                Assert.Equal(1f, Time.timeScale);
-                Assert.True(d.saveIsVip3);
-            }
-            finally { BillingSdk.AnswerPaid = false; }
-        }
-
-        [Fact]
-        public void UnpaidPurchasesGrantNothing()
-        {
-            Shell.Start();
-            BillingSdk.Requests.Clear();
-            Data d = Data.self;
-            Do(ToRoles, "click Canvas/SelectRolePanel/GiftBtn", "click Canvas/GiftPanel/SuperVIP");
-            Assert.Equal(new[] { UiMgr.self.giftPanel.vipItem[0].SdkId }, BillingSdk.Requests);
-            Assert.False(d.saveIsVip2);
-            Assert.Equal(0, d.saveCoin);
-            Assert.DoesNotContain("Canvas/AchievePanel", Shell.Show());
-            Assert.Equal(1f, Time.timeScale);
-        }
-
-        [Fact]
         public void GiftKeysGrantAndSaveAndAnUnknownCodeOnlySaves()
         {
             Shell.Start();

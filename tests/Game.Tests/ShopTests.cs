@@ -14,9 +14,7 @@ namespace Game.Tests
         // rewards shown hide so the game resumes.
         static string Paid(params string[] lines)
         {
-            BillingSdk.AnswerPaid = true;
-            try { Do(lines); }
-            finally { BillingSdk.AnswerPaid = false; }
+            Typed.Paid(lines);
             string screen = Shell.Show();
             Do("wait 2");
             return screen;
@@ -99,7 +97,9 @@ namespace Game.Tests
             Assert.DoesNotContain("HonourVIP/Money", screen);
             GiftPanel g = UiMgr.self.giftPanel;
             Assert.All(g.RolePos, p => Assert.Contains(new[] { 1, 2, 3, 4 }, k => p.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Show" + k)));
-            Paid("click Canvas/GiftPanel/HonourVIP");
+            // The rewards show while the game is paused; it resumes after them.
+            Assert.Contains("text   Canvas/AchievePanel/Coin/Num = " + g.vipItem[1].CoinNum, Paid("click Canvas/GiftPanel/HonourVIP"));
+            Assert.Equal(1f, Time.timeScale);
             Data d = Data.self;
             Assert.True(d.saveIsVip3 && d.saveIsSkills.All(b => b));
             Assert.Equal((1, 1, 2), (d.savePlayers[1].level, d.saveNormalWings[2].stageLevel, d.savePlayers[0].normalWingI));

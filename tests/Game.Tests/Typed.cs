@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Text.RegularExpressions;
+using Billing;
 using Xunit;
 
 namespace Game.Tests
@@ -11,6 +12,14 @@ namespace Game.Tests
         {
             foreach (string line in lines)
                 Assert.Equal("", Shell.Run(line));
+        }
+
+        // Runs typed commands with billing answering paid, and unpaid again after them.
+        public static void Paid(params string[] lines)
+        {
+            BillingSdk.AnswerPaid = true;
+            try { Do(lines); }
+            finally { BillingSdk.AnswerPaid = false; }
         }
 
         // The number drawn with digit sprites under path.

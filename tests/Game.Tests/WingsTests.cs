@@ -89,17 +89,12 @@ namespace Game.Tests
             Do("click Canvas/TipMessage/SureBtn");
             Assert.Equal(new[] { 50 + w }, BillingSdk.Requests);
             Assert.Equal((0, -1), (d.saveNormalWings[w].stageLevel, d.savePlayers[0].normalWingI));
-            BillingSdk.AnswerPaid = true;
-            try
-            {
-                Do(UpBtn, "click Canvas/TipMessage/SureBtn");
-                Assert.Equal((1, w), (d.saveNormalWings[w].stageLevel, d.savePlayers[0].normalWingI));
-                Has(Shell.Show(), "image  " + Wings + "WingSelect/Wing" + w + "/Have sprite=wing_have fill=1", "text   " + Up + "UpgradeNeed/UpgradeBtn/Advance = 升级");
-                Do("click " + Up + "CloseBtn", "click " + Wings + "WingSelect/Wing0", "click " + Wings + "UpgradeBtn", UpBtn, "click Canvas/TipMessage/SureBtn");
-                Assert.True(d.saveIsVip1);
-                Assert.Equal(1, d.saveNormalWings[0].stageLevel);
-            }
-            finally { BillingSdk.AnswerPaid = false; }
+            Paid(UpBtn, "click Canvas/TipMessage/SureBtn");
+            Assert.Equal((1, w), (d.saveNormalWings[w].stageLevel, d.savePlayers[0].normalWingI));
+            Has(Shell.Show(), "image  " + Wings + "WingSelect/Wing" + w + "/Have sprite=wing_have fill=1", "text   " + Up + "UpgradeNeed/UpgradeBtn/Advance = 升级");
+            Paid("click " + Up + "CloseBtn", "click " + Wings + "WingSelect/Wing0", "click " + Wings + "UpgradeBtn", UpBtn, "click Canvas/TipMessage/SureBtn");
+            Assert.True(d.saveIsVip1);
+            Assert.Equal(1, d.saveNormalWings[0].stageLevel);
             Shell.Start(Application.persistentDataPath);
             Assert.Equal((1, true), (Data.self.saveNormalWings[w].stageLevel, Data.self.saveIsVip1));
         }
