@@ -53,11 +53,12 @@ namespace UnityEngine
             frame++;
             Time.Advance(dt);
             Input.NextFrame();
-            // As in Unity, pending Start calls come before the frame's physics.
-            foreach (Behaviour b in behaviours.ToArray())
+            // As in Unity, pending Start calls come before the frame's physics. What physics adds is
+            // not started yet, so it waits for the next frame whether or not it is in the snapshot.
+            Behaviour[] snap = behaviours.ToArray();
+            foreach (Behaviour b in snap)
                 if (b.live && !b.started) { b.started = true; Send(b, M(b).start); }
             StepPhysics(dt * Time.timeScale);
-            Behaviour[] snap = behaviours.ToArray();
             foreach (Behaviour b in snap)
                 if (b.live && b.started) Send(b, M(b).update);
             foreach (WWW w in downloads.ToArray())
