@@ -37,6 +37,7 @@ public class Bullet0 : Bullet
     public float autoStopTriggerTime;
     float curAttackCdTime;
     bool curIsPauseAttack;
+    float curAttackFixedTime;
     public float speed;
     float curSpeed;
     public ForceType forceType;
@@ -123,8 +124,8 @@ public class Bullet0 : Bullet
 
         // Times are stored as absolute TimeMgr.time deadlines.
         curAutoDestroyDelayTime = autoDestroyDelayTime + TimeMgr.time;
-        // Loop mode begins paused. Update opens one frame per attackCd, and only that frame's
-        // OnTriggerStay deals damage.
+        // Loop mode begins paused. Update opens the attack once per attackCd and closes it after the
+        // next physics step, so only that step's OnTriggerStay deals damage.
         if (attackMode == AttackMode.Loop) curIsPauseAttack = true;
         else curIsPauseAttack = false;
 
@@ -142,8 +143,9 @@ public class Bullet0 : Bullet
             {
                 curAttackCdTime = attackCd + TimeMgr.time;
                 curIsPauseAttack = false;
+                curAttackFixedTime = Time.fixedTime;
             }
-            else
+            else if (Time.fixedTime > curAttackFixedTime)
             {
                 curIsPauseAttack = true;
             }

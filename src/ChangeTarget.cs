@@ -71,9 +71,9 @@ public class ChangeTarget : MonoBehaviour
                 if (TargetRigidbody)
                 {
                     // Gravity is off while the steps play, and the final step turns it back on so
-                    // the object can fall.
-                    if (CurMoveI == 0) TargetRigidbody.useGravity = false;
-                    else if (CurMoveI == _Moves.Length - 1) TargetRigidbody.useGravity = true;
+                    // the object can fall, even when it is also the first.
+                    if (CurMoveI == _Moves.Length - 1) TargetRigidbody.useGravity = true;
+                    else if (CurMoveI == 0) TargetRigidbody.useGravity = false;
                 }
 
                 // After a yoyo step the base point is kept, not the position mid-loop. This way

@@ -41,7 +41,7 @@ public class MaterialAnimation : MonoBehaviour
         }
 
 		//播放完毕复原-----
-		renderer.material.SetTextureScale(MAIN_TEX_STR, Vector2.zero);
+		renderer.material.SetTextureScale(MAIN_TEX_STR, Vector2.one);
 		renderer.material.SetTextureOffset(MAIN_TEX_STR, Vector2.zero);
 
 		// A parent is required. Hiding it also hides this object and stops the coroutine.

@@ -191,10 +191,10 @@ public class RunEnemy : Enemy {
                 var playerLayerAllObjs = Physics.OverlapSphere(myTF.position, attackCheckDistance, Data.self.playerLayerMask);
                 foreach (var item in playerLayerAllObjs) {
                     // Only players inside the forward half-space, under 90 degrees from facing,
-                    // trigger an attack. Several hits in one frame call SetState repeatedly and
-                    // each call rerolls the attack.
+                    // trigger an attack, and the first one found starts the only attack.
                     if (Vector3.Angle(item.transform.position - myTF.position, myTF.forward) < 90) {
                         SetState(StateType.Attack);
+                        break;
                     }
                 }
             }

@@ -24,6 +24,7 @@ public class SceneModePoint : MonoBehaviour
 
     SpawnPoint[] spawnPoints;
     bool isModeStart;
+    bool isModeStarting;
     float WaitTime;
     int CurWaveI;
     bool isSpawnOver;
@@ -116,10 +117,12 @@ public class SceneModePoint : MonoBehaviour
     }
     void OnTriggerEnter(Collider other)
     {
-        // The zone starts only once. Later trigger entries are ignored.
-        if (isModeStart) return;
+        // The zone starts only once. Later trigger entries, also those during the boss dialogue, are
+        // ignored.
+        if (isModeStart || isModeStarting) return;
         if (other.gameObject.layer == Data.self.playerLayer)
         {
+            isModeStarting = true;
             StartCoroutine(StartAttackMode());
         }
     }
@@ -129,8 +132,8 @@ public class SceneModePoint : MonoBehaviour
     #region Custom
     IEnumerator StartAttackMode()
     {
-        // The boss dialogue is awaited before isModeStart is set, so a repeat trigger during it
-        // can start this coroutine again.
+        // The boss dialogue is awaited before isModeStart is set; isModeStarting keeps a repeat
+        // trigger during it from starting this coroutine again.
         if (_TargetEnum == TargetEnum.KillBoss)
             yield return UiMgr.self.gamePanel.setPlayerDialogue(UiMgr.DialogueEnum.BossDia);
         isModeStart = true;

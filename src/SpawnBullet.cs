@@ -84,9 +84,10 @@ public class SpawnBullet : MonoBehaviour
 			if (curStepI < steps.Length)
 			{
 				Quaternion spawnRotation = Quaternion.Euler(steps[curStepI].rotationV3);
+				// In self space the offset turns about the spawner's own axes.
 				if (steps[curStepI].rotationSpace == Space.Self)
 				{
-					spawnRotation = spawnRotation * myTF.rotation;
+					spawnRotation = myTF.rotation * spawnRotation;
 				}
 
 				//计算位置，如果有射线就用射线正下方的坐标

@@ -104,8 +104,8 @@ namespace RoleUpgrade
         private void CreateEff(object sender, System.EventArgs e)
         {
             // Because worldPositionStays is false, this spawn position becomes the effect's local
-            // offset under RoleTF.
-            growEff = (GameObject)Instantiate(GrowEffect, RoleTF.transform.localPosition, Quaternion.identity);
+            // offset under RoleTF, so the effect sits on the role.
+            growEff = (GameObject)Instantiate(GrowEffect, Vector3.zero, Quaternion.identity);
             // Render depth is matched to this panel so the effect draws with it.
             BRARIRA.UIDepth.UIDepthMgr.self.SetRendersDepth(gameObject, growEff.gameObject);
             growEff.transform.SetParent(RoleTF, false);

@@ -299,16 +299,19 @@ namespace SelectRolePanel
                     Distance = pos.x - LastMousePositionX;
                     print(Distance);
                     // A positive distance (dragging right) calls Move(false), and a negative one
-                    // calls Move(true).
+                    // calls Move(true). Without a switch the hero's animation and voice don't replay.
                     if (Distance >= 100)
                         Move(false, 0.2f);
                     else if (Distance <= -100)
                         Move(true, 0.2f);
-                    // The reference is reset after every drag event, so the 100-pixel threshold
-                    // applies to the movement between two consecutive drag events, not to the
-                    // whole swipe.
+                    else
+                        return;
+                    // The reference is reset only on a switch, so the 100-pixel threshold applies
+                    // to the whole swipe since it began or last switched.
                     LastMousePositionX = Input.GetTouch(0).position.x;
                 }
+                else
+                    return;
             }
             else
             {
@@ -317,6 +320,8 @@ namespace SelectRolePanel
                     Move(false, 0.2f);
                 else if (Distance <= -100)
                     Move(true, 0.2f);
+                else
+                    return;
                 LastMousePositionX = Input.mousePosition.x;
             }
             SetRoleAnimAndAudio();

@@ -69,6 +69,11 @@ namespace WeaponUpPanel
                     {
                         weaponUpProgress[i].GetComponent<Image>().sprite = lightProgress[1];
                     }
+                    else
+                    {
+                        // A hero with a lower level may have taken over, so the rest goes dark.
+                        weaponUpProgress[i].GetComponent<Image>().sprite = lightProgress[0];
+                    }
 
                 }
 

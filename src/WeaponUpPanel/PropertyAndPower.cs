@@ -127,7 +127,7 @@ namespace WeaponUpPanel {
                     // level, truncated like the current value.
                     arp_next = (int)(arp_base + (tempLvl + 1) * arp_add);
                 } else {
-                    arp_next = tmpTArp + arp_add;
+                    arp_next = (int)(arp_base + (tempLvl + 1) * arp_add);
                 }
             }
             curArp.text = (tmpTArp).ToString();

@@ -290,7 +290,8 @@ namespace UnityEngine
             List<Component> comps = new List<Component>();
             foreach (GameObject g in all) if (g.activeInHierarchy) foreach (Component c in g.comps) if (c is Animator || c is Rigidbody) comps.Add(c);
             foreach (Component c in comps) if (c is Animator an && an != null && an.isActiveAndEnabled) an.Step(dt, Time.unscaledDeltaTime);
-            Physics.Step(dt, comps);
+            // As in Unity, physics doesn't step while time is stopped.
+            if (dt > 0) Physics.Step(dt, comps);
         }
     }
 }

@@ -5,6 +5,8 @@ namespace UnityEngine
     {
         internal static double t, u;
         public static float time { get { return (float)t; } }
+        // Physics steps once a frame while time runs, at the frame's time.
+        public static float fixedTime { get { return (float)t; } }
         public static float unscaledTime { get { return (float)u; } }
         public static float realtimeSinceStartup { get { return (float)u; } }
         public static float deltaTime { get; private set; }

@@ -138,7 +138,14 @@ namespace Game.Tests
             var p = Play(3);
             Assert.True(Until(() => Shell.Show().Contains("text   Canvas/GamePanel/BossDia = ")));
             Assert.NotEqual(GameMode.RunAttack, Data.self.curGameMode);
+            // Out of the zone and back in during the dialogue: the zone still starts once, its doors rise once.
+            Vector3 at = p.myTF.position;
+            p.myTF.position = at - new Vector3(0, 0, 10);
+            Host.Run(0.5f);
+            p.myTF.position = at;
             Assert.True(Until(() => Shell.Show().Contains("text   Canvas/GamePanel/BossCome = BOSS来袭"), 3));
+            Shell.Run("wait 1");
+            Assert.Equal(0, Shell.Find("Level/BossZone/Door0").transform.localPosition.y, 2);
             RunEnemy boss = null;
             Assert.True(Until(() => (boss = Enemies().FirstOrDefault(e => e.isBoss)) != null, 3));
             Shell.Run("wait 0.1");
@@ -189,6 +196,24 @@ namespace Game.Tests
             Assert.True(Until(() => e.curStateType == RunEnemy.StateType.Move, 1));
             var hit = MenuScene.EnemyHit.GetComponent<Bullet0>();
             In(hit.attackBase + hit.attackAddWithLevel - p.curDefense, hp - p.curHp);
+
+            // A second player-layer body in reach, off to the side, starts no second attack (over rounds whose rolls differ).
+            var twin = Kit.Go("Twin");
+            twin.layer = Data.self.playerLayer;
+            twin.AddComponent<SphereCollider>().radius = 0.1f;
+            twin.SetActive(true);
+            for (int n = 0; n < 8; n++)
+            {
+                Assert.True(Until(() =>
+                {
+                    if (e.curStateType == RunEnemy.StateType.Attack) return true;
+                    e.transform.position = p.myTF.position + new Vector3(0, 0.5f, 1.5f);
+                    twin.transform.position = e.transform.position + new Vector3(1.7f, 0, -0.3f);
+                    return false;
+                }, 6));
+                Assert.Single(e.attacks, a => a.attackParent.gameObject.activeSelf);
+                Assert.True(Until(() => e.curStateType == RunEnemy.StateType.Move, 1));
+            }
             Assert.Empty(Host.Errors);
         }
 
@@ -309,7 +334,14 @@ namespace Game.Tests
             Shell.Run("wait 0.1");
             int combo = p.curComboNum;
             Data.self.objectPool.SetSpawn(MenuScene.PetField, e.transform.position);
-            Shell.Run("wait 1.75");
+            // The first hit, opened just before frames with no physics step (time stopped), lands on the next step.
+            Host.Step(Host.FrameTime);
+            TimeScaleTool.SetPause(true);
+            Host.Run(0.2f);
+            TimeScaleTool.SetPause(false);
+            Host.Step(Host.FrameTime);
+            Assert.Equal(combo + 1, p.curComboNum);
+            Shell.Run("wait 1.7");
             Assert.Equal(combo + 4, p.curComboNum);
             Assert.All(Numbers(), n => In(40 + 10 * 1, n));
         }
@@ -340,6 +372,16 @@ namespace Game.Tests
             Assert.True(b.forward.z < -0.99f);
             Assert.Equal(skill == e.skills[1] ? 2 : 1, b.localScale.x, 2);
             Assert.True(Until(() => !skill.skillParent.gameObject.activeSelf, 0.5f));
+            // A pitch and yaw offset turns about the enemy's own axes: facing -z, the bullet flies to -x and dips.
+            skill.skillParent.GetComponent<SpawnBullet>().steps[0].rotationV3 = new Vector3(30, 90, 0);
+            skill.skillParent.gameObject.SetActive(true);
+            Transform dipped = null;
+            for (int i = 0; i < 15 && dipped == null; i++)
+            {
+                Host.Step(Host.FrameTime);
+                dipped = Shell.Find("ObjectPool/EnemyBullet").GetComponentsInChildren<Bullet0>().Select(x => x.transform).FirstOrDefault(t => t.forward.x < -0.86f);
+            }
+            Assert.Equal(-0.5f, dipped.forward.y, 2);
 
             var fx = p.attackObj.transform.Find("AttackEffect");
             Assert.Equal(p.myTF.Find("Model/WeaponPos").position + new Vector3(0, 0.5f, 0), fx.position);

@@ -62,8 +62,19 @@ namespace Game.Tests
             Assert.Equal(1, d.curPlayerI);
             Do("drag " + Roles + "Roles 150");
             Assert.Equal(2, d.curPlayerI);
+            int voices = d.speakAS.played.Count;
             Do("drag " + Roles + "Roles 99");
-            Assert.Equal(2, d.curPlayerI);
+            Assert.Equal((2, voices), (d.curPlayerI, d.speakAS.played.Count));
+            // A swipe spread over several drag events switches once it has gone 100 pixels in all.
+            var roles = Shell.Find(Roles + "Roles").GetComponent<SelectRolePanel.Roles>();
+            Input.mousePosition = Vector3.zero;
+            roles.SetBeginDrag(null);
+            foreach (float x in new[] { -40f, -80f, -120f, -160f })
+            {
+                Input.mousePosition = new Vector3(x, 0, 0);
+                roles.SetDrag(null);
+            }
+            Assert.Equal(1, d.curPlayerI);
             Do("drag " + Roles + "Roles -100", ClickR + "Roles/Role0");
             Assert.Equal(0, d.curPlayerI);
             // On Android the drag is read from the touch.
@@ -227,10 +238,15 @@ namespace Game.Tests
         [Fact]
         public void TheWeaponPanelUpgradesAtTheRedDotsCostAndStepsToTheNextWeaponForDiamonds()
         {
-            Data d = Begin(s => { s.savePlayers[0].weaponsLevel = 4; s.saveCoin = 600; s.saveDiamond = 50; s.savePassChapterI = 1; });
+            Data d = Begin(s => { s.savePlayers[0].weaponsLevel = 4; s.savePlayers[1].weaponsLevel = 2; s.saveCoin = 600; s.saveDiamond = 50; s.savePassChapterI = 1; });
             Do(ClickR + "Roles/Role0");
             Assert.True(Shown(Roles + "WeaponBtn/UpTip"));
             Do(ClickR + "WeaponBtn/Weapon0");
+            Assert.Equal(3, Lit());
+            // Another hero's lower level, shown at once.
+            Do(ClickR + "Roles/Role1");
+            Assert.Equal(1, Lit());
+            Do(ClickR + "Roles/Role0");
             string screen = Shell.Show();
             Assert.Equal(3, Lit());
             Assert.Contains(Weapon + "Weapons/Cur/Weapon0_0(Clone)", screen);

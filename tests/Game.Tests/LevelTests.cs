@@ -66,7 +66,7 @@ namespace Game.Tests
             Assert.Equal(new Vector2(0.25f, 0.5f), mat.scales["_MainTex"]);
             Host.Run(1);
             Assert.False(boom.activeSelf);
-            Assert.Equal(Vector2.zero, mat.scales["_MainTex"]);
+            Assert.Equal(new Vector2(1, 1), mat.scales["_MainTex"]);
             Assert.Equal(-2.5f, down.localPosition.y, 3);
 
             HeroAt(47);
@@ -149,6 +149,16 @@ namespace Game.Tests
             Assert.Equal(96, barrel.position.z, 2);
             Assert.Equal(0.5f, barrel.position.y, 1);
             Near(barrel.position, Tf("BarrelGlow").position);
+            // A one-step script ends with gravity on too, so its object drops after the move.
+            var crate = Kit.Go("Crate");
+            crate.transform.position = new Vector3(50, 5, 0);
+            var script = Kit.Go("CrateScript");
+            Kit.Add<ChangeTarget>(script, "TargetTF", crate.AddComponent<Rigidbody>().transform, "_Moves", new[] { new ChangeTarget.Move { AddLocalV3 = new Vector3(0, 1, 0), Duration = 0.5f } },
+                "_Rotates", new ChangeTarget.Rotate[0], "_Active", new ChangeTarget.Active[0]);
+            crate.SetActive(true);
+            script.SetActive(true);
+            Host.Run(1.5f);
+            Assert.True(crate.transform.position.y < 5);
 
             HeroAt(47, 2);
             Near(new Vector3(0, 6, 39), camTF.position);
