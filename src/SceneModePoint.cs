@@ -119,7 +119,7 @@ public class SceneModePoint : MonoBehaviour
     {
         // The zone starts only once. Later trigger entries, also those during the boss dialogue, are
         // ignored.
-        if (isModeStart || isModeStarting) return;
+        if (isModeStarting) return;
         if (other.gameObject.layer == Data.self.playerLayer)
         {
             isModeStarting = true;
