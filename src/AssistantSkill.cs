@@ -20,7 +20,7 @@ public class AssistantSkill : PlayerSkill
         {
             // For example, baseNum 10 plus addNumWithLevel 2 at pet level 3 heals 16. For non-pet
             // self types totalNum is not recomputed here.
-            totalNum = baseNum + addNumWithLevel * (int)Data.self.savePetLevels[(int)Data.self.savePetI];
+            totalNum = baseNum + addNumWithLevel * Data.self.savePetLevels[Data.self.savePetI];
         }
         SetSkill(skillType, totalNum);
         gameObject.SetActive(false);

@@ -57,7 +57,7 @@ public class AttackEndlessRank : MonoBehaviour
             {
                 // Otherwise a rank below all AIs is simulated, falling as waves rise: 100 waves
                 // with 10 AIs gives 123 + 10 = 133, capped at 998 (displayed 999).
-                highI = (12315 / (int)(Data.self.saveAttackEndlessConvertWaveNum)) + Data.self.saveAIAttackEndlessConvertWaveNums.Length;
+                highI = (12315 / Data.self.saveAttackEndlessConvertWaveNum) + Data.self.saveAIAttackEndlessConvertWaveNums.Length;
                 if (highI > 998)
                 {
                     highI = 998;

@@ -60,7 +60,7 @@ public class Bullet0 : Bullet
     void Awake()
     {
         thisTF = transform;
-        myBoxCollider = GetComponent<BoxCollider>() as BoxCollider;
+        myBoxCollider = GetComponent<BoxCollider>();
         SetCheckTargetLayerMask();
     }
 
@@ -89,7 +89,7 @@ public class Bullet0 : Bullet
             {
                 // Player damage is base, plus per-level gain, plus the weapon attack scaled and
                 // truncated. For example, 5 + 2*10 + (int)(30*1.5) = 70.
-                attack = attackBase + attackAddWithLevel * (int)Data.self.savePlayers[Data.self.curPlayerI].level + (int)(Player.self.curWeaponAttack * weaponAttackMultiple);
+                attack = attackBase + attackAddWithLevel * Data.self.savePlayers[Data.self.curPlayerI].level + (int)(Player.self.curWeaponAttack * weaponAttackMultiple);
             }
             else if (selfType == SelfType.Enemy)
             {
@@ -97,7 +97,7 @@ public class Bullet0 : Bullet
             }
             else if (selfType == SelfType.Pet)
             {
-                attack = attackBase + attackAddWithLevel * (int)Data.self.savePetLevels[Data.self.curPetI];
+                attack = attackBase + attackAddWithLevel * Data.self.savePetLevels[Data.self.curPetI];
             }
            
         }

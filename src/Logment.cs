@@ -35,7 +35,7 @@ public class ConsumeLog {
 	public ConsumeLog(int consumeCardNum,int ConsumeNum,int ConsumeType,int ConsumeItemId,int ConsumeItemLevel) {
 
         // The pet level is 0 when no pet is selected, meaning the index is negative.
-        var maxPetI = (int)Data.self.savePetI < 0 ? 0 : (int)Data.self.savePetLevels[Data.self.savePetI];
+        var maxPetI = Data.self.savePetI < 0 ? 0 : Data.self.savePetLevels[Data.self.savePetI];
 
 		itemID = ConsumeItemId;
 		// -9999 marks a purchase made outside gameplay. Otherwise the chapter is sent 1-based.
@@ -64,7 +64,7 @@ public class ChargeLog{
 
 	public ChargeLog(int SdkId) {
 
-        var maxPetI = (int)Data.self.savePetI < 0 ? 0 : (int)Data.self.savePetLevels[Data.self.savePetI];
+        var maxPetI = Data.self.savePetI < 0 ? 0 : Data.self.savePetLevels[Data.self.savePetI];
 
 		// SdkId must be a key in DicData, or the lookup throws.
 		chargeCnt = ReadData.self.DicData[SdkId].Price;

@@ -43,7 +43,7 @@ public class Pool : MonoBehaviour
 
 		public void SetAddObj(bool isRTF)
 		{
-			GameObject Obj2 = Instantiate(Obj) as GameObject;
+			GameObject Obj2 = Instantiate(Obj);
 			Obj2.AddComponent<PoolSpawnSign>().spawnParentTF = spawnParentTF;
 			// Copies are named with "(Clone)" plus their index. Passing a copy instead of the
 			// prefab to SetSpawn misses the pool and instantiates fresh.
@@ -57,7 +57,7 @@ public class Pool : MonoBehaviour
 		/// </summary>
 		private GameObject SetFixMissObj(int SpawnObjsI, bool isRTF)
 		{
-			GameObject Obj2 = Instantiate(Obj) as GameObject;
+			GameObject Obj2 = Instantiate(Obj);
 			Obj2.AddComponent<PoolSpawnSign>().spawnParentTF = spawnParentTF;
 			Obj2.name += SpawnObjsI;
 			Obj2.transform.SetParent(spawnParentTF, !isRTF);

@@ -37,7 +37,7 @@ public class RangeAttackSkill : MonoBehaviour
         // Damage is computed on each enable, so level and weapon changes apply the next time the
         // skill activates.
         if (selfType == SelfType.Player)
-            attack = attackBase + (int)(Player.self.curWeaponAttack* weaponAttackMultiple) + attackAddWithLevel * (int)Data.self.savePlayers[Player.self.id].level;
+            attack = attackBase + (int)(Player.self.curWeaponAttack* weaponAttackMultiple) + attackAddWithLevel * Data.self.savePlayers[Player.self.id].level;
         else if (selfType == SelfType.Enemy)
             attack = attackBase + attackAddWithLevel * Data.self.curEnemyLevelI;
     }

@@ -57,7 +57,7 @@ public class RecommdItem : MonoBehaviour
         if (ItemTF)
             Destroy(ItemTF.gameObject);
 
-        ItemTF = ((GameObject)Instantiate(UiMgr.self.petPrefs[i])).transform;
+        ItemTF = Instantiate(UiMgr.self.petPrefs[i]).transform;
         ItemTF.SetParent(ItemFa, false);
         ItemTF.localScale = Vector3.one * 1.5f;
         // This sets the model's render depth against this popup, so it draws with the panel.

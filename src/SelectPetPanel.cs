@@ -192,17 +192,17 @@ public class SelectPetPanel : MonoBehaviour
     private void showProperty()
     {
 
-        float[] playerProperty = UiMgr.self.getWeaponProperty(Data.self.curPlayerI, (int)Data.self.savePlayers[Data.self.curPlayerI].weaponI, (int)Data.self.savePlayers[Data.self.curPlayerI].weaponsLevel, true);
+        float[] playerProperty = UiMgr.self.getWeaponProperty(Data.self.curPlayerI, Data.self.savePlayers[Data.self.curPlayerI].weaponI, Data.self.savePlayers[Data.self.curPlayerI].weaponsLevel, true);
         float[] wingProperty = UiMgr.self.getAllWingProperty(false);
         // The selected pet's stats one level above its stored one.
         float[] petProperty = UiMgr.self.getPetProperty(selectPetNum, Data.self.savePetLevels[selectPetNum] + 1, true);
-        int playerMaxhp = Data.self.players[Data.self.curPlayerI].maxHpBase + (int)Data.self.savePlayers[Data.self.curPlayerI].level * Data.self.players[Data.self.curPlayerI].maxHpAddWithLevel;
+        int playerMaxhp = Data.self.players[Data.self.curPlayerI].maxHpBase + Data.self.savePlayers[Data.self.curPlayerI].level * Data.self.players[Data.self.curPlayerI].maxHpAddWithLevel;
         // Each stat sums four sources: hero base, this pet, wings, and every other pet.
         // getPetAddPro is recomputed for each stat.
         float currHp = playerMaxhp + petProperty[0] + wingProperty[0] + getPetAddPro()[0];
         float currDamage = playerProperty[0] + petProperty[1] + wingProperty[1] + getPetAddPro()[1];
         float currcritical = playerProperty[1] + petProperty[2] + wingProperty[2] + getPetAddPro()[2];
-        float currDefense = UiMgr.self.PlayerProperty[Data.self.curPlayerI].maxDefenseBase + (int)Data.self.savePlayers[Data.self.curPlayerI].level * UiMgr.self.PlayerProperty[Data.self.curPlayerI].DefenseAddWithLevel + petProperty[3] + wingProperty[3] + getPetAddPro()[3];
+        float currDefense = UiMgr.self.PlayerProperty[Data.self.curPlayerI].maxDefenseBase + Data.self.savePlayers[Data.self.curPlayerI].level * UiMgr.self.PlayerProperty[Data.self.curPlayerI].DefenseAddWithLevel + petProperty[3] + wingProperty[3] + getPetAddPro()[3];
 
         nhpText.text = ((int)currHp).ToString();
         ndamageText.text = ((int)currDamage).ToString();

@@ -16,7 +16,7 @@ namespace PetPanel
         void ShowLevel(object sender, System.EventArgs e)
         {
             tempSelectNum = UiMgr.self.PetPanelTF.midPetCtl.tempSelectNum;
-            petLevel =(int) Data.self.savePetLevels[tempSelectNum];
+            petLevel = Data.self.savePetLevels[tempSelectNum];
 
             // A level of zero or less means the pet is not owned yet, so the badge is hidden
             // instead of showing a number.
@@ -25,7 +25,7 @@ namespace PetPanel
             else
             {
                 this.gameObject.SetActive(true);
-                UiMgr.self.SetImageNumber((int)petLevel, petLvl, UiMgr.NumSpriteEnum.Red, false, false);
+                UiMgr.self.SetImageNumber(petLevel, petLvl, UiMgr.NumSpriteEnum.Red, false, false);
             }
         }
     }

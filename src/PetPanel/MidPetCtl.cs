@@ -38,7 +38,7 @@ namespace PetPanel
         {
             // A negative saved pet index means no pet is chosen, so the carousel opens on the
             // first pet.
-            tempSelectNum = (int)Data.self.savePetI >= 0 ? (int)Data.self.savePetI : 0;
+            tempSelectNum = Data.self.savePetI >= 0 ? Data.self.savePetI : 0;
             if (IsDoEnable)
                 showAvatar(tempSelectNum);
         }

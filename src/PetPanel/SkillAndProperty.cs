@@ -42,7 +42,7 @@ namespace PetPanel
         {
             curPlayerI = Data.self.curPlayerI;
             tempSelectNum = UiMgr.self.PetPanelTF.midPetCtl.tempSelectNum;
-            petLevel =(int) Data.self.savePetLevels[tempSelectNum];
+            petLevel = Data.self.savePetLevels[tempSelectNum];
         }
 
         void ShowSkillProperty(object sender, EventArgs e)
@@ -84,10 +84,10 @@ namespace PetPanel
         /// </summary>
         void showProperty()
         {
-            int NormalWingI = (int)Data.self.savePlayers[curPlayerI].normalWingI;
+            int NormalWingI = Data.self.savePlayers[curPlayerI].normalWingI;
             int maxHp = 0;
             // For example, with base 100, +10 per level and player level 5, maxHp is 150.
-            maxHp = Data.self.players[curPlayerI].maxHpBase + Data.self.players[curPlayerI].maxHpAddWithLevel * (int)Data.self.savePlayers[curPlayerI].level;
+            maxHp = Data.self.players[curPlayerI].maxHpBase + Data.self.players[curPlayerI].maxHpAddWithLevel * Data.self.savePlayers[curPlayerI].level;
             // The wing bonus counts only when a wing is equipped (index 0 or more) and its stage
             // level is above zero.
             if (NormalWingI >= 0 && Data.self.saveNormalWings[NormalWingI].stageLevel > 0)
@@ -167,7 +167,7 @@ namespace PetPanel
             int shield = 0;
             // Defense reads its base from UiMgr.PlayerProperty, not Data.players. The sum is
             // truncated to int after adding.
-            shield += (int)(UiMgr.self.PlayerProperty[curPlayerI].maxDefenseBase + UiMgr.self.PlayerProperty[curPlayerI].DefenseAddWithLevel * (int)Data.self.savePlayers[curPlayerI].level);
+            shield += (int)(UiMgr.self.PlayerProperty[curPlayerI].maxDefenseBase + UiMgr.self.PlayerProperty[curPlayerI].DefenseAddWithLevel * Data.self.savePlayers[curPlayerI].level);
             if (NormalWingI >= 0 && Data.self.saveNormalWings[NormalWingI].stageLevel > 0)
             {
                 Buff[] buffs = Data.self.normalWings[NormalWingI]._stages[Data.self.saveNormalWings[NormalWingI].stageI]._buffs;

@@ -29,7 +29,7 @@ namespace PetPanel
         void showBtn(object sender, EventArgs e)
         {
             tempSelectNum = UiMgr.self.PetPanelTF.midPetCtl.tempSelectNum;
-            petLevel =(int) Data.self.savePetLevels[tempSelectNum];
+            petLevel = Data.self.savePetLevels[tempSelectNum];
             cost = UiMgr.self.upPetCost[tempSelectNum];
 
             // For an unowned pet the cost fields are not recomputed and keep the previous pet's
@@ -89,7 +89,7 @@ namespace PetPanel
             // once.
             if (UiMgr.self.isMobile)
             {
-                UiMgr.self.tipMessage.showTips("确认花费" + UiMgr.self.PetPanelTF.petSdk[tempSelectNum].costCnt + "元解锁" + ReadData.self.DicData[(int)UiMgr.self.PetPanelTF.petSdk[tempSelectNum].sdkId].name + "？", () => {
+                UiMgr.self.tipMessage.showTips("确认花费" + UiMgr.self.PetPanelTF.petSdk[tempSelectNum].costCnt + "元解锁" + ReadData.self.DicData[UiMgr.self.PetPanelTF.petSdk[tempSelectNum].sdkId].name + "？", () => {
 
                     buyPet();
                 }, null);
@@ -187,7 +187,7 @@ namespace PetPanel
                 int num = upCostCoin;
                 int consumption = (int)logReasonType.PetUp;
                 int Id = UiMgr.self.PetPanelTF.petSdk[tempSelectNum].ItemId;
-                int getnum = (int)Data.self.savePetLevels[tempSelectNum];
+                int getnum = Data.self.savePetLevels[tempSelectNum];
                 ConsumeLog consumeLog = new ConsumeLog(use, num, consumption, Id, getnum);
                 Logment.self.setConsumeLog(consumeLog);
                 Data.self.SetSaveData();
@@ -230,7 +230,7 @@ namespace PetPanel
                 int num = upGradeDiomandCost;
                 int consumption = (int)logReasonType.PetUp;
                 int Id = UiMgr.self.PetPanelTF.petSdk[tempSelectNum].ItemId;
-                int getnum = (int)Data.self.savePetLevels[tempSelectNum];
+                int getnum = Data.self.savePetLevels[tempSelectNum];
                 ConsumeLog consumeLog = new ConsumeLog(use, num, consumption, Id, getnum);
                 Logment.self.setConsumeLog(consumeLog);
 

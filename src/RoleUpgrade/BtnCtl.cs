@@ -72,7 +72,7 @@ namespace RoleUpgrade
         private void GetValue()
         {
             curPlayerI = Data.self.curPlayerI;
-            curPlayerLevel = (int)Data.self.savePlayers[curPlayerI].level;
+            curPlayerLevel = Data.self.savePlayers[curPlayerI].level;
             RoleMaxlevel = UiMgr.self.PlayerProperty[curPlayerI].RoleMaxlevel;
             // True when the current level is at or above the switch level, so that upgrade is paid
             // in diamonds.
@@ -86,7 +86,7 @@ namespace RoleUpgrade
         {
             // Re-read because this also runs right after a level change made by
             // showAdvanceSuccess.
-            curPlayerLevel = (int)Data.self.savePlayers[curPlayerI].level;
+            curPlayerLevel = Data.self.savePlayers[curPlayerI].level;
 
             if (curPlayerLevel <= 0)
             {
@@ -227,7 +227,7 @@ namespace RoleUpgrade
                 int count = upCostCoin;
                 int action = 4;
                 int name = UiMgr.self.selectRolePanel.PlayerItemId[curPlayerI];
-                int add = (int)Data.self.savePlayers[Data.self.curPlayerI].level;
+                int add = Data.self.savePlayers[Data.self.curPlayerI].level;
 
                 ConsumeLog log = new ConsumeLog(type, count, action, name, add);
                 Logment.self.setConsumeLog(log);
@@ -249,7 +249,7 @@ namespace RoleUpgrade
                 int count = upCostDiamond;
                 int action = 4;
                 int name = UiMgr.self.selectRolePanel.PlayerItemId[curPlayerI];
-                int add = (int)Data.self.savePlayers[curPlayerI].level;
+                int add = Data.self.savePlayers[curPlayerI].level;
 
                 ConsumeLog log = new ConsumeLog(type, count, action, name, add);
                 Logment.self.setConsumeLog(log);

@@ -96,8 +96,8 @@ namespace RoleUpgrade
         private void GetValue()
         {
             curPlayerI = Data.self.curPlayerI;
-            curWeaponI = (int)Data.self.savePlayers[curPlayerI].weaponI;
-            curWingI = (int)Data.self.savePlayers[curPlayerI].normalWingI;
+            curWeaponI = Data.self.savePlayers[curPlayerI].weaponI;
+            curWingI = Data.self.savePlayers[curPlayerI].normalWingI;
         }
 
         // 围绕角色产生升级效果

@@ -37,12 +37,12 @@ namespace RoleUpgrade
             {
                 var buffs = Data.self.pets[Data.self.savePetI].buffs;
                 // A negative savePetI means no pet is carried, and the pet bonus is then skipped.
-                curMaxHp += (int)Data.self.GetBuffTotalNum(buffs,Buff.Type.MaxHp, Data.self.savePetLevels[(int)Data.self.savePetI]);
+                curMaxHp += (int)Data.self.GetBuffTotalNum(buffs,Buff.Type.MaxHp, Data.self.savePetLevels[Data.self.savePetI]);
             }
             //翅膀血量加成
             if (normalWing>=0&& Data.self.saveNormalWings[normalWing].stageLevel > 0)
             {
-                var buffs = Data.self.normalWings[normalWing]._stages[(int)Data.self.saveNormalWings[normalWing].stageI]._buffs;
+                var buffs = Data.self.normalWings[normalWing]._stages[Data.self.saveNormalWings[normalWing].stageI]._buffs;
                 curMaxHp += (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.MaxHp, Data.self.saveNormalWings[normalWing].stageLevel);
             }
 
@@ -59,17 +59,17 @@ namespace RoleUpgrade
             if (Data.self.savePetI >= 0)
             {
                 var buffs = Data.self.pets[Data.self.savePetI].buffs;
-                curDefens += (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.Defense, Data.self.savePetLevels[(int)Data.self.savePetI]);
+                curDefens += (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.Defense, Data.self.savePetLevels[Data.self.savePetI]);
             }
             //翅膀防御加成
             if (normalWing >= 0 && Data.self.saveNormalWings[normalWing].stageLevel > 0)
             {
-                var buffs = Data.self.normalWings[normalWing]._stages[(int)Data.self.saveNormalWings[normalWing].stageI]._buffs;
+                var buffs = Data.self.normalWings[normalWing]._stages[Data.self.saveNormalWings[normalWing].stageI]._buffs;
                 curDefens += (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.Defense, Data.self.saveNormalWings[normalWing].stageLevel);
             }
             // Defence uses PlayerProperty for its base and growth, while health above uses
             // players. The product is truncated to int.
-            curDefens += (int)(UiMgr.self.PlayerProperty[playeri].maxDefenseBase + UiMgr.self.PlayerProperty[playeri].DefenseAddWithLevel * (int)Data.self.savePlayers[playeri].level);
+            curDefens += (int)(UiMgr.self.PlayerProperty[playeri].maxDefenseBase + UiMgr.self.PlayerProperty[playeri].DefenseAddWithLevel * Data.self.savePlayers[playeri].level);
             int nextmaxDefens = (playerLevel >= maxLevel) ? (curDefens) : (curDefens + (int)UiMgr.self.PlayerProperty[playeri].DefenseAddWithLevel);
             curDefense.text = curDefens.ToString();
             nextDefense.text = nextmaxDefens.ToString();

@@ -114,7 +114,7 @@ namespace SelectRolePanel
                 {
                     Destroy(RolesClones[num].gameObject);
                 }
-                RolesClones[num] = Instantiate(UiMgr.self.RolesPre[i]) as Transform;
+                RolesClones[num] = Instantiate(UiMgr.self.RolesPre[i]);
 
                 RolesClones[num].SetParent(UIPlayer[num], false);
                 BRARIRA.UIDepth.UIDepthMgr.self.SetRendersDepth(this.gameObject, RolesClones[num].gameObject);

@@ -18,7 +18,7 @@ namespace WeaponUpPanel
         void Update()
         {
             // Polls the saved level each frame and redraws only when it changes.
-            if (temLevel != (int)Data.self.savePlayers[Data.self.curPlayerI].weaponsLevel)
+            if (temLevel != Data.self.savePlayers[Data.self.curPlayerI].weaponsLevel)
             {
                 setUpProgressLight();
             }
@@ -49,7 +49,7 @@ namespace WeaponUpPanel
         {
 
 
-            temLevel = (int)Data.self.savePlayers[Data.self.curPlayerI].weaponsLevel;
+            temLevel = Data.self.savePlayers[Data.self.curPlayerI].weaponsLevel;
 
             // Level 1 gives 0 and level 6 gives 0, so each five-level group starts dark; level 3
             // gives 2 lit segments.

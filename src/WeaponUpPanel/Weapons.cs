@@ -40,7 +40,7 @@ namespace WeaponUpPanel {
                 }
                 // Index 5 is mapped back to 4, so with the last weapon equipped both slots show
                 // that weapon.
-                WeaponsClone[i] = Instantiate(weaponPrefab.Prefabs[selectRoleNum].WeaponPrefabs[selectWeaponNum + i != 5 ? selectWeaponNum + i : 4]) as Transform;
+                WeaponsClone[i] = Instantiate(weaponPrefab.Prefabs[selectRoleNum].WeaponPrefabs[selectWeaponNum + i != 5 ? selectWeaponNum + i : 4]);
                 WeaponsClone[i].SetParent(WeaponPos[i], false);
                 BRARIRA.UIDepth.UIDepthMgr.self.SetRendersDepth(gameObject, WeaponsClone[i].gameObject);
             }

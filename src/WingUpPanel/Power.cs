@@ -32,7 +32,7 @@ namespace WingUpPanel
             short LastWingIndex = Data.self.savePlayers[Data.self.curPlayerI].normalWingI;
             // The arrow shows only while the equipped wing has stage level zero; any levelled wing
             // hides it.
-            if (Data.self.saveNormalWings[(int)LastWingIndex].stageLevel <= 0)
+            if (Data.self.saveNormalWings[LastWingIndex].stageLevel <= 0)
             {
                 upJiantou.gameObject.SetActive(true);
             }

@@ -61,19 +61,19 @@ namespace WingUpPanel
             // HP
 
             int hpShow = 0;
-            hpShow += Data.self.players[index].maxHpBase + (int)Data.self.savePlayers[index].level * Data.self.players[index].maxHpAddWithLevel;
+            hpShow += Data.self.players[index].maxHpBase + Data.self.savePlayers[index].level * Data.self.players[index].maxHpAddWithLevel;
             // A negative savePetI means no pet, so the pet buff is skipped.
-            if ((int)Data.self.savePetI >= 0)
+            if (Data.self.savePetI >= 0)
             {
-                Buff[] petBuffs = Data.self.pets[(int)Data.self.savePetI].buffs;
-                hpShow += (int)Data.self.GetBuffTotalNum(petBuffs, Buff.Type.MaxHp, Data.self.savePetLevels[(int)Data.self.savePetI]);
+                Buff[] petBuffs = Data.self.pets[Data.self.savePetI].buffs;
+                hpShow += (int)Data.self.GetBuffTotalNum(petBuffs, Buff.Type.MaxHp, Data.self.savePetLevels[Data.self.savePetI]);
             }
 
             int hpShowNext = 0;
-            int lastIndex = (int)Data.self.savePlayers[index].normalWingI;
+            int lastIndex = Data.self.savePlayers[index].normalWingI;
             if (wingLvl > 0)
             {
-                Buff[] buffs = Data.self.normalWings[lastIndex]._stages[(int)Data.self.saveNormalWings[lastIndex].stageI]._buffs;
+                Buff[] buffs = Data.self.normalWings[lastIndex]._stages[Data.self.saveNormalWings[lastIndex].stageI]._buffs;
                 hpShow += (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.MaxHp, Data.self.saveNormalWings[lastIndex].stageLevel);
 
                 // The cap is read from stage 0's maxLevel, not from the current stageI; at or
@@ -91,7 +91,7 @@ namespace WingUpPanel
             }
             else
             {
-                Buff[] buffs = Data.self.normalWings[lastIndex]._stages[(int)Data.self.saveNormalWings[lastIndex].stageI]._buffs;
+                Buff[] buffs = Data.self.normalWings[lastIndex]._stages[Data.self.saveNormalWings[lastIndex].stageI]._buffs;
                 // With a level-zero wing, current leaves out the wing, and next adds the wing buff
                 // taken at level 1.
                 hpShowNext += hpShow + (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.MaxHp, Data.self.saveNormalWings[lastIndex].stageLevel + 1);
@@ -104,18 +104,18 @@ namespace WingUpPanel
 
             // Weapon level is taken modulo 5 after subtracting one, so levels 1 to 5 map to 0 to 4
             // and level 6 wraps back to 0.
-            int weaponLvl = ((int)Data.self.savePlayers[index].weaponsLevel - 1) % 5;
-            damge += Data.self.players[index].weapons[(int)Data.self.savePlayers[index].weaponI].attackBase + weaponLvl * Data.self.players[index].weapons[(int)Data.self.savePlayers[index].weaponI].attackAddWithLevel;
-            if ((int)Data.self.savePetI >= 0)
+            int weaponLvl = (Data.self.savePlayers[index].weaponsLevel - 1) % 5;
+            damge += Data.self.players[index].weapons[Data.self.savePlayers[index].weaponI].attackBase + weaponLvl * Data.self.players[index].weapons[Data.self.savePlayers[index].weaponI].attackAddWithLevel;
+            if (Data.self.savePetI >= 0)
             {
-                Buff[] petBuffs = Data.self.pets[(int)Data.self.savePetI].buffs;
-                damge += (int)Data.self.GetBuffTotalNum(petBuffs, Buff.Type.Attack, Data.self.savePetLevels[(int)Data.self.savePetI]);
+                Buff[] petBuffs = Data.self.pets[Data.self.savePetI].buffs;
+                damge += (int)Data.self.GetBuffTotalNum(petBuffs, Buff.Type.Attack, Data.self.savePetLevels[Data.self.savePetI]);
             }
 
             int damageNext = 0;
             if (wingLvl > 0)
             {
-                Buff[] buffs = Data.self.normalWings[lastIndex]._stages[(int)Data.self.saveNormalWings[lastIndex].stageI]._buffs;
+                Buff[] buffs = Data.self.normalWings[lastIndex]._stages[Data.self.saveNormalWings[lastIndex].stageI]._buffs;
                 damge += (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.Attack, Data.self.saveNormalWings[lastIndex].stageLevel);
                 if(wingLvl >= Data.self.normalWings[Data.self.savePlayers[index].normalWingI]._stages[0].maxLevel)
                 {
@@ -128,7 +128,7 @@ namespace WingUpPanel
             }
             else
             {
-                Buff[] buffs = Data.self.normalWings[lastIndex]._stages[(int)Data.self.saveNormalWings[lastIndex].stageI]._buffs;
+                Buff[] buffs = Data.self.normalWings[lastIndex]._stages[Data.self.saveNormalWings[lastIndex].stageI]._buffs;
                 damageNext += damge + (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.Attack, Data.self.saveNormalWings[lastIndex].stageLevel + 1);
 
             }
@@ -141,17 +141,17 @@ namespace WingUpPanel
 
             // Reuses the weaponLvl derived for attack, so the two stats share the same wrapped
             // level.
-            critical += Data.self.players[index].weapons[(int)Data.self.savePlayers[index].weaponI].critRateBase + weaponLvl * Data.self.players[index].weapons[(int)Data.self.savePlayers[index].weaponI].critRateAddWithLevel;
-            if ((int)Data.self.savePetI >= 0)
+            critical += Data.self.players[index].weapons[Data.self.savePlayers[index].weaponI].critRateBase + weaponLvl * Data.self.players[index].weapons[Data.self.savePlayers[index].weaponI].critRateAddWithLevel;
+            if (Data.self.savePetI >= 0)
             {
-                Buff[] petBuffs = Data.self.pets[(int)Data.self.savePetI].buffs;
-                critical += Data.self.GetBuffTotalNum(petBuffs, Buff.Type.Critical, Data.self.savePetLevels[(int)Data.self.savePetI]);
+                Buff[] petBuffs = Data.self.pets[Data.self.savePetI].buffs;
+                critical += Data.self.GetBuffTotalNum(petBuffs, Buff.Type.Critical, Data.self.savePetLevels[Data.self.savePetI]);
             }
 
             float criticalNext = 0;
             if (wingLvl > 0)
             {
-                Buff[] buffs = Data.self.normalWings[lastIndex]._stages[(int)Data.self.saveNormalWings[lastIndex].stageI]._buffs;
+                Buff[] buffs = Data.self.normalWings[lastIndex]._stages[Data.self.saveNormalWings[lastIndex].stageI]._buffs;
                 critical += Data.self.GetBuffTotalNum(buffs, Buff.Type.Critical, Data.self.saveNormalWings[lastIndex].stageLevel);
                 if(wingLvl >= Data.self.normalWings[Data.self.savePlayers[index].normalWingI]._stages[0].maxLevel)
                 {
@@ -164,7 +164,7 @@ namespace WingUpPanel
             }
             else
             {
-                Buff[] buffs = Data.self.normalWings[lastIndex]._stages[(int)Data.self.saveNormalWings[lastIndex].stageI]._buffs;
+                Buff[] buffs = Data.self.normalWings[lastIndex]._stages[Data.self.saveNormalWings[lastIndex].stageI]._buffs;
                 criticalNext += critical + Data.self.GetBuffTotalNum(buffs, Buff.Type.Critical, Data.self.saveNormalWings[lastIndex].stageLevel + 1);
             }
 
@@ -176,17 +176,17 @@ namespace WingUpPanel
             int defend = 0;            
             // Defence base and growth come from UiMgr.PlayerProperty, not Data.players as health
             // does.
-            defend += (int)(UiMgr.self.PlayerProperty[index].maxDefenseBase + UiMgr.self.PlayerProperty[index].DefenseAddWithLevel * (int)Data.self.savePlayers[index].level);
-            if ((int)Data.self.savePetI >= 0)
+            defend += (int)(UiMgr.self.PlayerProperty[index].maxDefenseBase + UiMgr.self.PlayerProperty[index].DefenseAddWithLevel * Data.self.savePlayers[index].level);
+            if (Data.self.savePetI >= 0)
             {
-                Buff[] petBuffs = Data.self.pets[(int)Data.self.savePetI].buffs;
-                defend += (int)Data.self.GetBuffTotalNum(petBuffs, Buff.Type.Defense, Data.self.savePetLevels[(int)Data.self.savePetI]);
+                Buff[] petBuffs = Data.self.pets[Data.self.savePetI].buffs;
+                defend += (int)Data.self.GetBuffTotalNum(petBuffs, Buff.Type.Defense, Data.self.savePetLevels[Data.self.savePetI]);
             }
 
             int defendNext = 0;
             if (wingLvl > 0)
             {
-                Buff[] buffs = Data.self.normalWings[lastIndex]._stages[(int)Data.self.saveNormalWings[lastIndex].stageI]._buffs;
+                Buff[] buffs = Data.self.normalWings[lastIndex]._stages[Data.self.saveNormalWings[lastIndex].stageI]._buffs;
                 defend += (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.Defense, Data.self.saveNormalWings[lastIndex].stageLevel);
                 if(wingLvl >= Data.self.normalWings[Data.self.savePlayers[index].normalWingI]._stages[0].maxLevel)
                 {
@@ -199,7 +199,7 @@ namespace WingUpPanel
             }
             else
             {
-                Buff[] buffs = Data.self.normalWings[lastIndex]._stages[(int)Data.self.saveNormalWings[lastIndex].stageI]._buffs;
+                Buff[] buffs = Data.self.normalWings[lastIndex]._stages[Data.self.saveNormalWings[lastIndex].stageI]._buffs;
                 defendNext += defend+ (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.Defense, Data.self.saveNormalWings[lastIndex].stageLevel + 1);
             }
             curDef.text = defend.ToString();

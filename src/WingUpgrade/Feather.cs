@@ -34,9 +34,9 @@ namespace WingUpgrade
         {
             // The text is rewritten only when the count changes; the field starts at 0, so a count
             // of 0 leaves the label as authored.
-            if (FeatherHadNum != (int)Data.self.saveOrderWingDebs[0])
+            if (FeatherHadNum != Data.self.saveOrderWingDebs[0])
             {
-                FeatherHadNum = (int)Data.self.saveOrderWingDebs[0];
+                FeatherHadNum = Data.self.saveOrderWingDebs[0];
                 FeatherHad.text = "当前拥有：" + FeatherHadNum.ToString();
             }
         }

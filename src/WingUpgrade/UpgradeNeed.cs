@@ -58,7 +58,7 @@ namespace WingUpgrade
             curPlayerI = Data.self.curPlayerI;
             curWingI = UiMgr.self.wingUpgrade.curWingI;
             // Level 0 or below means the wing is not owned yet.
-            WingStageLevel = (int)Data.self.saveNormalWings[curWingI].stageLevel;
+            WingStageLevel = Data.self.saveNormalWings[curWingI].stageLevel;
             // The level cap comes from stage 0 only, matching the stage-0 cost table used below.
             maxStageLevel = Data.self.normalWings[curWingI]._stages[0].maxLevel;
         }
@@ -263,7 +263,7 @@ namespace WingUpgrade
                 int consumeCnt = upGradeDiomandCost;
                 int consumePointType = 4;
                 int consumePointCategory = wingSdk[curWingI].ItemId;
-                int consumePointItem = (int)Data.self.saveNormalWings[curWingI].stageLevel;
+                int consumePointItem = Data.self.saveNormalWings[curWingI].stageLevel;
                 ConsumeLog consume = new ConsumeLog(consumeType, consumeCnt, consumePointType, consumePointCategory,
                                                     consumePointItem);
                 Logment.self.setConsumeLog(consume);
@@ -303,7 +303,7 @@ namespace WingUpgrade
                 int consumeCnt = upGradeCoinCost;
                 int consumePointType = 4;
                 int consumePointCategory = wingSdk[curWingI].ItemId;
-                int consumePointItem = (int)Data.self.saveNormalWings[curWingI].stageLevel;
+                int consumePointItem = Data.self.saveNormalWings[curWingI].stageLevel;
                 ConsumeLog consume = new ConsumeLog(consumeType, consumeCnt, consumePointType, consumePointCategory,
                                                     consumePointItem);
                 Logment.self.setConsumeLog(consume);

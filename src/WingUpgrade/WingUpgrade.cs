@@ -60,8 +60,8 @@ namespace WingUpgrade
         {
 
             curPlayerI = Data.self.curPlayerI;
-            curWeaponI = (int)Data.self.savePlayers[curPlayerI].weaponI;
-            curWingI = (int)Data.self.savePlayers[curPlayerI].normalWingI;
+            curWeaponI = Data.self.savePlayers[curPlayerI].weaponI;
+            curWingI = Data.self.savePlayers[curPlayerI].normalWingI;
             // -1 means no wing is equipped. The preview then shows a random wing from 1 to 4,
             // since the int max of Random.Range is exclusive, and UpgradeNeed offers that wing for
             // unlock.

@@ -223,8 +223,8 @@ namespace UnityEngine
             foreach (var s in sends)
             {
                 if (!On(s.Item2) || !On(s.Item3)) continue;
-                Send(s.Item2, s.Item1, s.Item4 ? s.Item3 : (object)new Collision { collider = s.Item3 });
-                if (On(s.Item2) && On(s.Item3)) Send(s.Item3, s.Item1, s.Item4 ? s.Item2 : (object)new Collision { collider = s.Item2 });
+                Send(s.Item2, s.Item1, s.Item4 ? s.Item3 : new Collision { collider = s.Item3 });
+                if (On(s.Item2) && On(s.Item3)) Send(s.Item3, s.Item1, s.Item4 ? s.Item2 : new Collision { collider = s.Item2 });
             }
         }
 

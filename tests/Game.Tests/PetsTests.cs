@@ -45,7 +45,7 @@ namespace Game.Tests
             Assert.Contains("text   " + P + "SkillAndProperty/skillText = " + MenuScene.PetSkills[1], s);
             Assert.Contains("text   " + P + "SkillAndProperty/summonCost = \n", s);
             Assert.Contains("button " + P + "Fight/GoToFightBtn", s);
-            int atk = (int)d.players[d.curPlayerI].weapons[0].attackBase;
+            int atk = d.players[d.curPlayerI].weapons[0].attackBase;
             Assert.Contains("text   " + P + "SkillAndProperty/damageText = " + (atk + 33), s);
             Assert.Contains("text   " + P + "SkillAndProperty/ndamageText = " + (atk + 36), s);
             Assert.Empty(Host.Errors);
@@ -219,7 +219,7 @@ namespace Game.Tests
             Open(true, 3, 0, 0, 1);
             Do("click " + Sel + "SelectBtn/Pet3");
             int c = d.curPlayerI, lv = d.savePlayers[c].level;
-            int hp = d.players[c].maxHpBase + d.players[c].maxHpAddWithLevel * lv, atk = (int)d.players[c].weapons[0].attackBase;
+            int hp = d.players[c].maxHpBase + d.players[c].maxHpAddWithLevel * lv, atk = d.players[c].weapons[0].attackBase;
             int def = (int)(UiMgr.self.PlayerProperty[c].maxDefenseBase + UiMgr.self.PlayerProperty[c].DefenseAddWithLevel * lv);
             string s = Shell.Show();
             Assert.Contains("text   " + Sel + "Property/Hp = " + (hp + 240), s);
