@@ -1,5 +1,5 @@
 /// <summary>
-/// Result of Data.SetUsePetFood: Fail means pet food is short, NotEnough means coins are short.
+/// Result of Data.SetUsePetFood and Data.SetUseWingDeb: Fail means pet food or feathers are short, NotEnough means coins are short.
 /// </summary>
 public enum consumeType
 {

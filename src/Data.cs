@@ -197,14 +197,14 @@ public class Data : MonoBehaviour
         return (int)consumeType.Success;
     }
 
-    /// <summary>0 paid, 1 coins short, 2 feathers (saveOrderWingDebs[stage]) short.</summary>
+    /// <summary>Fail when feathers (saveOrderWingDebs[stage]) are short, NotEnough when coins are short.</summary>
     public int SetUseWingDeb(int coinCost, int featherCost, int stage)
     {
-        if (saveOrderWingDebs[stage] < featherCost) return 2;
-        if (saveCoin < coinCost) return 1;
+        if (saveOrderWingDebs[stage] < featherCost) return (int)consumeType.Fail;
+        if (saveCoin < coinCost) return (int)consumeType.NotEnough;
         saveOrderWingDebs[stage] -= featherCost;
         saveCoin -= coinCost;
-        return 0;
+        return (int)consumeType.Success;
     }
 
     // A buff gives baseNum at level 1 and addWithLevel more for each level above it; level 0 (not

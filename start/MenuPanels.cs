@@ -20,7 +20,7 @@ public static partial class MenuScene
         var t = go.transform;
         var rolesGo = Ui("Roles", t);
         var anchors = new[] { new Vector3(-300, 0, 0), new Vector3(300, 0, 0), new Vector3(0, 0, 0) };
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < HeroN; i++)
         {
             var rb = Ui("Role" + i, rolesGo.transform);
             rb.AddComponent<Button>();
@@ -29,7 +29,7 @@ public static partial class MenuScene
             Tf("Effect", rb.transform, false);
             Txt(rb.transform, "Name", HeroNames[i]);
         }
-        var roles = Add<SelectRolePanel.Roles>(rolesGo, "roleACs", Arr(3, i => Ac("role_voice_" + i)));
+        var roles = Add<SelectRolePanel.Roles>(rolesGo, "roleACs", Arr(HeroN, i => Ac("role_voice_" + i)));
         DragTrigger.On(rolesGo, roles.SetBeginDrag, roles.SetDrag);
         var p = Add<SelectRolePanel.SelectRolePanel>(go, "vipPanel", Tf("VipPanel", t), "petsParentTF", Tf("PetsParent", t),
             "PlayerItemId", new[] { 201, 202, 203 }, "roles", roles);
@@ -44,7 +44,7 @@ public static partial class MenuScene
 
         var wGo = Ui("WeaponBtn", t);
         var wb = Add<SelectRolePanel.WeaponBtn>(wGo, "weaponUpTipIma", Img(wGo.transform, "UpTip", "red_dot"));
-        wb.WeaponBtnNew = Arr(3, i => Btn(wGo.transform, "Weapon" + i, wb.GoWeapon));
+        wb.WeaponBtnNew = Arr(HeroN, i => Btn(wGo.transform, "Weapon" + i, wb.GoWeapon));
 
         var lr = Add<SelectRolePanel.LRBtn>(Ui("LRBtn", t));
         Btn(lr.transform, "LBtn", lr.LBtn);
@@ -178,7 +178,7 @@ public static partial class MenuScene
         var t = go.transform;
         var bGo = Ui("BtnCtl", t);
         var bt = bGo.transform;
-        var b = Add<RoleUpgrade.BtnCtl>(bGo, "upGradeNeed", Arr(3, i => New(typeof(RoleUpgrade.BtnCtl.upCost), "CoinBase", 200 + 100 * i, "CoinAddWithLevel", 50 + 10 * i,
+        var b = Add<RoleUpgrade.BtnCtl>(bGo, "upGradeNeed", Arr(HeroN, i => New(typeof(RoleUpgrade.BtnCtl.upCost), "CoinBase", 200 + 100 * i, "CoinAddWithLevel", 50 + 10 * i,
             "DiamondBase", 10, "DiamondAddWithLevel", 5, "CoinBecomeDiamondLevel", 20)));
         b.UpgradeBtn = Btn(bt, "UpgradeBtn", b.Upgrade);
         var u = b.UpgradeBtn.transform;
@@ -225,7 +225,7 @@ public static partial class MenuScene
         var t = go.transform;
         Func<string, object> item = n => { var r = Img(t, n, "achieve_" + n, false).transform; return New(typeof(AchievePanel.ItemPro), "TF", r, "numTf", Txt(r, "Num").transform); };
         var items = New(typeof(AchievePanel.AchiveItemTF), "Coin", item("Coin"), "Diamond", item("Diamond"), "Shield", item("Shield"), "PetFood", item("PetFood"), "Feather", item("Feather"),
-            "playerItemPros", Arr(3, i => item("Player" + i)), "Wing", Arr(WingN, i => item("Wing" + i)), "Pet", Arr(PetN, i => item("Pet" + i)));
+            "playerItemPros", Arr(HeroN, i => item("Player" + i)), "Wing", Arr(WingN, i => item("Wing" + i)), "Pet", Arr(PetN, i => item("Pet" + i)));
         return Add<AchievePanel>(go, "achiveItems", items, "waitTime", 1.5f);
     }
 
@@ -284,8 +284,8 @@ public static partial class MenuScene
             Txt(row, "NameText"); Txt(row, "WaveNumText"); Img(row, "HeadImage", "head_0");
         }
         rank = Add<AttackEndlessRank>(rGo, "listContentRTF", list, "playerWaveNumText", Txt(rt, "PlayerWave"), "playerRankNumText", Txt(rt, "PlayerRank"),
-            "headImage", Img(rt, "Head", "head_0"), "headSprites", Arr(3, i => Sp("head_" + i)),
-            "aiDatas", Arr(AiN, i => New(typeof(AttackEndlessRank.AIData), "initConvetWaveNum", 60 - 5 * i, "playerI", i % 3, "idName", "AI" + (1000 + 37 * i))));
+            "headImage", Img(rt, "Head", "head_0"), "headSprites", Arr(HeroN, i => Sp("head_" + i)),
+            "aiDatas", Arr(AiN, i => New(typeof(AttackEndlessRank.AIData), "initConvetWaveNum", 60 - 5 * i, "playerI", i % HeroN, "idName", "AI" + (1000 + 37 * i))));
         return a;
     }
 

@@ -55,7 +55,7 @@ namespace PetPanel
         public void showBuyAllPet()
         {
             PageLog pagelog = new PageLog();
-            pagelog.type = 2;
+            pagelog.type = (int)PageLogType.Click;
             pagelog.OriPage = "宠物界面";
             pagelog.GoalPage = "宠物礼包";
             if (UiMgr.self.isFromStrong)

@@ -75,7 +75,7 @@ namespace PetPanel
         public void summon()
         {
             PageLog pagelog = new PageLog();
-            pagelog.type = 2;
+            pagelog.type = (int)PageLogType.Click;
             pagelog.OriPage = "宠物界面";
             pagelog.GoalPage = "购买";
             if (UiMgr.self.isFromStrong)
@@ -104,7 +104,7 @@ namespace PetPanel
         {
             Data.self.SetPlayEffectAC(UiMgr.self.uiBtnAudioClip[1]);
             PageLog pagelog = new PageLog();
-            pagelog.type = 2;
+            pagelog.type = (int)PageLogType.Click;
             pagelog.OriPage = "宠物界面";
             pagelog.GoalPage = "升级";
             if (UiMgr.self.isFromStrong)

@@ -139,7 +139,7 @@ namespace RoleUpgrade
             GetValue();
 
             PageLog plog = new PageLog();
-            plog.type = 2;
+            plog.type = (int)PageLogType.Click;
             plog.OriPage = "人物升级界面";
             plog.GoalPage = "升级";
             if (UiMgr.self.isFromStrong)
@@ -223,7 +223,7 @@ namespace RoleUpgrade
 
                 // Log codes: type 2 for coin spends here and type 1 for diamond spends, with
                 // action 4 on both.
-                int type = 2;
+                int type = (int)logConsumptionType.Gold;
                 int count = upCostCoin;
                 int action = 4;
                 int name = UiMgr.self.selectRolePanel.PlayerItemId[curPlayerI];
@@ -245,7 +245,7 @@ namespace RoleUpgrade
                 Data.self.savePlayers[curPlayerI].level++;
                 Data.self.SetSaveData();
 
-                int type = 1;
+                int type = (int)logConsumptionType.Diamond;
                 int count = upCostDiamond;
                 int action = 4;
                 int name = UiMgr.self.selectRolePanel.PlayerItemId[curPlayerI];
@@ -294,7 +294,7 @@ namespace RoleUpgrade
             GetValue();
 
             PageLog plog = new PageLog();
-            plog.type = 2;
+            plog.type = (int)PageLogType.Click;
             plog.OriPage = "人物升级界面";
             plog.GoalPage = "超级觉醒";
             if (UiMgr.self.isFromStrong)

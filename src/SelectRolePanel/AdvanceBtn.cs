@@ -94,7 +94,7 @@ namespace SelectRolePanel
                 if (i == 1)
                 {
                     PageLog pagelog = new PageLog();
-                    pagelog.type = 2;
+                    pagelog.type = (int)PageLogType.Click;
                     pagelog.OriPage = "选人界面";
                     pagelog.GoalPage = "解锁";
                     if (UiMgr.self.isFromStrong)
@@ -131,7 +131,7 @@ namespace SelectRolePanel
             GetValue();
 
             PageLog pagelog = new PageLog();
-            pagelog.type = 2;
+            pagelog.type = (int)PageLogType.Click;
             pagelog.OriPage = "选人界面";
             pagelog.GoalPage = "超级觉醒";
             if (UiMgr.self.isFromStrong)

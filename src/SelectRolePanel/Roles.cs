@@ -87,7 +87,7 @@ namespace SelectRolePanel
                 }
 
 
-                AldeniaSDKMgr.self.showActivityPanel(1);
+                AldeniaSDKMgr.self.showActivityPanel((int)ActivityUiPos.slectRole);
             }
             else
             {

@@ -121,7 +121,7 @@ namespace WingUpgrade
             if (WingStageLevel <= 0)
             {
                 PageLog pagelog = new PageLog();
-                pagelog.type = 2;
+                pagelog.type = (int)PageLogType.Click;
                 pagelog.OriPage = "翅膀升级界面";
                 pagelog.GoalPage = "解锁";
                 if (UiMgr.self.isFromStrong)
@@ -146,7 +146,7 @@ namespace WingUpgrade
             else
             {
                 PageLog pagelog = new PageLog();
-                pagelog.type = 2;
+                pagelog.type = (int)PageLogType.Click;
                 pagelog.OriPage = "翅膀升级界面";
                 pagelog.GoalPage = "升级";
                 if (UiMgr.self.isFromStrong)
@@ -157,7 +157,7 @@ namespace WingUpgrade
                 // On failure, SetUseWingDeb is called again to find which resource was short.
                 if (!ConsumeCoinCost())
                 {
-                    if (Data.self.SetUseWingDeb(upGradeCoinCost, upGradeFeatherCost, WingStage) == 2)
+                    if (Data.self.SetUseWingDeb(upGradeCoinCost, upGradeFeatherCost, WingStage) == (int)consumeType.Fail)
                     {
                         // The first callback sends the player to the BOSS chapter to earn
                         // feathers. The second pays the whole level with diamonds instead.
@@ -181,7 +181,7 @@ namespace WingUpgrade
                                                                  upgradeByDiamond();
                                                              }, null);
                     }
-                    else if (Data.self.SetUseWingDeb(upGradeCoinCost, upGradeFeatherCost, WingStage) == 1)
+                    else if (Data.self.SetUseWingDeb(upGradeCoinCost, upGradeFeatherCost, WingStage) == (int)consumeType.NotEnough)
                     {
                         //金币值不够 且开启二次提示
                         int sdkId = 12;
@@ -259,7 +259,7 @@ namespace WingUpgrade
             {
                 Data.self.saveNormalWings[curWingI].stageLevel += 1;
                 Data.self.SetSaveData();
-                int consumeType = 1;
+                int consumeType = (int)logConsumptionType.Diamond;
                 int consumeCnt = upGradeDiomandCost;
                 int consumePointType = 4;
                 int consumePointCategory = wingSdk[curWingI].ItemId;
@@ -295,11 +295,11 @@ namespace WingUpgrade
         private bool ConsumeCoinCost()
         {
             // Only result 0 counts as paid. The level is not changed on 1 or 2.
-            if (Data.self.SetUseWingDeb(upGradeCoinCost, upGradeFeatherCost, WingStage) == 0)
+            if (Data.self.SetUseWingDeb(upGradeCoinCost, upGradeFeatherCost, WingStage) == (int)consumeType.Success)
             {
                 Data.self.saveNormalWings[curWingI].stageLevel += 1;
                 Data.self.SetSaveData();
-                int consumeType = 2;
+                int consumeType = (int)logConsumptionType.Gold;
                 int consumeCnt = upGradeCoinCost;
                 int consumePointType = 4;
                 int consumePointCategory = wingSdk[curWingI].ItemId;

@@ -244,7 +244,7 @@ namespace UnityEngine
             if (n.y > 0.5f)
             {
                 Vector3 vt = v - n * P.Dot(v, n);
-                float sp = P.Len(vt), dec = 0.6f * 9.81f * dt;
+                float sp = P.Len(vt), dec = 0.6f * -gravity.y * dt;
                 v = sp > dec ? v - vt * (dec / sp) : v - vt;
             }
             rb.velocity = v;
