@@ -35,7 +35,7 @@ public class ConsumeLog {
 	public ConsumeLog(int consumeCardNum,int ConsumeNum,int ConsumeType,int ConsumeItemId,int ConsumeItemLevel) {
 
         // The pet level is 0 when no pet is selected, meaning the index is negative.
-        var maxPetI = Data.self.savePetI < 0 ? 0 : Data.self.savePetLevels[Data.self.savePetI];
+        var petLevel = Data.self.savePetI < 0 ? 0 : Data.self.savePetLevels[Data.self.savePetI];
 
 		itemID = ConsumeItemId;
 		// -9999 marks a purchase made outside gameplay. Otherwise the chapter is sent 1-based.
@@ -44,7 +44,7 @@ public class ConsumeLog {
 		ConsumeCardNum = consumeCardNum;
 		consumeDiamond = ConsumeNum;
 		// The consume item is an underscore-joined string: type_item_level_petLevel_playerLevel_1.
-		consumeItem = ConsumeType + "_" + ConsumeItemId + "_" + ConsumeItemLevel + "_" + maxPetI + "_" + Data.self.savePlayers[Data.self.curPlayerI].level.ToString()+ "_1";
+		consumeItem = ConsumeType + "_" + ConsumeItemId + "_" + ConsumeItemLevel + "_" + petLevel + "_" + Data.self.savePlayers[Data.self.curPlayerI].level.ToString()+ "_1";
 		// The current UI position is the last entry of UiPos, which must not be empty.
 		uiPos = (int)UiMgr.self.UiPos[UiMgr.self.UiPos.Count-1];
 	}
@@ -64,14 +64,14 @@ public class ChargeLog{
 
 	public ChargeLog(int SdkId) {
 
-        var maxPetI = Data.self.savePetI < 0 ? 0 : Data.self.savePetLevels[Data.self.savePetI];
+        var petLevel = Data.self.savePetI < 0 ? 0 : Data.self.savePetLevels[Data.self.savePetI];
 
 		// SdkId must be a key in DicData, or the lookup throws.
 		chargeCnt = ReadData.self.DicData[SdkId].Price;
 		sdkId = SdkId;
 		capterLevel = !UiMgr.self.gamePanel.gameObject.activeSelf ? -9999 :Data.self.curChapterI + 1;
 		capterMaxLevel = Data.self.GetMaxUnlockChapterI() + 1;
-		consumeItem ="1" + "_" + ReadData.self.DicData[SdkId].ItemId + "_" + ReadData.self.DicData[SdkId].level + "_" + maxPetI + "_" + Data.self.savePlayers[Data.self.curPlayerI].level.ToString()+ "_1";
+		consumeItem ="1" + "_" + ReadData.self.DicData[SdkId].ItemId + "_" + ReadData.self.DicData[SdkId].level + "_" + petLevel + "_" + Data.self.savePlayers[Data.self.curPlayerI].level.ToString()+ "_1";
 		uiPos = (int)UiMgr.self.UiPos[UiMgr.self.UiPos.Count-1];
 	}
 }

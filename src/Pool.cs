@@ -43,26 +43,26 @@ public class Pool : MonoBehaviour
 
 		public void SetAddObj(bool isRTF)
 		{
-			GameObject Obj2 = Instantiate(Obj);
-			Obj2.AddComponent<PoolSpawnSign>().spawnParentTF = spawnParentTF;
+			GameObject spawnObj = Instantiate(Obj);
+			spawnObj.AddComponent<PoolSpawnSign>().spawnParentTF = spawnParentTF;
 			// Copies are named with "(Clone)" plus their index. Passing a copy instead of the
 			// prefab to SetSpawn misses the pool and instantiates fresh.
-			Obj2.name += spawnObjs.Count;
-			Obj2.transform.SetParent(spawnParentTF, !isRTF);
-			Obj2.SetActive(false);
-			spawnObjs.Add(Obj2);
+			spawnObj.name += spawnObjs.Count;
+			spawnObj.transform.SetParent(spawnParentTF, !isRTF);
+			spawnObj.SetActive(false);
+			spawnObjs.Add(spawnObj);
 		}
 		/// <summary>
 		/// Replaces a destroyed entry in place, keeping indices stable.
 		/// </summary>
 		private GameObject SetFixMissObj(int SpawnObjsI, bool isRTF)
 		{
-			GameObject Obj2 = Instantiate(Obj);
-			Obj2.AddComponent<PoolSpawnSign>().spawnParentTF = spawnParentTF;
-			Obj2.name += SpawnObjsI;
-			Obj2.transform.SetParent(spawnParentTF, !isRTF);
-			Obj2.SetActive(false);
-			spawnObjs[SpawnObjsI] = Obj2;
+			GameObject spawnObj = Instantiate(Obj);
+			spawnObj.AddComponent<PoolSpawnSign>().spawnParentTF = spawnParentTF;
+			spawnObj.name += SpawnObjsI;
+			spawnObj.transform.SetParent(spawnParentTF, !isRTF);
+			spawnObj.SetActive(false);
+			spawnObjs[SpawnObjsI] = spawnObj;
 			return spawnObjs[SpawnObjsI];
 		}
 

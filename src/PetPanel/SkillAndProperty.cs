@@ -95,24 +95,24 @@ namespace PetPanel
                 Buff[] buffs = Data.self.normalWings[NormalWingI]._stages[Data.self.saveNormalWings[NormalWingI].stageI]._buffs;
                 maxHp += (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.MaxHp, Data.self.saveNormalWings[NormalWingI].stageLevel);
             }
-            int nowMaxHp = 0;
+            int nextMaxHp = 0;
             if (petLevel > 0)
             {
                 Buff[] buffs = Data.self.pets[tempSelectNum].buffs;
                 maxHp += (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.MaxHp, petLevel);
                 // At maxLevel the preview equals the current value. Otherwise one level's
                 // increment is added.
-                nowMaxHp = (petLevel >= UiMgr.self.upPetCost[tempSelectNum].maxLevel) ? maxHp : maxHp + (int)Data.self.GetBuffNumAddWithLevel(buffs, Buff.Type.MaxHp);
+                nextMaxHp = (petLevel >= UiMgr.self.upPetCost[tempSelectNum].maxLevel) ? maxHp : maxHp + (int)Data.self.GetBuffNumAddWithLevel(buffs, Buff.Type.MaxHp);
             }
             else
             {
                 Buff[] buffs = Data.self.pets[tempSelectNum].buffs;
                 // For an unowned pet the current total has no pet bonus. The preview adds the
                 // pet's bonus at level petLevel + 1, which is 1 when the saved level is 0.
-                nowMaxHp += maxHp + (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.MaxHp, petLevel + 1);
+                nextMaxHp += maxHp + (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.MaxHp, petLevel + 1);
             }
             hpText.text = maxHp.ToString();
-            nhpText.text = nowMaxHp.ToString();
+            nhpText.text = nextMaxHp.ToString();
 
             int damage = 0;
             // The weapon stage cycles 0 to 4 for weaponsLevel 1 or more. For example, level 7
@@ -124,20 +124,20 @@ namespace PetPanel
                 Buff[] buffs = Data.self.normalWings[NormalWingI]._stages[Data.self.saveNormalWings[NormalWingI].stageI]._buffs;
                 damage += (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.Attack, Data.self.saveNormalWings[NormalWingI].stageLevel);
             }
-            int nowDamage = 0;
+            int nextDamage = 0;
             if (petLevel > 0)
             {
                 Buff[] buffs = Data.self.pets[tempSelectNum].buffs;
                 damage += (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.Attack, petLevel);
-                nowDamage = (petLevel >= UiMgr.self.upPetCost[tempSelectNum].maxLevel) ? damage : damage + (int)Data.self.GetBuffNumAddWithLevel(buffs, Buff.Type.Attack);
+                nextDamage = (petLevel >= UiMgr.self.upPetCost[tempSelectNum].maxLevel) ? damage : damage + (int)Data.self.GetBuffNumAddWithLevel(buffs, Buff.Type.Attack);
             }
             else
             {
                 Buff[] buffs = Data.self.pets[tempSelectNum].buffs;
-                nowDamage += damage + (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.Attack, petLevel + 1);
+                nextDamage += damage + (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.Attack, petLevel + 1);
             }
             damageText.text = damage.ToString();
-            ndamageText.text = nowDamage.ToString();
+            ndamageText.text = nextDamage.ToString();
 
             float critical = 0;
             critical += Data.self.players[curPlayerI].weapons[Data.self.savePlayers[curPlayerI].weaponI].critRateBase + stage * Data.self.players[curPlayerI].weapons[Data.self.savePlayers[curPlayerI].weaponI].critRateAddWithLevel;
@@ -147,22 +147,22 @@ namespace PetPanel
                 Buff[] buffs = Data.self.normalWings[NormalWingI]._stages[Data.self.saveNormalWings[NormalWingI].stageI]._buffs;
                 critical += Data.self.GetBuffTotalNum(buffs, Buff.Type.Critical, Data.self.saveNormalWings[NormalWingI].stageLevel);
             }
-            float nowCritical = 0;
+            float nextCritical = 0;
             if (petLevel > 0)
             {
                 Buff[] buffs = Data.self.pets[tempSelectNum].buffs;
                 critical += Data.self.GetBuffTotalNum(buffs, Buff.Type.Critical, petLevel);
-                nowCritical = (petLevel >= UiMgr.self.upPetCost[tempSelectNum].maxLevel) ? critical : critical + Data.self.GetBuffNumAddWithLevel(buffs, Buff.Type.Critical);
+                nextCritical = (petLevel >= UiMgr.self.upPetCost[tempSelectNum].maxLevel) ? critical : critical + Data.self.GetBuffNumAddWithLevel(buffs, Buff.Type.Critical);
             }
             else
             {
                 Buff[] buffs = Data.self.pets[tempSelectNum].buffs;
-                nowCritical += critical + Data.self.GetBuffTotalNum(buffs, Buff.Type.Critical, petLevel + 1);
+                nextCritical += critical + Data.self.GetBuffTotalNum(buffs, Buff.Type.Critical, petLevel + 1);
             }
             // Crit is a fraction shown scaled by 1000 and truncated. For example, 0.0257 shows as
             // 25.
             criticalText.text = ((int)(critical * 1000)).ToString();
-            ncriticalText.text = ((int)(nowCritical * 1000)).ToString();
+            ncriticalText.text = ((int)(nextCritical * 1000)).ToString();
 
             int shield = 0;
             // Defense reads its base from UiMgr.PlayerProperty, not Data.players. The sum is
@@ -173,20 +173,20 @@ namespace PetPanel
                 Buff[] buffs = Data.self.normalWings[NormalWingI]._stages[Data.self.saveNormalWings[NormalWingI].stageI]._buffs;
                 shield += (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.Defense, Data.self.saveNormalWings[NormalWingI].stageLevel);
             }
-            int nowSheild = 0;
+            int nextShield = 0;
             if (petLevel > 0)
             {
                 Buff[] buffs = Data.self.pets[tempSelectNum].buffs;
                 shield += (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.Defense, petLevel);
-                nowSheild = (petLevel >= UiMgr.self.upPetCost[tempSelectNum].maxLevel) ? shield : shield + (int)Data.self.GetBuffNumAddWithLevel(buffs, Buff.Type.Defense);
+                nextShield = (petLevel >= UiMgr.self.upPetCost[tempSelectNum].maxLevel) ? shield : shield + (int)Data.self.GetBuffNumAddWithLevel(buffs, Buff.Type.Defense);
             }
             else
             {
                 Buff[] buffs = Data.self.pets[tempSelectNum].buffs;
-                nowSheild += shield + (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.Defense, petLevel + 1);
+                nextShield += shield + (int)Data.self.GetBuffTotalNum(buffs, Buff.Type.Defense, petLevel + 1);
             }
             defenseText.text = shield.ToString();
-            ndefenseText.text = nowSheild.ToString();
+            ndefenseText.text = nextShield.ToString();
         }
     }
 }

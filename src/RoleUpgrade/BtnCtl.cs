@@ -226,10 +226,10 @@ namespace RoleUpgrade
                 int type = (int)logConsumptionType.Gold;
                 int count = upCostCoin;
                 int action = 4;
-                int name = UiMgr.self.selectRolePanel.PlayerItemId[curPlayerI];
-                int add = Data.self.savePlayers[Data.self.curPlayerI].level;
+                int itemId = UiMgr.self.selectRolePanel.PlayerItemId[curPlayerI];
+                int level = Data.self.savePlayers[Data.self.curPlayerI].level;
 
-                ConsumeLog log = new ConsumeLog(type, count, action, name, add);
+                ConsumeLog log = new ConsumeLog(type, count, action, itemId, level);
                 Logment.self.setConsumeLog(log);
 
                 showAdvanceSuccess();
@@ -248,10 +248,10 @@ namespace RoleUpgrade
                 int type = (int)logConsumptionType.Diamond;
                 int count = upCostDiamond;
                 int action = 4;
-                int name = UiMgr.self.selectRolePanel.PlayerItemId[curPlayerI];
-                int add = Data.self.savePlayers[curPlayerI].level;
+                int itemId = UiMgr.self.selectRolePanel.PlayerItemId[curPlayerI];
+                int level = Data.self.savePlayers[curPlayerI].level;
 
-                ConsumeLog log = new ConsumeLog(type, count, action, name, add);
+                ConsumeLog log = new ConsumeLog(type, count, action, itemId, level);
                 Logment.self.setConsumeLog(log);
 
                 showAdvanceSuccess();

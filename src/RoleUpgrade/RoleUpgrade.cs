@@ -75,9 +75,9 @@ namespace RoleUpgrade
             RoleTF = UiMgr.self.CloneRole(curPlayerI, RolePos,this.transform);
 
             // 清除挂点上已有的武器
-            int FlashPosCount = RoleTF.GetComponent<FindPos>().WeaponPos.Length;
-            Weapon = new Transform[FlashPosCount];
-            for (int i = 0; i < FlashPosCount; i++)
+            int weaponPosCount = RoleTF.GetComponent<FindPos>().WeaponPos.Length;
+            Weapon = new Transform[weaponPosCount];
+            for (int i = 0; i < weaponPosCount; i++)
             {
                 if (Weapon[i])
                     Destroy(Weapon[i].gameObject);

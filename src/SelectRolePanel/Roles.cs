@@ -261,12 +261,12 @@ namespace SelectRolePanel
             {
                 int num = i;
                 // Each hero's UIPlayer must have a RoleWeaAndWing component on child 1.
-                RoleWeaAndWing RhythmWeapon = UIPlayer[i].GetChild(1).GetComponent<RoleWeaAndWing>();
+                RoleWeaAndWing roleWeaAndWing = UIPlayer[i].GetChild(1).GetComponent<RoleWeaAndWing>();
 
                 
 
-                if (Num == num) RhythmWeapon.ShowBlack(false, IsCloneWeapon, IsCloneWing);
-                else RhythmWeapon.ShowBlack(true, IsCloneWeapon, IsCloneWing);
+                if (Num == num) roleWeaAndWing.ShowBlack(false, IsCloneWeapon, IsCloneWing);
+                else roleWeaAndWing.ShowBlack(true, IsCloneWeapon, IsCloneWing);
             }
         }
         float LastMousePositionX = 0;

@@ -65,24 +65,24 @@ namespace WinPanel {
             for (int i = 0; i < length; i++) {
                 // With integer arguments the upper bound is exclusive, so maxNum itself is never
                 // rolled.
-                int done_Num = Random.Range(ChapterMgr.self.mainChapters[curChapterNum].winGains[i].minNum,
+                int gainNum = Random.Range(ChapterMgr.self.mainChapters[curChapterNum].winGains[i].minNum,
                     ChapterMgr.self.mainChapters[curChapterNum].winGains[i].maxNum);
                 // A repeated reward type overwrites the earlier roll instead of adding to it.
                 switch (ChapterMgr.self.mainChapters[curChapterNum].winGains[i].thingType) {
                     case ChapterMgr.Chapter.ThingType.Coin:
-                        winGetCoin = done_Num;
+                        winGetCoin = gainNum;
                         getCoinText.text = winGetCoin.ToString();
                         break;
                     case ChapterMgr.Chapter.ThingType.Diamond:
-                        winGetDiamond = done_Num;
+                        winGetDiamond = gainNum;
                         getDiamondText.text = winGetDiamond.ToString();
                         break;
                     case ChapterMgr.Chapter.ThingType.Feather:
-                        winGetFeather = done_Num;
+                        winGetFeather = gainNum;
                         getFeatherText.text = winGetFeather.ToString();
                         break;
                     case ChapterMgr.Chapter.ThingType.PetFood:
-                        winGetPetFood = done_Num;
+                        winGetPetFood = gainNum;
                         getPetFoodText.text = winGetPetFood.ToString();
                         break;
                 }
