@@ -59,7 +59,7 @@ public class DoShopMove : MonoBehaviour
         {
             // Item i takes 0.2*(i+1) seconds, so the third item arrives at 0.6s; SetUpdate(true)
             // keeps it moving while timeScale is zero.
-            Tween TW1 = GoodsItems[i].DOAnchorPos(GoodsPosOld[i] + new Vector2(276, 0), 0.2f * (i+1), false).SetLoops(1).SetUpdate(true);
+            GoodsItems[i].DOAnchorPos(GoodsPosOld[i] + new Vector2(276, 0), 0.2f * (i+1), false).SetLoops(1).SetUpdate(true);
         }
     }
 

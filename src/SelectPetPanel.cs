@@ -208,9 +208,6 @@ public class SelectPetPanel : MonoBehaviour
         ndamageText.text = ((int)currDamage).ToString();
         ncriticalText.text = ((int)(currcritical * 1000)).ToString();
         ndefenseText.text = ((int)currDefense).ToString();
-        if (petLevel >= UiMgr.self.upPetCost[selectPetNum].maxLevel)
-        {
-        }
     }
 
     /// <summary>计算当前其它宠物增加的属性</summary>

@@ -95,7 +95,7 @@ public class SpawnBullet : MonoBehaviour
 				RaycastHit groundingRaycastHit;
 				// The ray reaches 100 units down against scene layers only. If it hits nothing,
 				// the own position is kept.
-				if (steps[curStepI].isOnGround && Physics.Raycast(myTF.position, Vector3.down, out groundingRaycastHit, 100, (int)(Data.self.sceneLayerMask)))
+				if (steps[curStepI].isOnGround && Physics.Raycast(myTF.position, Vector3.down, out groundingRaycastHit, 100, Data.self.sceneLayerMask))
 				{
 					spawnPositionP = groundingRaycastHit.point;
 				}

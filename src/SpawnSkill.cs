@@ -41,7 +41,7 @@ public class SpawnSkill : MonoBehaviour
 			//计算位置，如果有射线就用射线正下方的坐标
 			Vector3 spawnPositionV3 = myTF.position;
 			RaycastHit groundingRaycastHit;
-			if (spawns[i].isOnGround && Physics.Raycast(myTF.position, Vector3.down, out groundingRaycastHit, 100, (int)(Data.self.sceneLayerMask)))
+			if (spawns[i].isOnGround && Physics.Raycast(myTF.position, Vector3.down, out groundingRaycastHit, 100, Data.self.sceneLayerMask))
 			{
 				spawnPositionV3 = groundingRaycastHit.point;
 			}

@@ -210,8 +210,7 @@ public static class Tool
         var finalMovePath = new Vector3[gizmosPoints.Length * 10 + 1];
         for (int i = 0; i <= gizmosPoints.Length * 10; i++)
         {
-            Vector3 pointOnCurve = GetPointOnCurve(gizmosPoints, i / (float)(gizmosPoints.Length * 10));
-            finalMovePath[i] = pointOnCurve;
+            finalMovePath[i] = GetPointOnCurve(gizmosPoints, i / (float)(gizmosPoints.Length * 10));
         }
         Vector3 prevPoint = finalMovePath[0];
         for (int i = 1; i < finalMovePath.Length; i++)

@@ -71,7 +71,7 @@ public static partial class MenuScene
         var go = Prefab(name, true);
         var hurt = Child(go, "HurtNum");
         hurt.AddComponent<RectTransform>();
-        Add<UINumber>(go, "NumImage", Arr(4, i => { var d = Child(hurt, "Num" + i); return d.AddComponent<Image>(); }), "color", color, "hurtNum", hurt.transform,
+        Add<UINumber>(go, "NumImage", Arr(4, i => Child(hurt, "Num" + i).AddComponent<Image>()), "color", color, "hurtNum", hurt.transform,
             "showTime", 0.5f, "deadTime", 0.3f, "Xmove", 30f, "Ymove", 60f);
         return go;
     }

@@ -106,18 +106,16 @@ namespace SelectRolePanel
         {
             for (int i = 0; i < UIPlayer.Length; i++)
             {
-                int num = i;
-
                 // An existing clone is destroyed first so that repeated calls keep exactly one
                 // clone per slot.
-                if (RolesClones[num])
+                if (RolesClones[i])
                 {
-                    Destroy(RolesClones[num].gameObject);
+                    Destroy(RolesClones[i].gameObject);
                 }
-                RolesClones[num] = Instantiate(UiMgr.self.RolesPre[i]);
+                RolesClones[i] = Instantiate(UiMgr.self.RolesPre[i]);
 
-                RolesClones[num].SetParent(UIPlayer[num], false);
-                BRARIRA.UIDepth.UIDepthMgr.self.SetRendersDepth(this.gameObject, RolesClones[num].gameObject);
+                RolesClones[i].SetParent(UIPlayer[i], false);
+                BRARIRA.UIDepth.UIDepthMgr.self.SetRendersDepth(this.gameObject, RolesClones[i].gameObject);
             }
         }
 
@@ -239,9 +237,7 @@ namespace SelectRolePanel
         {
             // From hero 0, Move(true) gives MidNum 2, and from hero 1, Move(false) gives 2. Hero 2
             // is already there.
-            int CurPlayerI = Data.self.curPlayerI;
-
-            switch (CurPlayerI)
+            switch (Data.self.curPlayerI)
             {
                 case 0:
                     Move(true, 0, false, false);
@@ -259,13 +255,12 @@ namespace SelectRolePanel
         {            
             for (int i = 0; i < 3; i++)
             {
-                int num = i;
                 // Each hero's UIPlayer must have a RoleWeaAndWing component on child 1.
                 RoleWeaAndWing roleWeaAndWing = UIPlayer[i].GetChild(1).GetComponent<RoleWeaAndWing>();
 
                 
 
-                if (Num == num) roleWeaAndWing.ShowBlack(false, IsCloneWeapon, IsCloneWing);
+                if (Num == i) roleWeaAndWing.ShowBlack(false, IsCloneWeapon, IsCloneWing);
                 else roleWeaAndWing.ShowBlack(true, IsCloneWeapon, IsCloneWing);
             }
         }
@@ -294,9 +289,7 @@ namespace SelectRolePanel
             {
                 if (Input.touchCount == 1)
                 {
-                    Touch theTouch = Input.GetTouch(0);  
-                    Vector2 pos = theTouch.position;
-                    Distance = pos.x - LastMousePositionX;
+                    Distance = Input.GetTouch(0).position.x - LastMousePositionX;
                     print(Distance);
                     // A positive distance (dragging right) calls Move(false), and a negative one
                     // calls Move(true). Without a switch the hero's animation and voice don't replay.

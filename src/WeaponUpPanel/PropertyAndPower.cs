@@ -130,12 +130,11 @@ namespace WeaponUpPanel {
                     arp_next = (int)(arp_base + (tempLvl + 1) * arp_add);
                 }
             }
-            curArp.text = (tmpTArp).ToString();
-            nextArp.text = (arp_next).ToString();
+            curArp.text = tmpTArp.ToString();
+            nextArp.text = arp_next.ToString();
 
             // Total power is read as stored rather than computed from the values above.
-            int tmpPower = UiMgr.self.uselessData[selectRoleNum].FightingPower;
-            UiMgr.self.SetImageNumber(tmpPower, powerNumSmall, UiMgr.NumSpriteEnum.Green, false, false);
+            UiMgr.self.SetImageNumber(UiMgr.self.uselessData[selectRoleNum].FightingPower, powerNumSmall, UiMgr.NumSpriteEnum.Green, false, false);
         }
     }
 }

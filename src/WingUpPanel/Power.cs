@@ -20,8 +20,7 @@ namespace WingUpPanel
             UiMgr.self.wingUpPanel.wingselect.SelectWing += ShowTF;
 
             // Fills the power digits once at start; ShowTF and HideTF redraw them.
-            int aa = UiMgr.self.uselessData[Data.self.curPlayerI].FightingPower;
-            UiMgr.self.SetImageNumber(aa, powerNumSmall, UiMgr.NumSpriteEnum.Green, false, false);
+            UiMgr.self.SetImageNumber(UiMgr.self.uselessData[Data.self.curPlayerI].FightingPower, powerNumSmall, UiMgr.NumSpriteEnum.Green, false, false);
 
             // Starts hidden until the selector raises SelectWing.
             HideTF(null, EventArgs.Empty);
@@ -40,15 +39,13 @@ namespace WingUpPanel
             {
                 upJiantou.gameObject.SetActive(false);
             }
-            int aa = UiMgr.self.uselessData[Data.self.curPlayerI].FightingPower;
-            UiMgr.self.SetImageNumber(aa, powerNumSmall, UiMgr.NumSpriteEnum.Green, false, false);
+            UiMgr.self.SetImageNumber(UiMgr.self.uselessData[Data.self.curPlayerI].FightingPower, powerNumSmall, UiMgr.NumSpriteEnum.Green, false, false);
         }
 
         private void HideTF(object sender, EventArgs e)
         {
             upJiantou.gameObject.SetActive(false);
-            int aa = UiMgr.self.uselessData[Data.self.curPlayerI].FightingPower;
-            UiMgr.self.SetImageNumber(aa, powerNumSmall, UiMgr.NumSpriteEnum.Green, false, false);
+            UiMgr.self.SetImageNumber(UiMgr.self.uselessData[Data.self.curPlayerI].FightingPower, powerNumSmall, UiMgr.NumSpriteEnum.Green, false, false);
         }
     }
 }

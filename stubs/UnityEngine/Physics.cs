@@ -32,8 +32,8 @@ namespace UnityEngine
         internal abstract float Bound();
         internal void Prep() { Prepare(); wb = Bound(); }
 
-        internal Vector3 WorldCenter() { return transform.position + transform.TransformDirection(P.Mul(center, transform.lossyScale)); }
-        internal float Dist(Vector3 p) { return P.Len(p - Core(p)) - wr; }
+        internal Vector3 WorldCenter() { return transform.position + transform.TransformDirection(Vector3.Scale(center, transform.lossyScale)); }
+        internal float Dist(Vector3 p) { return (p - Core(p)).magnitude - wr; }
         internal Rigidbody body { get { return GetComponentInParent<Rigidbody>(); } }
     }
 
@@ -47,16 +47,16 @@ namespace UnityEngine
         {
             wc = WorldCenter(); wr = 0;
             if (ax == null) { ax = new Vector3[3]; he = new float[3]; }
-            Vector3 s = P.Mul(size, transform.lossyScale);
-            ax[0] = P.Norm(transform.TransformDirection(new Vector3(1, 0, 0))); he[0] = Math.Abs(s.x) / 2;
-            ax[1] = P.Norm(transform.TransformDirection(new Vector3(0, 1, 0))); he[1] = Math.Abs(s.y) / 2;
-            ax[2] = P.Norm(transform.TransformDirection(new Vector3(0, 0, 1))); he[2] = Math.Abs(s.z) / 2;
+            Vector3 s = Vector3.Scale(size, transform.lossyScale);
+            ax[0] = Vector3.Normalize(transform.TransformDirection(new Vector3(1, 0, 0))); he[0] = Math.Abs(s.x) / 2;
+            ax[1] = Vector3.Normalize(transform.TransformDirection(new Vector3(0, 1, 0))); he[1] = Math.Abs(s.y) / 2;
+            ax[2] = Vector3.Normalize(transform.TransformDirection(new Vector3(0, 0, 1))); he[2] = Math.Abs(s.z) / 2;
         }
 
         internal override Vector3 Core(Vector3 p)
         {
             Vector3 d = p - wc, r = wc;
-            for (int i = 0; i < 3; i++) r = r + ax[i] * Math.Clamp(P.Dot(d, ax[i]), -he[i], he[i]);
+            for (int i = 0; i < 3; i++) r = r + ax[i] * Math.Clamp(Vector3.Dot(d, ax[i]), -he[i], he[i]);
             return r;
         }
 
@@ -68,7 +68,7 @@ namespace UnityEngine
             float best = float.MaxValue;
             for (int i = 0; i < 3; i++)
             {
-                float l = P.Dot(d, ax[i]), m = he[i] - Math.Abs(l);
+                float l = Vector3.Dot(d, ax[i]), m = he[i] - Math.Abs(l);
                 if (m < best) { best = m; n = l < 0 ? -ax[i] : ax[i]; }
             }
             return n;
@@ -107,10 +107,10 @@ namespace UnityEngine
             wc = WorldCenter();
             wr = radius * sr;
             half = Math.Max(0, height * sa / 2 - wr);
-            dir = P.Norm(transform.TransformDirection(direction == 0 ? new Vector3(1, 0, 0) : direction == 1 ? new Vector3(0, 1, 0) : new Vector3(0, 0, 1)));
+            dir = Vector3.Normalize(transform.TransformDirection(direction == 0 ? new Vector3(1, 0, 0) : direction == 1 ? new Vector3(0, 1, 0) : new Vector3(0, 0, 1)));
         }
 
-        internal override Vector3 Core(Vector3 p) { return wc + dir * Math.Clamp(P.Dot(p - wc, dir), -half, half); }
+        internal override Vector3 Core(Vector3 p) { return wc + dir * Math.Clamp(Vector3.Dot(p - wc, dir), -half, half); }
         internal override float Bound() { return half + wr; }
     }
 
@@ -140,13 +140,13 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit();
-            Vector3 d = P.Norm(direction);
+            Vector3 d = Vector3.Normalize(direction);
             float best = float.MaxValue;
             foreach (Collider c in Live(layerMask))
             {
                 Vector3 oc = c.wc - origin;
-                float along = P.Dot(oc, d);
-                if (P.Len(oc - d * along) > c.wb + Slop || along < -c.wb) continue;
+                float along = Vector3.Dot(oc, d);
+                if ((oc - d * along).magnitude > c.wb + Slop || along < -c.wb) continue;
                 float t = 0, dist = c.Dist(origin);
                 if (dist <= 0) continue;
                 for (int i = 0; i < 200 && t <= maxDistance && t < best; i++)
@@ -186,9 +186,9 @@ namespace UnityEngine
         static bool Touch(Collider a, Collider b, float slop, out Vector3 pa, out Vector3 pb)
         {
             pa = a.wc; pb = b.Core(pa);
-            if (P.Len(a.wc - b.wc) > a.wb + b.wb + slop) return false;
-            for (int i = 0; i < 16 && P.Len(pa - pb) > a.wr + b.wr; i++) { pa = a.Core(pb); pb = b.Core(pa); }
-            return P.Len(pa - pb) <= a.wr + b.wr + slop;
+            if ((a.wc - b.wc).magnitude > a.wb + b.wb + slop) return false;
+            for (int i = 0; i < 16 && (pa - pb).magnitude > a.wr + b.wr; i++) { pa = a.Core(pb); pb = b.Core(pa); }
+            return (pa - pb).magnitude <= a.wr + b.wr + slop;
         }
 
         internal static void Step(float dt, List<Component> comps)
@@ -231,20 +231,20 @@ namespace UnityEngine
         static void PushOut(Collider a, Collider b, Rigidbody rb, float dt)
         {
             if (!Touch(a, b, 0, out Vector3 pa, out Vector3 pb)) return;
-            float d = P.Len(pa - pb), pen;
+            float d = (pa - pb).magnitude, pen;
             Vector3 n;
             if (d > 1e-5f) { n = (pa - pb) * (1 / d); pen = a.wr + b.wr - d; }
-            else { n = b is BoxCollider box ? box.FaceNormal(pa) : new Vector3(0, 1, 0); pen = a.wr + b.wr + P.Len(b.Core(pa + n * 1000) - pa); }
+            else { n = b is BoxCollider box ? box.FaceNormal(pa) : new Vector3(0, 1, 0); pen = a.wr + b.wr + (b.Core(pa + n * 1000) - pa).magnitude; }
             if (pen <= 0) return;
             rb.transform.position = rb.transform.position + n * pen;
             a.Prep();
             Vector3 v = rb.velocity;
-            float vn = P.Dot(v, n);
+            float vn = Vector3.Dot(v, n);
             if (vn < 0) v = v - n * vn;
             if (n.y > 0.5f)
             {
-                Vector3 vt = v - n * P.Dot(v, n);
-                float sp = P.Len(vt), dec = 0.6f * -gravity.y * dt;
+                Vector3 vt = v - n * Vector3.Dot(v, n);
+                float sp = vt.magnitude, dec = 0.6f * -gravity.y * dt;
                 v = sp > dec ? v - vt * (dec / sp) : v - vt;
             }
             rb.velocity = v;
@@ -273,14 +273,6 @@ namespace UnityEngine
                     if (mi.Name == name && mi.GetParameters().Length <= 1) { m = mi; break; }
             return methods[(t, name)] = m;
         }
-    }
-
-    static class P
-    {
-        internal static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
-        internal static float Len(Vector3 a) { return (float)Math.Sqrt(Dot(a, a)); }
-        internal static Vector3 Mul(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-        internal static Vector3 Norm(Vector3 a) { float l = Len(a); return l > 1e-9f ? a * (1 / l) : a; }
     }
 
     public static partial class Host

@@ -266,7 +266,7 @@ namespace Game.Tests
             Shell.Run("wait 0.6");
             Assert.False(e.gameObject.activeSelf);
 
-            p = Play();
+            Play();
             var se = UnityEngine.Object.FindObjectsOfType<SceneEnemy>().Single(s => s.name == "SceneEnemy(Clone)");
             coins = Data.self.saveCoin;
             se.SetReceiveAttack(100000, Vector3.zero);

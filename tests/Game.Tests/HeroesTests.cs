@@ -212,7 +212,7 @@ namespace Game.Tests
         [Fact]
         public void PowerSumsLevelWeaponWingAndPetAsThePanelsShowIt()
         {
-            Data d = Begin(s =>
+            Begin(s =>
             {
                 s.savePlayers[0].level = 5; s.savePlayers[0].weaponsLevel = 3; s.savePlayers[0].normalWingI = 1;
                 s.saveNormalWings[1].stageLevel = 2; s.savePetI = 0; s.savePetLevels[0] = 2; s.savePassChapterI = 1; s.savePlayers[1].level = 10;

@@ -183,19 +183,19 @@ namespace Game.Tests
             string page = Shell.Run(ToRoles) + Shell.Run("click Canvas/SelectRolePanel/AdvanceBtn");
             string api = AndroidJavaClass.Calls[0].Substring(0, AndroidJavaClass.Calls[0].IndexOf("initLogT"));
             Assert.EndsWith(".LogAPI.", api);
-            string Api = "android: " + api;
-            Assert.Equal(Api + "initLogT(8)\n" + Api + "setPageType(2)\n" + Api + "setPageFrom(选人界面)\n" + Api + "setPageTo(解锁)\n"
-                + Api + "setPageRemark()\n" + Api + "sendLogT(8,)\n", page);
+            string printed = "android: " + api;
+            Assert.Equal(printed + "initLogT(8)\n" + printed + "setPageType(2)\n" + printed + "setPageFrom(选人界面)\n" + printed + "setPageTo(解锁)\n"
+                + printed + "setPageRemark()\n" + printed + "sendLogT(8,)\n", page);
             BillingSdk.AnswerPaid = true;
             string charge;
             try { charge = Shell.Run("click Canvas/ShopPanel/CoinDiamond/0"); }
             finally { BillingSdk.AnswerPaid = false; }
-            Assert.StartsWith(Api + "initLogT(3)\n" + Api + "setChargeMoney(2)\n" + Api + "setChargeId(12)\n", charge);
-            Assert.EndsWith(Api + "sendLogT(3,)\n", charge);
+            Assert.StartsWith(printed + "initLogT(3)\n" + printed + "setChargeMoney(2)\n" + printed + "setChargeId(12)\n", charge);
+            Assert.EndsWith(printed + "sendLogT(3,)\n", charge);
             string consume = Shell.Run("wait 2") + Shell.Run("click Canvas/ShopPanel/CloseBtn") + Shell.Run("click Canvas/SelectRolePanel/LRBtn/RBtn")
                 + Shell.Run("click Canvas/SelectRolePanel/AdvanceBtn") + Shell.Run("click Canvas/RoleUpgradePanel/BtnCtl/UpgradeBtn");
-            Assert.Contains(Api + "initLogT(2)\n" + Api + "setConsumeItemId(", consume);
-            Assert.EndsWith(Api + "sendLogT(2,)\n", consume);
+            Assert.Contains(printed + "initLogT(2)\n" + printed + "setConsumeItemId(", consume);
+            Assert.EndsWith(printed + "sendLogT(2,)\n", consume);
             Logment.self.setDeathLog(new DeathLog { score = 77 });
             Assert.Equal(api + "setDeathScore(77)", AndroidJavaClass.Calls[AndroidJavaClass.Calls.Count - 14]);
             Assert.Empty(Host.Errors);
