@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using static Kit;
 
-// The UI canvas: UiMgr with its tables, the start screen and the panels of the game's own classes.
+// The UI canvas: UiMgr with its tables, the start screen, the chapter, wing, weapon and shop screens, the HUD, the win panel and the dialogs.
 public static partial class MenuScene
 {
     static UiMgr CanvasRoot()
@@ -21,8 +21,8 @@ public static partial class MenuScene
 
         var start = StartPanel(ui);
         ui.selectRolePanel = SelectRole();
-        ui.capterPanel = Capters(ui);
-        ui.wingUpPanel = WingSel(ui);
+        ui.capterPanel = Capters();
+        ui.wingUpPanel = WingSel();
         ui.wingUpgrade = WingUp();
         ui.WeaponUpPanelTF = WeaponUp(ui);
         ui.roleUpgrade = RoleUp();
@@ -34,7 +34,7 @@ public static partial class MenuScene
         ui.player2ShopPanel = Player2Pack();
         ui.petPackPanel = PetPack();
         var endless = Endless();
-        ui.gamePanel = GameHud(ui);
+        ui.gamePanel = GameHud();
         ui.winPanel = Win(p1.gameObject);
         ui.DeadPanelTF = Plain("DeadPanel", "你被击败了", false);
         ui.beStrongPanel = Plain("BeStrongPanel", "我要变强");
@@ -89,7 +89,7 @@ public static partial class MenuScene
         return go.transform;
     }
 
-    static CapterPanel Capters(UiMgr ui)
+    static CapterPanel Capters()
     {
         var go = Panel("CapterPanel");
         var t = go.transform;
@@ -102,7 +102,7 @@ public static partial class MenuScene
         return p;
     }
 
-    static WingUpPanel.WingUpPanel WingSel(UiMgr ui)
+    static WingUpPanel.WingUpPanel WingSel()
     {
         var go = Panel("WingUpPanel", true);
         var t = go.transform;
@@ -141,7 +141,7 @@ public static partial class MenuScene
         var pp = Add<WeaponUpPanel.PropertyAndPower>(ppGo, "powerNumSmall", Digits(ppGo.transform, "Power", 5));
         foreach (var n in new[] { "curDamage", "curCritical", "curArp", "nextDamage", "nextCritical", "nextArp" }) SetField(pp, n, Txt(ppGo.transform, n));
         var wGo = Ui("Weapons", t);
-        var prefabs = New(Kit.FieldType(typeof(WeaponUpPanel.Weapons), "weaponPrefab"), "Prefabs",
+        var prefabs = New(FieldType(typeof(WeaponUpPanel.Weapons), "weaponPrefab"), "Prefabs",
             Arr(HeroN, h => New(typeof(WeaponUpPanel.Weapons.RoleWeaponPrefab), "WeaponPrefabs", ui.weaponModels[h].models)));
         Add<WeaponUpPanel.Weapons>(wGo, "weaponPrefab", prefabs, "WeaponPos", new[] { Tf("Cur", wGo.transform), Tf("Next", wGo.transform) });
         var p = go.AddComponent<WeaponUpPanel.WeaponUpPanel>();
@@ -173,7 +173,7 @@ public static partial class MenuScene
         return p;
     }
 
-    static GamePanel GameHud(UiMgr ui)
+    static GamePanel GameHud()
     {
         var go = Panel("GamePanel", false, false);
         var t = go.transform;

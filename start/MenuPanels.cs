@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using static Kit;
 
-// The menu scene's panels whose scripts are in the first commit: widgets, inspector values and Button wiring.
+// The menu scene's hero, pet, upgrade, offer, pet-choice, endless and load panels: widgets, inspector values and Button wiring.
 public static partial class MenuScene
 {
     static GameObject Panel(string name, bool depth = false, bool bg = true, Transform parent = null)
