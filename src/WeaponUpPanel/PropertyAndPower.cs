@@ -123,12 +123,10 @@ namespace WeaponUpPanel {
                     //套装下一阶第一级
                     arp_base = UiMgr.self.PlayerProperty[selectRoleNum].WeaponProperty[selectWeaponNum + 1].arpBase;
                     arp_add = UiMgr.self.PlayerProperty[selectRoleNum].WeaponProperty[selectWeaponNum + 1].arpAddWithLevel;
-                    // The next-tier armour uses the following weapon's figures at the next overall
-                    // level, truncated like the current value.
-                    arp_next = (int)(arp_base + (tempLvl + 1) * arp_add);
-                } else {
-                    arp_next = (int)(arp_base + (tempLvl + 1) * arp_add);
                 }
+                // The next armour is taken at the next overall level, truncated like the current
+                // value; at the end of a tier from the following weapon's figures.
+                arp_next = (int)(arp_base + (tempLvl + 1) * arp_add);
             }
             curArp.text = tmpTArp.ToString();
             nextArp.text = arp_next.ToString();
