@@ -111,8 +111,8 @@ namespace WingUpgrade
 
         /// <summary>
         /// Unlocks a level-0 wing by payment. Otherwise it tries coins plus feathers first, then
-        /// handles the failure by the SetUseWingDeb result: 2 means feathers are short, 1 means
-        /// coins are short. Any other nonzero result does nothing.
+        /// handles the failure by the SetUseWingDeb result: Fail means feathers are short,
+        /// NotEnough means coins are short. Any other result does nothing.
         /// </summary>
         public void Upgrade()
         {
@@ -251,7 +251,7 @@ namespace WingUpgrade
 
         /// <summary>
         /// The level goes up and is saved before logging, so the log records the new level.
-        /// consumeType 1 marks the diamond path and 2 marks the coin path.
+        /// consumptionType is Diamond on this path and Gold on the coin path.
         /// </summary>
         private bool ConsumeDiamondCost()
         {
@@ -259,12 +259,12 @@ namespace WingUpgrade
             {
                 Data.self.saveNormalWings[curWingI].stageLevel += 1;
                 Data.self.SetSaveData();
-                int consumeType = (int)logConsumptionType.Diamond;
+                int consumptionType = (int)logConsumptionType.Diamond;
                 int consumeCnt = upGradeDiomandCost;
                 int consumePointType = 4;
                 int consumePointCategory = wingSdk[curWingI].ItemId;
                 int consumePointItem = Data.self.saveNormalWings[curWingI].stageLevel;
-                ConsumeLog consume = new ConsumeLog(consumeType, consumeCnt, consumePointType, consumePointCategory,
+                ConsumeLog consume = new ConsumeLog(consumptionType, consumeCnt, consumePointType, consumePointCategory,
                                                     consumePointItem);
                 Logment.self.setConsumeLog(consume);
                 showSuccess();
@@ -294,17 +294,17 @@ namespace WingUpgrade
 
         private bool ConsumeCoinCost()
         {
-            // Only result 0 counts as paid. The level is not changed on 1 or 2.
+            // Only Success counts as paid. The level is not changed on NotEnough or Fail.
             if (Data.self.SetUseWingDeb(upGradeCoinCost, upGradeFeatherCost, WingStage) == (int)consumeType.Success)
             {
                 Data.self.saveNormalWings[curWingI].stageLevel += 1;
                 Data.self.SetSaveData();
-                int consumeType = (int)logConsumptionType.Gold;
+                int consumptionType = (int)logConsumptionType.Gold;
                 int consumeCnt = upGradeCoinCost;
                 int consumePointType = 4;
                 int consumePointCategory = wingSdk[curWingI].ItemId;
                 int consumePointItem = Data.self.saveNormalWings[curWingI].stageLevel;
-                ConsumeLog consume = new ConsumeLog(consumeType, consumeCnt, consumePointType, consumePointCategory,
+                ConsumeLog consume = new ConsumeLog(consumptionType, consumeCnt, consumePointType, consumePointCategory,
                                                     consumePointItem);
                 Logment.self.setConsumeLog(consume);
                 showSuccess();
